@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CustomFont
+{
+    public string Language;
+    public Font   TargetFont;
+    public int    FontSizeMin;
+    public int    FontSizeMax;
+}
