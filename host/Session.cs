@@ -1,0 +1,141 @@
+// The host's commands (DESIGN.md): the player's input as typed lines, and what the host shows back.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Session
+{
+	public const string FirstScene = "Permission";
+
+	/// <summary>Registers every scene and prefab of the host, loads the first scene and plays its first frame.</summary>
+	public static Session Start()
+	{
+		foreach (MethodInfo m in typeof(Session).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+		{
+			foreach (SceneAttribute a in m.GetCustomAttributes<SceneAttribute>())
+				Engine.RegisterScene(a.Name, () => m.Invoke(null, null));
+			foreach (PrefabAttribute a in m.GetCustomAttributes<PrefabAttribute>())
+				Engine.RegisterPrefab(a.Path, () => (GameObject)m.Invoke(null, null));
+		}
+		Application.LoadLevel(FirstScene);
+		Engine.Step();
+		return new Session();
+	}
+
+	/// <summary>Runs frames until the named scene is loaded (false after maxSeconds of game time).</summary>
+	public bool WaitForScene(string scene, float maxSeconds = 60)
+	{
+		return Engine.RunUntil(() => Application.loadedLevelName == scene, maxSeconds);
+	}
+
+	public string Do(string line)
+	{
+		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0)
+			return "";
+		switch (w[0])
+		{
+			case "tap":
+			case "drag":
+			case "message":
+				GameObject go = GameObject.Find(w.Length > 1 ? w[1] : "");
+				if (go == null)
+					return "no active object at " + (w.Length > 1 ? w[1] : "") + "\n";
+				if (w[0] == "tap")
+					Engine.Tap(go);
+				else if (w[0] == "drag")
+					Engine.Drag(go, new Vector2(F(w[2]), F(w[3])));
+				else
+					go.GetComponent<UniWebView>().ReceiveMessage(string.Join(" ", w.Skip(2)));
+				break;
+			case "mouse":
+				Vector3 p = new Vector3(F(w[2]), F(w[3]), 0);
+				if (w[1] == "down") InputState.MouseDown(p);
+				else if (w[1] == "up") InputState.MouseUp(p);
+				else InputState.MouseMove(p);
+				break;
+			case "key":
+				InputState.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+				break;
+			case "wait":
+				Engine.Run(F(w[1]));
+				return "";
+			case "pause":
+			case "resume":
+				Engine.Pause(w[0] == "pause");
+				break;
+			case "show":
+				return Show(w.Length > 1 ? w[1] : null);
+			case "prefs":
+				return string.Concat(Engine.Prefs().Select(kv => kv.Key + " = " + kv.Value + "\n"));
+			default:
+				return "unknown command: " + w[0] + "\n";
+		}
+		Engine.Step();
+		return "";
+	}
+
+	/// <summary>The active objects under path (all scene roots when null): names, texts, sprites and button state.</summary>
+	public static string Show(string path = null)
+	{
+		StringBuilder sb = new StringBuilder();
+		if (path == null)
+		{
+			foreach (GameObject root in Engine.RootObjects())
+				Show(root.transform, 0, sb);
+		}
+		else
+		{
+			GameObject go = GameObject.Find(path);
+			if (go == null)
+				return "no active object at " + path + "\n";
+			Show(go.transform, 0, sb);
+		}
+		return sb.ToString();
+	}
+
+	static void Show(Transform t, int depth, StringBuilder sb)
+	{
+		if (!t.gameObject.activeInHierarchy)
+			return;
+		sb.Append(' ', depth * 2).Append(t.name);
+		Text text = t.GetComponent<Text>();
+		if (text != null && text.enabled)
+			sb.Append(" text=\"").Append(text.text).Append('"');
+		Image image = t.GetComponent<Image>();
+		if (image != null && image.enabled && image.sprite != null)
+			sb.Append(" sprite=").Append(image.sprite.name);
+		Button button = t.GetComponent<Button>();
+		if (button != null)
+			sb.Append(button.interactable && button.enabled ? " [button]" : " [button off]");
+		sb.Append('\n');
+		for (int i = 0; i < t.childCount; i++)
+			Show(t.GetChild(i), depth + 1, sb);
+	}
+
+	static float F(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+}
+
+/// <summary>Marks a static method that builds the registered scene of that name.</summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class SceneAttribute : Attribute
+{
+	public readonly string Name;
+	public SceneAttribute(string name) { Name = name; }
+}
+
+/// <summary>Marks a static method that builds the prefab that Resources.Load finds at that path.</summary>
+[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+public class PrefabAttribute : Attribute
+{
+	public readonly string Path;
+	public PrefabAttribute(string path) { Path = path; }
+}
