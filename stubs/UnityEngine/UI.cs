@@ -1,0 +1,91 @@
+// Stands in for the Unity engine API: UnityEngine.UI components (their fields; Button clicks) and Canvas, CanvasGroup.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	public class Canvas : Behaviour { }
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1;
+		public bool interactable = true, blocksRaycasts = true;
+	}
+
+	public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : UIBehaviour
+	{
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+		public Material material;
+		public RectTransform rectTransform => (RectTransform)transform;
+	}
+
+	public class MaskableGraphic : Graphic { }
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public Sprite sprite, overrideSprite;
+		public Type type;
+		public float fillAmount = 1;
+		public bool preserveAspect;
+		public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public Font font;
+		public int fontSize = 14;
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable = true;
+		public Graphic targetGraphic;
+		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+		public bool IsInteractable()
+		{
+			for (var t = transform; t != null; t = t.parent)
+				foreach (var g in t.GetComponents<CanvasGroup>()) if (!g.interactable) return false;
+			return interactable;
+		}
+	}
+
+	public class Button : Selectable, IPointerClickHandler
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		public void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
+	}
+
+	public class Toggle : Selectable { public bool isOn; }
+
+	public class ScrollRect : UIBehaviour
+	{
+		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+		public RectTransform content;
+		public bool horizontal = true, vertical = true;
+		public Vector2 velocity, normalizedPosition;
+		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+	}
+
+	public class Scrollbar : Selectable { public float value, size; }
+	public class Mask : UIBehaviour { }
+	public class LayoutElement : UIBehaviour { public bool ignoreLayout; }
+	public class LayoutGroup : UIBehaviour { public RectOffset padding = new RectOffset(); }
+	public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
+	public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize, spacing; }
+}
+
+namespace UnityEngine
+{
+	[Serializable]
+	public class RectOffset { public int left, right, top, bottom; }
+}
