@@ -240,7 +240,7 @@ public class Avatar : MonoBehaviour {
     {
         m_ptrDressUpData = (DressUpData)data;  
 
-        if (m_ptrDressUpData.EDressUpTypes == DressTypes.HAIRS)
+        if (m_ptrDressUpData.EDressUpTypes == DressTypes.HAIR)
         {
             // Seeding with the item Id makes the first Next() the same value on every click of
             // that item. A pick adds it and a removal subtracts it, so a put-on/take-off pair

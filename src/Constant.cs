@@ -76,6 +76,7 @@ public static class Constant
 	/// </summary>
 	public static String IAP_REQUEST_SUCESS = "IAP_REQUEST_RAISED";
 	public static String IAP_USER_UNAVAILABLE = "IAP_USER_UNAVAILABLE";
+	public enum EPURCHASEMASK { MASK_ART_DISCOUNT = 0x8, MASK_ART = 0x10 }
 	#endregion
 	
 	#region Utilities

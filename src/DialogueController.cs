@@ -115,7 +115,7 @@ public class DialogueController {
 			m_WelcomeBg.sprite = Resources.Load<Sprite>("SpritesArt/ClosePopUp/bg");
 			
 			// The Welcome art needs a different offset on iPhone-ratio screens.
-			if(Helper.FindTheAspectRatio() == DeviceType.IPHONE)
+			if(Helper.FindTheAspectRatio() == EAspectRatio.IPhone5)
 				m_WelcomeBg.GetComponent<RectTransform>().anchoredPosition = new Vector2(-252f,143f);
 			else
 				m_WelcomeBg.GetComponent<RectTransform>().anchoredPosition = new Vector2(89f, 154f);

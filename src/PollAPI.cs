@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using SimpleJSON;
 using WyrmTale;
+using JSON = WyrmTale.JSON;
 
 using System;
 using System.Text;

@@ -275,7 +275,7 @@ public class ScenePanelActions : MonoBehaviour
         else
         {
             GameObject newElement = Instantiate(SceneItem);
-            if (itemData.EElementTypes == EType.EBackGround)
+            if (itemData.EElementTypes == ElementTypes.IMAGE)
             {
                 newElement.GetComponent<Image>().sprite = Resources.Load<Sprite>("SpritesArt/MakeScene/Big/Images/" + itemData.SceneName + "/" + itemData.Name);
             }

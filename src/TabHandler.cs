@@ -77,7 +77,7 @@ public class TabHandler : MonoBehaviour {
 		PurchaseData PpStory = new PurchaseData();
 		JSON JSONStory = new JSON();
 		JSONStory.serialized = File.ReadAllText(m_sStory);
-		PpStory = JSONStory;
+		PpStory = (PurchaseData)JSONStory;
 		// The string argument is the fallback price shown when the store has no localized price
 		// for this pack.
 		string sStoryPrice = GameObject.Find ("Loader").GetComponent<StoreHandler> ().GetFormattedPriceFor (PpStory, "$9.99");
@@ -91,7 +91,7 @@ public class TabHandler : MonoBehaviour {
 		PurchaseData PpPuzzle = new PurchaseData();
 		JSON JSONPuzzle = new JSON();
 		JSONPuzzle.serialized = File.ReadAllText(m_sPuzzle);
-		PpPuzzle = JSONPuzzle;
+		PpPuzzle = (PurchaseData)JSONPuzzle;
 		string sPuzzlePrice = GameObject.Find ("Loader").GetComponent<StoreHandler> ().GetFormattedPriceFor (PpPuzzle, "$3.99");
 		
 		transform.FindChild ("BookTab/Scroll/Content/Puzzles").GetComponent<PurchaseItem> ().PurchaseData = (PpPuzzle);
@@ -101,7 +101,7 @@ public class TabHandler : MonoBehaviour {
 		PurchaseData PpMirror = new PurchaseData();
 		JSON JSONMirror = new JSON();
 		JSONMirror.serialized = File.ReadAllText(m_sMirror);
-		PpMirror = JSONMirror;
+		PpMirror = (PurchaseData)JSONMirror;
 		string sMirrorPrice = GameObject.Find ("Loader").GetComponent<StoreHandler> ().GetFormattedPriceFor (PpMirror, "$3.99");
 		
 		transform.FindChild ("BookTab/Scroll/Content/Fashion").GetComponent<PurchaseItem> ().PurchaseData = (PpMirror);
@@ -111,7 +111,7 @@ public class TabHandler : MonoBehaviour {
 		PurchaseData PpCharacter = new PurchaseData();
 		JSON JSONCharacter = new JSON();
 		JSONCharacter.serialized = File.ReadAllText(m_sCharacter);
-		PpCharacter = JSONCharacter;
+		PpCharacter = (PurchaseData)JSONCharacter;
 		string sCharacterPrice = GameObject.Find ("Loader").GetComponent<StoreHandler> ().GetFormattedPriceFor (PpCharacter, "$3.99");
 		
 		transform.FindChild ("BookTab/Scroll/Content/Characters").GetComponent<PurchaseItem> ().PurchaseData = (PpCharacter);
@@ -121,7 +121,7 @@ public class TabHandler : MonoBehaviour {
 		PurchaseData PpCharacter2 = new PurchaseData();
 		JSON JSONCharacter2 = new JSON();
 		JSONCharacter2.serialized = File.ReadAllText(m_sCharacterTwo);
-		PpCharacter2 = JSONCharacter2;
+		PpCharacter2 = (PurchaseData)JSONCharacter2;
 		string sCharacter2Price = GameObject.Find ("Loader").GetComponent<StoreHandler> ().GetFormattedPriceFor (PpCharacter2, "$3.99");
 		
 		transform.FindChild ("BookTab/Scroll/Content/MoreCharacter").GetComponent<PurchaseItem> ().PurchaseData = (PpCharacter2);
@@ -131,7 +131,7 @@ public class TabHandler : MonoBehaviour {
 		PurchaseData PpWinter = new PurchaseData();
 		JSON JSONWinter = new JSON();
 		JSONWinter.serialized = File.ReadAllText(m_sWinter);
-		PpWinter = JSONWinter;
+		PpWinter = (PurchaseData)JSONWinter;
 		string sWinterPrice = GameObject.Find ("Loader").GetComponent<StoreHandler> ().GetFormattedPriceFor (PpWinter, "$1.99");
 
 		transform.FindChild ("BookTab/Scroll/Content/WinterPack").GetComponent<PurchaseItem> ().PurchaseData = (PpWinter);
@@ -397,7 +397,7 @@ public class TabHandler : MonoBehaviour {
 						PurchaseData Pp = new PurchaseData ();
 						JSON JSONPuzzle = new JSON ();
 						JSONPuzzle.serialized = File.ReadAllText (m_sPuzzle);
-						Pp = JSONPuzzle;
+						Pp = (PurchaseData)JSONPuzzle;
 						Hashtable DataTable = new Hashtable ();
 						DataTable ["Pack"] = Pp;
 						DataTable ["Scene"] = "Puzzle";
