@@ -1,0 +1,9 @@
+public enum Achievements
+{
+	None,
+	PERFECT,
+	NOHINTS,
+	FASTEST,
+	PERFECT_NOHINTS,
+	FASTEST_NOHINTS
+}

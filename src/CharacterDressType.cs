@@ -1,0 +1,9 @@
+public enum CharacterDressType
+{
+	SHOES,
+	BAGS,
+	JEWELS,
+	SKIRTS,
+	LEGGINS,
+	HATS
+}

@@ -1,0 +1,11 @@
+public enum Dolls
+{
+	APPLE,
+	BRIAR,
+	CEDAR,
+	RAVEN,
+	MADDIE,
+	CERSIE,
+	CUPID,
+	BLONDIE
+}

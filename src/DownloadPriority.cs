@@ -1,0 +1,5 @@
+public enum DownloadPriority
+{
+	Normal,
+	High
+}

@@ -1,0 +1,6 @@
+public enum EApiState
+{
+	None,
+	Requesting,
+	Ready
+}

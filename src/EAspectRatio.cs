@@ -1,0 +1,12 @@
+public enum EAspectRatio
+{
+	None,
+	IPad,
+	IPhone4,
+	IPhone5,
+	IPhoneRetina,
+	iPhone,
+	Android,
+	Others,
+	Default
+}

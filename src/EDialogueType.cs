@@ -1,0 +1,5 @@
+public enum EDialogueType
+{
+	ETUTORIAL,
+	EWELCOME
+}

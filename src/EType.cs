@@ -1,0 +1,6 @@
+public enum EType
+{
+	None,
+	Royal,
+	Rebel
+}

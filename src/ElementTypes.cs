@@ -1,0 +1,7 @@
+// Written to JSON by name.
+public enum ElementTypes
+{
+	NONE,
+	IMAGE,
+	CHARACTER
+}

@@ -1,0 +1,5 @@
+public interface ISeralizable
+{
+	bool LoadFromFile(string filename);
+	bool SaveToFile(string filename);
+}

@@ -1,0 +1,7 @@
+public interface ITutorial
+{
+	void Init();
+	void Execute();
+	void FireTutorialDialogue();
+	void OnClickOkay();
+}

@@ -1,0 +1,5 @@
+public enum Level_Difficulty
+{
+	Easy,
+	Medium
+}

@@ -1,0 +1,7 @@
+// Bit flags.
+public enum LockType
+{
+	ECharms = 1,
+	ERobotTail = 2,
+	ENone = 4
+}

@@ -1,0 +1,6 @@
+public enum NewEType
+{
+	None,
+	Royal,
+	Rebel
+}

@@ -1,0 +1,5 @@
+public struct ParentGateInfo
+{
+	public System.Action SuccessDelegate;
+	public System.Action FailureDelegate;
+}

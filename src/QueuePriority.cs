@@ -1,0 +1,6 @@
+// DownloadManager sorts ascending, so the lowest value is downloaded first.
+public enum QueuePriority
+{
+	VeryHigh,
+	High
+}
