@@ -53,7 +53,7 @@ public abstract class JigsawPuzzle : MonoBehaviour
 		if (held == null) return;
 		if ((Input.mousePosition - downAt).magnitude > 10) dragged = true;
 		if (dragged) held.transform.position = new Vector3(p.x + grabOffset.x, p.y + grabOffset.y, held.transform.position.z);
-		if (!Input.GetMouseButtonUp(0)) return;
+		if (Input.GetMouseButton(0) && !Input.GetMouseButtonUp(0)) return;
 		GameObject piece = held;
 		held = null;
 		moves++;
@@ -104,6 +104,8 @@ public abstract class JigsawPuzzle : MonoBehaviour
 			board = gameObject.AddComponent<BoxCollider>();
 			board.size = new Vector3(1024, 768, 1);
 		}
+		Renderer boardRenderer = GetComponent<Renderer>();
+		if (boardRenderer != null) boardRenderer.material.mainTexture = showImage ? image : null;
 		if (boxRect.width <= 0) boxRect = new Rect(0, 0, Screen.width, Screen.height);
 		Vector3 centre = transform.position + board.center;
 		float w = board.size.x / columns, h = board.size.y / rows;
@@ -120,6 +122,7 @@ public abstract class JigsawPuzzle : MonoBehaviour
 				piece.transform.SetParent(piecesContainer.transform);
 				piece.transform.localScale = new Vector3(Screen.width / 2f, Screen.width / 2f, 1);
 				piece.AddComponent<BoxCollider>().size = new Vector3(w / Screen.width, h / Screen.width, 0.1f);
+				if (image != null) piece.AddComponent<Renderer>().material.mainTexture = Part(c, r);
 				home[piece] = new Vector3(centre.x - board.size.x / 2 + (c + 0.5f) * w, centre.y + board.size.y / 2 - (r + 0.5f) * h, 0);
 				pieces.Add(piece);
 				if (ScatterPiece(piece) != null) continue;
@@ -127,5 +130,18 @@ public abstract class JigsawPuzzle : MonoBehaviour
 				piece.transform.localPosition = new Vector3(p.x, p.y, 1);
 			}
 		PuzzleStart();
+	}
+
+	// The piece's share of the picture; row 0 is the top row.
+	Texture2D Part(int c, int r)
+	{
+		int pw = image.width / columns, ph = image.height / rows;
+		Color[] all = image.GetPixels(), part = new Color[pw * ph];
+		for (int y = 0; y < ph; y++)
+			for (int x = 0; x < pw; x++) part[y * pw + x] = all[((rows - 1 - r) * ph + y) * image.width + c * pw + x];
+		var t = new Texture2D(pw, ph);
+		t.SetPixels(part);
+		t.Apply();
+		return t;
 	}
 }
