@@ -39,6 +39,7 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play(bool withChildren = true) => isPlaying = true;
 		public void Stop(bool withChildren = true) => isPlaying = false;
+		public void Pause(bool withChildren = true) => isPlaying = false;
 	}
 
 	public class AndroidJavaObject : IDisposable

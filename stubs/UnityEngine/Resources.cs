@@ -8,6 +8,8 @@ using StandIn;
 
 namespace UnityEngine
 {
+	public class AssetBundle : Object { }
+
 	public class TextAsset : Object
 	{
 		public byte[] bytes = new byte[0];

@@ -42,7 +42,7 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public Font font;
-		public int fontSize = 14;
+		public int fontSize = 14, resizeTextMinSize = 10, resizeTextMaxSize = 40;
 	}
 
 	public class Selectable : UIBehaviour
@@ -69,11 +69,8 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
-		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-		public RectTransform content;
 		public bool horizontal = true, vertical = true;
-		public Vector2 velocity, normalizedPosition;
-		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+		public float horizontalNormalizedPosition, verticalNormalizedPosition;
 	}
 
 	public class Scrollbar : Selectable { public float value, size; }
