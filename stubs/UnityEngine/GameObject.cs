@@ -24,7 +24,6 @@ namespace UnityEngine
 			comps.Add(transform);
 			if (!prefab) Engine.roots.Add(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent is null || transform.parent.go.activeInHierarchy);
@@ -36,7 +35,6 @@ namespace UnityEngine
 			if (was && !value) Engine.Deactivate(this);
 			else if (!was && activeInHierarchy) Engine.Activate(this);
 		}
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type) => Add(type, true);
@@ -101,8 +99,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Roots().SelectMany(g => g.Tree(false)).Where(g => g.tag == tag).ToArray();
 	}
 }

@@ -42,14 +42,7 @@ namespace UnityEngine
 		public void Pause(bool withChildren = true) => isPlaying = false;
 	}
 
-	public class AndroidJavaObject : IDisposable
-	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) => default;
-		public void Call(string methodName, params object[] args) { }
-		public void Dispose() { }
-	}
-	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+	public class AndroidJavaObject { public T Call<T>(string methodName, params object[] args) => default; }
 	public class AndroidJavaProxy { public AndroidJavaProxy(string javaInterface) { } }
 }
 

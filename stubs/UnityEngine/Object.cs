@@ -57,7 +57,6 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -115,8 +114,7 @@ namespace UnityEngine
 			if (parent == null || worldStays) { rt.localPosition = srcGo.transform.position; rt.localRotation = srcGo.transform.rotation; }
 			if (parent != null) rt.SetParent(parent, worldStays);
 			if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
-			if (Engine.built != null) Engine.built.AddRange(made.Select(p => p.c));
-			else if (!root.prefab && root.activeInHierarchy) Engine.Activate(root);
+			if (root.activeInHierarchy) Engine.Activate(root);
 			return original is GameObject ? root : (Object)map[original];
 		}
 

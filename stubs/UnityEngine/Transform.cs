@@ -58,7 +58,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) => Find(path);
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.up) if (t == p) return true; return false; }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{

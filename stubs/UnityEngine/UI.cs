@@ -42,7 +42,7 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public Font font;
-		public int fontSize = 14, resizeTextMinSize = 10, resizeTextMaxSize = 40;
+		public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
 	}
 
 	public class Selectable : UIBehaviour
@@ -65,20 +65,18 @@ namespace UnityEngine.UI
 		public void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
 	}
 
-	public class Toggle : Selectable { public bool isOn; }
-
 	public class ScrollRect : UIBehaviour
 	{
 		public bool horizontal = true, vertical = true;
 		public float horizontalNormalizedPosition, verticalNormalizedPosition;
 	}
 
-	public class Scrollbar : Selectable { public float value, size; }
+	public class Scrollbar : Selectable { public float value; }
 	public class Mask : UIBehaviour { }
 	public class LayoutElement : UIBehaviour { public bool ignoreLayout; }
 	public class LayoutGroup : UIBehaviour { public RectOffset padding = new RectOffset(); }
 	public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
-	public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize, spacing; }
+	public class GridLayoutGroup : LayoutGroup { public Vector2 spacing; }
 }
 
 namespace UnityEngine

@@ -175,16 +175,16 @@ namespace StandIn
 				if (g.activeInHierarchy) Deactivate(g);
 				var all = g.Tree(true).ToArray();
 				foreach (var x in all) foreach (var c in x.comps.ToArray()) if (c.awoken) Message(c, "OnDestroy");
-				foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) c.destroyed = true; }
 				if (g.transform.up != null) g.transform.up.children.Remove(g.transform); else roots.Remove(g);
+				foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) c.destroyed = true; }
 			}
 			else if (o is Component c)
 			{
 				if (c is Transform) return;
 				if (c is Behaviour b) Disable(b);
 				if (c.awoken) Message(c, "OnDestroy");
-				c.destroyed = true;
 				c.go.comps.Remove(c);
+				c.destroyed = true;
 			}
 			else o.destroyed = true;
 		}
