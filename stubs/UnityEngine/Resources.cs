@@ -31,7 +31,7 @@ namespace UnityEngine
 				var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").OrderBy(f => f).FirstOrDefault() : null;
 				return file == null ? null : new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
 			}
-			if (type.IsAbstract || type == typeof(GameObject)) return null;
+			if (type.IsAbstract || type == typeof(GameObject) || type == typeof(Object)) return null;
 			if (!art.TryGetValue((path, type), out var o) || o == null)
 			{
 				o = type == typeof(Sprite) ? Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f))
