@@ -27,8 +27,8 @@ namespace UnityEngine
 		public static void LoadLevel(string name) => Engine.RequestLoad(name, false);
 		public static void LoadLevel(int index) => Engine.RequestLoad(index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index, false);
 		public static AsyncOperation LoadLevelAsync(string name) => Engine.RequestLoad(name, true);
-		public static void Quit() { Engine.Write("Application.Quit"); Engine.QuitRequested = true; }
-		public static void OpenURL(string url) => Engine.Write("Application.OpenURL: " + url);
+		public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
+		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 	}
 
 	public static class Time
