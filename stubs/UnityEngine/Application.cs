@@ -6,7 +6,6 @@ using StandIn;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
@@ -28,8 +27,8 @@ namespace UnityEngine
 		public static void LoadLevel(string name) => Engine.RequestLoad(name, false);
 		public static void LoadLevel(int index) => Engine.RequestLoad(index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index, false);
 		public static AsyncOperation LoadLevelAsync(string name) => Engine.RequestLoad(name, true);
-		public static void Quit() { Engine.Write("Application.Quit"); Engine.QuitRequested = true; }
-		public static void OpenURL(string url) => Engine.Write("Application.OpenURL: " + url);
+		public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
+		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 	}
 
 	public static class Time

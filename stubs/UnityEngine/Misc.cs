@@ -39,16 +39,10 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play(bool withChildren = true) => isPlaying = true;
 		public void Stop(bool withChildren = true) => isPlaying = false;
+		public void Pause(bool withChildren = true) => isPlaying = false;
 	}
 
-	public class AndroidJavaObject : IDisposable
-	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) => default;
-		public void Call(string methodName, params object[] args) { }
-		public void Dispose() { }
-	}
-	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+	public class AndroidJavaObject { public T Call<T>(string methodName, params object[] args) => default; }
 	public class AndroidJavaProxy { public AndroidJavaProxy(string javaInterface) { } }
 }
 
