@@ -1175,6 +1175,7 @@ public class CategoryHandler : MonoBehaviour
 						}
 					}
 
+					{
 					GameObject ptrNewSet = Instantiate(cached_VideoSet) as GameObject;
 					ptrNewSet.transform.SetParent(m_ptrContent.transform, false);
 					ptrNewSet.transform.FindChild("Mask").localPosition = new Vector3(0, 18.2f, 0);
@@ -1187,6 +1188,7 @@ public class CategoryHandler : MonoBehaviour
 					GameObject ptrNewVideoItem = Instantiate(cached_VideoItem) as GameObject;
 					ptrNewVideoItem.transform.SetParent(ptrNewVideoSetCategory.transform);
 					ptrNewVideoItem.transform.localScale = Vector3.one;
+					}
 				}
 			}
 		}
