@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		static string FilePath => Path.Combine(Settings.Home, "PlayerPrefs.json");
 
-		static Dictionary<string, object> Read()
+		internal static Dictionary<string, object> Read()
 		{
 			var d = new Dictionary<string, object>();
 			if (!File.Exists(FilePath)) return d;

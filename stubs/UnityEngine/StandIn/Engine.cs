@@ -42,6 +42,7 @@ namespace StandIn
 		public static void RegisterScene(string name, Action build) { if (!scenes.ContainsKey(name)) sceneOrder.Add(name); scenes[name] = build; }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; prefabs.Remove(path); }
 		public static bool HasScene(string name) => scenes.ContainsKey(name);
+		public static IDictionary<string, object> Prefs() => PlayerPrefs.Read();
 		public static IEnumerable<GameObject> RootObjects() => Roots();
 		internal static GameObject[] Roots() => roots.Where(g => !g.destroyed).ToArray();
 
@@ -292,7 +293,7 @@ namespace StandIn
 		// Logging
 		internal static void Write(string line)
 		{
-			lock (sync) { Console.WriteLine(line); Log?.Invoke(line); }
+			lock (sync) Log?.Invoke(line);
 		}
 		internal static void Report(Exception e)
 		{
