@@ -65,10 +65,17 @@ namespace UnityEngine.UI
 		public void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
+		public RectTransform content;
 		public bool horizontal = true, vertical = true;
 		public float horizontalNormalizedPosition, verticalNormalizedPosition;
+		public void OnBeginDrag(PointerEventData eventData) { }
+		public void OnDrag(PointerEventData eventData)
+		{
+			if (content != null) content.anchoredPosition += new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
+		}
+		public void OnEndDrag(PointerEventData eventData) { }
 	}
 
 	public class Scrollbar : Selectable { public float value; }
