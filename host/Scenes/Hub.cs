@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 static class HubScene
 {
-	public const float Width = 5833;	// one background panel; the camera sees Content's x = 0 at start
+	const float Width = 5833;	// one background panel; the camera sees Content's x = 0 at start
 
 	[Scene("Hub")]
 	static void Make()
