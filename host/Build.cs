@@ -1,5 +1,4 @@
 // General helpers for the scene and prefab builders: objects under a parent, UI pieces, fields, buttons, animation events.
-using System;
 using StandIn;
 using UnityEngine;
 using UnityEngine.Events;
@@ -96,14 +95,6 @@ public static class Build
 	public static Button Button(string name, Transform parent, Object target, string method, object arg = null)
 	{
 		Button b = Button(name, parent);
-		b.onClick.AddPersistentListener(target, method, arg);
-		return b;
-	}
-
-	/// <summary>Makes go a button (adds Button, keeps its graphics) calling target's method by name.</summary>
-	public static Button Click(this GameObject go, Object target, string method, object arg = null)
-	{
-		Button b = go.GetComponent<Button>() ?? go.AddComponent<Button>();
 		b.onClick.AddPersistentListener(target, method, arg);
 		return b;
 	}
