@@ -507,7 +507,7 @@ public class HiddenObjectPanel : MonoBehaviour
 		PausePanel.gameObject.SetActive(false);
 	}
 
-	void OnApplicaitonPause(bool isPause)
+	void OnApplicationPause(bool isPause)
 	{
 		if(isPause)
 			PauseGame();
