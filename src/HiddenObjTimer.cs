@@ -10,7 +10,7 @@ public class HiddenObjTimer : MonoBehaviour
 	int timeCounter;
 	bool _isPaused;
 
-	string FormattedTime;
+	string FormattedTime = "00:00";
 
 	void FixedUpdate()
 	{

@@ -378,11 +378,12 @@ public class HiddenObjectPanel : MonoBehaviour
 		// A stored best time that parses to 0 means no record yet, so it falls to the else branch
 		// and the current time is taken as best.
 		int bestTime = ConvertTimeFormat(CurrentModel.bestTime);
+		BestTime.text = BestTime.text.Split(':')[0].TrimEnd();
+		LevelTime.text = LevelTime.text.Split(':')[0].TrimEnd();
 
 		if(currentTime < bestTime)
 		{
-			// The time is appended to the existing label text, so the prefab text acts as the
-			// label prefix.
+			// The time is appended to the label text before its first ':', the prefab's prefix.
 			BestTime.text += " : " + GameTimer.GetCurrentTime();
 			LevelTime.text += " : " + GameTimer.GetCurrentTime();
 			CurrentModel.bestTime = GameTimer.GetCurrentTime();

@@ -53,6 +53,7 @@ namespace UnityEngine
 		public Transform Find(string path)
 		{
 			var t = this;
+			if (path == "") return t;	// as in the engine: the empty path is the transform itself
 			foreach (var n in path.Split('/'))
 				if ((t = t?.children.FirstOrDefault(c => c.name == n && !c.destroyed)) == null) return null;
 			return t;
