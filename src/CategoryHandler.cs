@@ -284,7 +284,7 @@ public class CategoryHandler : MonoBehaviour
 
  	public void HandleExit()
 	{
-		BacktoHub BackWorker = new BacktoHub ();
+		BacktoHub BackWorker = transform.root.FindChild("Bar/Logo").GetComponent<BacktoHub>();
 		if(this.m_bIsSinglePage)
 		{
 			BackWorker.BackToPrevious ();

@@ -320,6 +320,15 @@ public class ScrapBookTransitions : MonoBehaviour {
 		}
 	}
 
+	public void OnClickCharacterVideos()
+	{                                                   // Opens the character's own page of the videos
+		CharacterDataSet characters = new CharacterDataSet();
+		characters.LoadFromFile(Application.persistentDataPath + "/CharacterData.JSON");
+		PersistantInfo.g_ptrCharacterData = characters.m_pszCharacters.Find(pData => pData.m_sName == CurrentCharacterData.CharacterName);
+		PersistantInfo.g_bLoadCharacterVideo = true;
+		MySceneManager.Instance.LoadLevelAsynchrounously("WatchVideo");
+	}
+
 	/// <summary>
 	/// This returns the card to the position and rotation saved in Start, and to unit scale, over
 	/// 0.5s. Vector3.Lerp clamps t to 1, so the last frame lands exactly on the target even if time

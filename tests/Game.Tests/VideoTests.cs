@@ -1,0 +1,221 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class VideoTests
+{
+	const string Content = "Canvas/PanelMain/Category/ScrollRect/Content/";
+	const string Faved = "SpritesArt/WatchVidoesNew/avatar_0008_Layer-7";
+
+	static void Tap(GameObject go) { Assert.NotNull(go); Engine.Tap(go); Engine.Step(); }
+	static void Tap(string path) => Tap(GameObject.Find(path));
+	static CategoryHandler Category => GameObject.Find("Canvas/PanelMain/Category").GetComponent<CategoryHandler>();
+	static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
+	static string[] Pages() => GameObject.Find(Content + "Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+	static float X(string category) => GameObject.Find(Content + "Header/Mask/Header_" + category).transform.localPosition.x;
+	static GameObject Fav(VideoItem tile) => tile.transform.FindChild("Favourite").gameObject;
+	static Sprite Thumb(VideoItem tile) => tile.transform.FindChild("ThumbNail").GetComponent<Image>().sprite;
+	static string Title(VideoItem tile) => tile.transform.FindChild("Title").GetComponent<Text>().text;
+	static string[] Titles(string category) => Tiles(category).Select(Title).ToArray();
+
+	/// <summary>A category's tiles: its header, then its first set row.</summary>
+	static VideoItem[] Tiles(string category) => new[] { "Header/Mask/Header_", "VideoSet_1/Mask/Set_" }
+		.Select(p => GameObject.Find(Content + p + category)).Where(g => g != null).SelectMany(g => g.GetComponentsInChildren<VideoItem>()).ToArray();
+
+	/// <summary>From the Hub to the videos; closes the first-time tips if they show.</summary>
+	static void Enter()
+	{
+		Assert.True(Steps.Open("WatchVideo"));
+		Engine.Run(1.5f);
+		while (GameObject.Find("Canvas/PopUp(Clone)/Close") != null)
+			Tap("Canvas/PopUp(Clone)/Close");
+	}
+
+	static void Swipe(Session s, int dx)
+	{
+		s.Do("mouse down 1024 700");
+		s.Do("mouse up " + (1024 + dx) + " 700");
+		Engine.Run(1);
+	}
+
+	static JsonArray Saved() => JsonNode.Parse(File.ReadAllText(Application.persistentDataPath + "/VideoData.JSON"))["VideoArray"].AsArray();
+
+	// The categories come in CategoryOrder (the bio category left out), then Favorites; each page holds its videos with
+	// the server's thumbnails (225 x 125 of the 320 wide picture). A swipe left brings the next page, a swipe right the
+	// previous one, round from the first to the last.
+	[Fact]
+	public void CategoriesInOrderAndSwipesBetweenPages() => Play.Run(() =>
+	{
+		Session s = Steps.ToHub();
+		Enter();
+		Assert.Equal(new[] { "SERVER PICKS", "SERVER SHORTS", "FAVORITES" }, Pages());
+		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three" }, Titles("Server Picks"));
+		Assert.Equal(new[] { "Server Short One" }, Titles("Server Shorts"));
+		Assert.All(Tiles("Server Picks"), t => Assert.Equal(225, Thumb(t).rect.width));
+		Swipe(s, -1000);
+		Assert.Equal((0f, -1587f), (X("Server Shorts"), X("Server Picks")));
+		Swipe(s, 1000);
+		Swipe(s, 1000);
+		Assert.Equal((0f, 1587f), (X("Favorites"), X("Server Picks")));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// With no connection the shipped list is used: every tile shows the no-video picture, no title and a switched-off
+	// favourite (Chapter 1's fourth video in the set row under the header); a tap says there is no connection.
+	[Fact]
+	public void OfflineThePlaceholdersShow() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		Enter();
+		Assert.Equal(new[] { "CHAPTER 1", "CHAPTER 2", "FAVORITES" }, Pages());
+		VideoItem[] tiles = Tiles("Chapter 1");
+		Assert.Equal(4, tiles.Length);
+		Assert.NotNull(GameObject.Find(Content + "VideoSet_1/Mask/Set_Chapter 1"));
+		Assert.All(tiles, t => Assert.Equal(("SpritesArt/WatchVidoesNew/NoVids", "", false), (Thumb(t).name, Title(t), Fav(t).GetComponent<Button>().interactable)));
+		Tap(tiles[0].gameObject);
+		Assert.Equal("No internet connection. Try again later.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text").text);
+		Assert.True(Category.ScrollLock);
+	}, serverUp: false);
+
+	// The Bios' join (ScrapBookTransitions.OnClickCharacterVideos) takes the character's record from CharacterData.JSON and
+	// opens its page: Apple's videos (the list's first five) on one page, no arrows, no tips. The back key returns to the
+	// scene it came from without asking, and the next visit shows every category again.
+	[Fact]
+	public void ACharactersPageFromTheBios() => Play.Run(() =>
+	{
+		Session s = Steps.ToHub();
+		ScrapBookTransitions.CurrentCharacterData = new NewBiosData { CharacterName = "Apple" };
+		GameObject scrapBook = new GameObject("ScrapMain");
+		scrapBook.SetActive(false);
+		scrapBook.AddComponent<ScrapBookTransitions>().OnClickCharacterVideos();
+		Assert.True(Steps.Until("WatchVideo", 30));
+		Engine.Run(3);
+		Assert.Equal(new[] { "APPLE WHITE" }, Pages());
+		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three", "Server Short One", "Server Bio One" }, Titles("Apple White"));
+		Assert.Null(GameObject.Find(Content + "Header/Left"));
+		Assert.Null(GameObject.Find("PopUp(Clone)"));
+		s.Do("key Escape");
+		Assert.Null(GameObject.Find("ExitPopUp(Clone)"));
+		Assert.True(Steps.Until("Hub", 10));
+		Enter();
+		Assert.Equal(3, Pages().Length);
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Favouriting fills the Favorites page and VideoData.JSON; unfavouriting (here on the Favorites page) takes it out and
+	// clears the tile it came from. After a restart whose list lost a video, the other favourite is still there.
+	[Fact]
+	public void FavouritesAreSavedAndSurviveARestart()
+	{
+		string home = Play.NewHome();
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			Enter();
+			VideoItem[] picks = Tiles("Server Picks");
+			Tap(Fav(picks[0]));
+			Tap(Fav(picks[2]));
+			Assert.Equal(new[] { "Server Video One", "Server Video Three" }, Titles("Favorites"));
+			Assert.Equal(Faved, Fav(picks[0]).GetComponent<Image>().sprite.name);
+			Tap(Fav(Tiles("Favorites")[0]));
+			Assert.Equal(new[] { "Server Video Three" }, Titles("Favorites"));
+			Assert.NotEqual(Faved, Fav(picks[0]).GetComponent<Image>().sprite.name);
+			Assert.Equal(new[] { "srv-video-3" }, Saved().Where(v => (bool)v["Favourite"]).Select(v => (string)v["VideoId"]));
+		}, home);
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			string path = Application.persistentDataPath + "/Videos.JSON";
+			JsonNode list = JsonNode.Parse(File.ReadAllText(path));
+			list["Videos"].AsArray().RemoveAt(0);
+			File.WriteAllText(path, list.ToJsonString());
+			Enter();
+			Assert.Equal(new[] { "Server Video Three" }, Titles("Favorites"));
+			Assert.Equal(Faved, Fav(Tiles("Server Picks")[1]).GetComponent<Image>().sprite.name);
+			Assert.Equal(4, Saved().Count);
+		}, home);
+	}
+
+	// A tap plays the video through the player (the back logo is off meanwhile); at its normal end the Loader gives 7
+	// charms and the next video can play. A locked video's lock asks to buy it instead, and it cannot be favourited.
+	[Fact]
+	public void TapPlaysForSevenCharmsALockedVideoAsksToBuy() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		Enter();
+		Button logo = GameObject.Find("Canvas/Bar/Logo").GetComponent<Button>();
+		VideoItem[] picks = Tiles("Server Picks");
+		Engine.Tap(picks[0].gameObject);
+		Assert.Contains("[Log] UnityYoutubeBinding playing video srv-video-1", Steps.Log);
+		Assert.False(logo.enabled);
+		Engine.Step();
+		Assert.True(logo.enabled);
+		Assert.Equal("207", Label("Canvas/CommonPanel/Charms-TopLayer/CharmsText").text);
+		Tap(picks[1].gameObject);
+		Engine.Step();
+		Assert.Equal(214, PlayerPrefs.GetInt("Charms"));
+
+		object asked = null;
+		EventHandler.AddListener(EEventID.EVENT_VIDEO_PURCHASE_CLICK, d => asked = d);
+		picks[2].Locked = true;
+		Tap(picks[2].transform.FindChild("LockImage").gameObject);
+		Tap(Fav(picks[2]));
+		Assert.Same(picks[2].VideoInfo, asked);
+		Assert.Empty(Tiles("Favorites"));
+	});
+
+	// Escape and the back logo ask through the exit pop-up (swiping stops meanwhile); "No" stays, "Yes" turns back to the Hub.
+	[Fact]
+	public void EscapeAndTheBackLogoLeaveForTheHub() => Play.Run(() =>
+	{
+		Session s = Steps.ToHub();
+		Enter();
+		Engine.Run(1);
+		s.Do("key Escape");
+		Assert.True(Category.ScrollLock);
+		Tap("Canvas/ExitPopUp(Clone)/No");
+		Assert.False(Category.ScrollLock);
+		Engine.Step();
+		Tap("Canvas/Bar/Logo");
+		Tap("Canvas/ExitPopUp(Clone)/Yes");
+		Assert.True(Steps.Until("Hub", 10));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// The three tips come one after another once the player is idle (swiping is locked meanwhile; the back key closes a tip
+	// rather than leaving), then the swipe tutorial shows for 4.5 s. After a restart they do not come again.
+	[Fact]
+	public void TipsShowOnceThenTheSwipeTutorial()
+	{
+		string home = Play.NewHome();
+		Play.Run(() =>
+		{
+			Session s = Steps.ToHub();
+			Assert.True(Steps.Open("WatchVideo"));
+			Engine.Run(3);
+			Assert.Equal("Swipe to see more chapters.", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Assert.True(Category.ScrollLock);
+			s.Do("key Escape");
+			Assert.Equal("Tap to watch. Give favorites a thumbs up.", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Assert.Null(GameObject.Find("ExitPopUp(Clone)"));
+			Tap("Canvas/PopUp(Clone)/Close");
+			Assert.Equal("Win charms for watching videos!", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Tap("Canvas/PopUp(Clone)/Close");
+			Assert.False(Category.ScrollLock);
+			Assert.NotNull(GameObject.Find("Canvas/PanelMain/SwipeTutorial"));
+			Engine.Run(4.6f);
+			Assert.Null(GameObject.Find("Canvas/PanelMain/SwipeTutorial"));
+		}, home);
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			Assert.True(Steps.Open("WatchVideo"));
+			Engine.Run(3);
+			Assert.Null(GameObject.Find("PopUp(Clone)"));
+		}, home);
+	}
+}
