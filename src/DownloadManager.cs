@@ -355,8 +355,7 @@ class XThread
 
         System.Uri uri = new System.Uri(fileInfo.URL);
         System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(uri);
-        // Timeout covers getting the response, while ReadTimeout below limits each read of the
-        // body, in milliseconds.
+        // Timeout covers getting the response, in milliseconds.
         request.Timeout = 3000;
         try
         {
@@ -366,7 +365,6 @@ class XThread
             if ((int)response.StatusCode < 299 && (int)response.StatusCode >= 200)
             {
                 System.IO.Stream resStream = response.GetResponseStream();
-                resStream.ReadTimeout = 5000;
                 var fileStream = System.IO.File.Create(Path.Combine(fileInfo.FilePath, fileInfo.FileName));
                 var buffer = new byte[2048];
                 Debug.Log("Downloading" + uri.ToString());

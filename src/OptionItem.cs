@@ -129,10 +129,6 @@ public class OptionItem : MonoBehaviour
         {
             SetButtonInteractability(false);
         }
-        else
-        {
-            SetButtonInteractability(true);
-        }
        
     }
 

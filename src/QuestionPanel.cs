@@ -521,6 +521,7 @@ public class QuestionPanel : MonoBehaviour {
 				()=>
 				{
 					CurrentResult.SetActive(true);
+					CurrentWinner.SetActive(true);
 					BGParent.transform.parent.FindChild("PanelWithContent/QuizContainer").GetComponent<LayoutElement>().ignoreLayout = true;
 					if(WinnerParent.transform.parent.GetComponent<IgnoreRaycast>()!= null)
 					{

@@ -47,6 +47,9 @@ static class HubScene
 		Build.Button("SingleDoor", bg1, menu.OnClickSingleDoor, 700);
 		Build.Button("Logo", canvas, menu.OnClickLogo, 0, 650);
 		Common.Charms(canvas);
+		// PollTest: clears the cached poll votes and asks the bulletin board (its listener) to open the Poll.
+		Button pollTest = Build.Button("PollTest", canvas, null, 900, -650);
+		pollTest.onClick.AddListener(pollTest.gameObject.Add<PollTest>().OpenPoll);
 	}
 
 	static Transform Background(Transform content, string name, float x)

@@ -27,7 +27,8 @@ namespace UnityEngine
 			try
 			{
 				var uri = new Uri(url);
-				if (uri.IsFile) bytes = File.ReadAllBytes(uri.LocalPath);
+				// "file:///" + an absolute path gives four slashes, which the engine reads as that path.
+				if (uri.IsFile) bytes = File.ReadAllBytes("/" + Uri.UnescapeDataString(url.Substring(5)).TrimStart('/'));
 				else
 				{
 					var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, WebRedirect.Rewrite(uri));

@@ -1,0 +1,207 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PollTests
+{
+	const string Quiz = "Canvas/Poll/Content/BGPanel/PanelWithContent/QuizContainer/", Popup = "Canvas/GeneralPopUp(Clone)";
+
+	static GameObject Find(string path) => GameObject.Find(path);
+	static string Text(string path) => Find(path).GetComponent<Text>().text;
+	static string Option(int page, int i) => Quiz + "Options/OptionContainerPanel" + page + "/Option" + i;
+	static bool On(int page, int i) => Find(Option(page, i) + "/Button").GetComponent<Button>().interactable;
+	static string Cache => File.ReadAllText(Application.persistentDataPath + "/PollCache.JSON");
+	static void Tap(string path)
+	{
+		Assert.True(Find(path) != null, path);
+		Engine.Tap(Find(path));
+		Engine.Step();
+	}
+
+	// Hub -> Poll hotspot, then until the campaign is loaded and the first page is built.
+	static void ToPoll(bool fromStart = true)
+	{
+		if (fromStart)
+			Steps.ToHub();
+		Assert.True(Steps.Open("Poll"));
+		Assert.True(Engine.RunUntil(() => Find(Quiz + "Headers/HeaderTextPanel1") != null && Find(Popup) == null, 30));
+		Engine.Run(1);
+	}
+
+	// Taps an option's vote button and closes the thanks message.
+	static void Vote(int page, int i)
+	{
+		Tap(Option(page, i) + "/Button");
+		Tap(Popup + "/Ok");
+		Engine.Run(1.5f);
+	}
+
+	static void Swipe()
+	{
+		InputState.MouseDown(new Vector3(1500, 700, 0));
+		Engine.Step();
+		InputState.MouseUp(new Vector3(500, 700, 0));
+		Engine.Run(1);
+	}
+
+	static void Leave()
+	{
+		InputState.KeyDown(KeyCode.Escape);
+		Engine.Run(0.2f);
+		Tap("Canvas/ExitPopUp(Clone)/Yes");
+		Assert.True(Steps.Until("Hub", 10));
+	}
+
+	// The server's count for a choice (its poll is the choice id / 100).
+	static int Votes(int choice)
+	{
+		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/pollservice.example/polls/getpollvote";
+		string json = new HttpClient().PostAsync(url, new StringContent("{\"pollId\":" + choice / 100 + "}", Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result;
+		return (int)JsonNode.Parse(json)["Votes"].AsArray().First(v => (int)v["choiceID"] == choice)["votes"];
+	}
+
+	// The first poll: a page per question, the second waiting to the right; a swipe or the arrows move between them, wrapping
+	// around. The answers' pictures are fetched from the server.
+	[Fact]
+	public void LoadBuildsAPagePerQuestion() => Play.Run(() =>
+	{
+		ToPoll();
+		Assert.Equal(("Server Poll One", "Pick your favourites"), (Text(Quiz + "Headers/HeaderTextPanel1/TitleText"), Text(Quiz + "Headers/HeaderTextPanel1/Description")));
+		Assert.Equal("Which season do you like best?", Text(Quiz + "Questions/QuestionTextPanel1"));
+		Assert.Equal(new[] { "Spring", "Winter" }, new[] { 0, 1 }.Select(i => Text(Option(1, i) + "/Button/Text")));
+		Assert.Equal(2, Find(Quiz + "Questions").transform.childCount);
+		Transform page2 = Find(Quiz + "Questions/QuestionTextPanel2").transform;
+		Assert.Equal(2360, page2.localPosition.x);
+		Swipe();
+		Assert.Equal(0, page2.localPosition.x);
+		Assert.True(Find(Option(2, 0) + "/VideoIcon") != null && Find(Option(2, 1) + "/VideoIcon") == null);
+		Tap("Canvas/Poll/Content/BGPanel/HeaderBG/QuestionPanel/RightButton");
+		Engine.Run(1);
+		Assert.Equal(0, Find(Quiz + "Questions/QuestionTextPanel1").transform.localPosition.x);
+		Tap("Canvas/Poll/Content/BGPanel/HeaderBG/QuestionPanel/LeftButton");
+		Engine.Run(1);
+		Assert.Equal(0, page2.localPosition.x);
+		Assert.True(Engine.RunUntil(() => Find(Option(1, 0) + "/Image").GetComponent<Image>().sprite?.texture?.width == 320, 30));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// A vote: thanks, 7 charms, the options fade to the results (shares from the server's counts) and the winner; the choice
+	// waits in PollCache.JSON and is sent when the player leaves.
+	[Fact]
+	public void VoteShowsResultsAndIsSentOnLeaving() => Play.Run(() =>
+	{
+		ToPoll();
+		int spring = Votes(111), winter = Votes(112);
+		Tap(Option(1, 0) + "/Button");
+		Assert.Equal("Thanks for voting in Server Poll One!", Text(Popup + "/Cloud/Text"));
+		Assert.Equal("207", Text("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
+		Tap(Popup + "/Ok");
+		Engine.Run(1.5f);
+		Assert.Null(Find(Quiz + "Options/OptionContainerPanel1"));
+		Assert.Equal(1, Find(Quiz + "Results/ResultPanel1").GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(Math.Round(100.0 * spring / (spring + winter)) + "%", Text(Quiz + "Results/ResultPanel1/Result0/Percentage"));
+		Assert.Equal(("Blossoms", "The favourite so far"), (Text(Quiz + "WinnerArea/Winners/WinnerPanel1/Caption"), Text(Quiz + "WinnerArea/Winners/WinnerPanel1/WinnerText")));
+		Assert.Contains("\"SelectedChoice\":\"111\",\"Posted\":false", Cache);
+		Leave();
+		Assert.True(Engine.RunUntil(() => Cache.Contains("\"Posted\":true"), 10));
+		Assert.Equal(spring + 1, Votes(111));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Poll two allows two votes per question and keeps its results back (its options show the counts); the second vote is the
+	// last ("Vote_Limt_Reached" turns the question's buttons off). Poll three is locked: no button takes a vote.
+	[Fact]
+	public void VoteLimitsHold() => Play.Run(() =>
+	{
+		ToPoll();
+		Vote(1, 0);
+		Swipe();
+		Vote(2, 0);
+		Swipe();
+		Tap(Popup + "/Yes");
+		Engine.Run(1);
+		Assert.Equal(" Votes : " + Votes(211), Text(Option(1, 0) + "/VotePercentage"));
+		Tap(Option(1, 0) + "/Button");
+		Assert.Equal("Thanks for voting in Server Poll Two!", Text(Popup + "/Cloud/Text"));
+		Tap(Popup + "/Ok");
+		Assert.True(On(1, 0) && On(1, 1));
+		Vote(1, 1);
+		Assert.False(On(1, 0) || On(1, 1));
+		Assert.Equal("228", Text("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
+		Swipe();
+		Vote(2, 3);
+		Swipe();
+		Tap(Popup + "/Yes");
+		Engine.Run(1);
+		Assert.Equal("Server Poll Three", Text(Quiz + "Headers/HeaderTextPanel1/TitleText"));
+		Assert.False(On(1, 0) || On(1, 1));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Every question voted: the winner shows, and a swipe offers the next poll ("No" keeps browsing, "Yes" loads it).
+	[Fact]
+	public void EveryQuestionVotedOffersTheNextPoll() => Play.Run(() =>
+	{
+		ToPoll();
+		Vote(1, 1);
+		Swipe();
+		Vote(2, 2);
+		Assert.Equal("The favourite so far", Text(Quiz + "WinnerArea/Winners/WinnerPanel2/WinnerText"));
+		Swipe();
+		Assert.Equal("You voted on every question. See the next poll?", Text(Popup + "/Cloud/Text"));
+		Tap(Popup + "/No");
+		Swipe();
+		Assert.Equal(0, Find(Quiz + "Questions/QuestionTextPanel1").transform.localPosition.x);
+		Swipe();
+		Swipe();
+		Tap(Popup + "/Yes");
+		Engine.Run(1);
+		Assert.Equal(("Server Poll Two", "Which pet would you keep?"), (Text(Quiz + "Headers/HeaderTextPanel1/TitleText"), Text(Quiz + "Questions/QuestionTextPanel1")));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// A vote left unsent when the game closes is sent at the next start and stays remembered: the question takes no more votes.
+	// PollTest.OpenPoll clears the cache and asks the bulletin board to open the Poll, whose buttons are on again.
+	[Fact]
+	public void ChoicesSurviveARestartUntilPollTestClearsThem()
+	{
+		string home = Play.NewHome();
+		Play.Run(() => { ToPoll(); Tap(Option(1, 1) + "/Button"); }, home);
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			Assert.True(Engine.RunUntil(() => Cache.Contains("\"SelectedChoice\":\"112\",\"Posted\":true"), 10));
+			ToPoll(false);
+			Assert.False(On(1, 0) || On(1, 1));
+			Leave();
+			object asked = null;
+			EventHandler.AddListener(EEventID.EVENT_NAVIAGTE_FROM_BULLETIN, d => asked = d);
+			Tap("Canvas/PollTest");
+			Assert.Equal(EActivityType.EPoll, asked);
+			Assert.False(File.Exists(Application.persistentDataPath + "/PollCache.JSON"));
+			ToPoll(false);
+			Assert.True(On(1, 0) && On(1, 1));
+			Assert.Empty(Engine.Exceptions);
+		}, home);
+	}
+
+	// Server down: the poll screen says there is no poll, and its Ok leads back to the Hub.
+	[Fact]
+	public void OfflineSaysSoAndLeaves() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		Assert.True(Steps.Open("Poll"));
+		Assert.True(Engine.RunUntil(() => Find(Popup + "/Ok") != null, 10));
+		Assert.Equal("No poll right now. Come back soon!", Text(Popup + "/Cloud/Text"));
+		Tap(Popup + "/Ok");
+		Assert.True(Steps.Until("Hub", 10));
+		Assert.Empty(Engine.Exceptions);
+	}, serverUp: false);
+}
