@@ -93,4 +93,29 @@ public class BiosTests
 		Assert.True(!Active("Canvas/AboutMePanel") && Enabled(Scrap + "Photos"));
 		Assert.Empty(Engine.Exceptions);
 	});
+
+	// The gallery holds the character's photos, downloaded once it shows; a tapped photo comes forward over the overlay, a tap
+	// on the overlay puts it back. Leaving the scrapbook clears the gallery. A character without a bio video plays nothing.
+	[Fact]
+	public void GalleryZoomsTheTappedPhoto() => Play.Run(() =>
+	{
+		ToBios();
+		Open("YearOne/Royal", 0);
+		Tap(Scrap + "Movie", 1);
+		Assert.DoesNotContain(Steps.Log, l => l.Contains("playing video"));
+		Tap(Scrap + "Photos", 1.5f);
+		Transform[] photos = Children("Canvas/PhotoGallery/Grid-Left");
+		Assert.Equal(new[] { "L_srv_ada0", "L_srv_ada1" }, photos.Select(p => p.name));
+		Assert.True(Wait(() => photos.All(p => Downloaded(p, "Mask/Image"))));
+		Tap(photos[1].gameObject, 0.7f);
+		Assert.True(Active("Canvas/PhotoGallery/Overlay"));
+		Assert.Equal(new[] { "Grid-Left", "PhotoGallery" }, photos.Select(p => p.parent.name));
+		Assert.Equal(1.5f, photos[1].localScale.x);
+		Tap("Canvas/PhotoGallery/Overlay", 0.7f);
+		Assert.True(!Active("Canvas/PhotoGallery/Overlay") && photos[1].parent.name == "Grid-Left" && photos[1].localScale.x == 1);
+		Tap("Canvas/PhotoGallery/Logo", 1.5f);
+		Tap(Scrap + "Logo", 1.5f);
+		Assert.True(Active("Canvas/YearOne") && photos.All(p => p == null));
+		Assert.Empty(Engine.Exceptions);
+	});
 }
