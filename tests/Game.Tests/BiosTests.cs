@@ -18,12 +18,19 @@ public class BiosTests
 	// A downloaded picture is the server's 320-pixel-wide image (a placeholder is not).
 	static bool Downloaded(Transform t, string image) => t.FindChild(image).GetComponent<Image>().sprite.texture?.width == 320;
 	// The download threads take wall-clock time: let some pass between frames.
-	static bool Wait(Func<bool> done) => Engine.RunUntil(() => { Thread.Sleep(2); return done(); }, 30);
+	static bool Wait(Func<bool> done) => Engine.RunUntil(() => { Thread.Sleep(5); return done(); }, 60);
 	static void Tap(string path, float seconds = 0) => Tap(GameObject.Find(path), seconds);
 	static void Tap(GameObject go, float seconds)
 	{
 		Assert.NotNull(go);
 		Engine.Tap(go);
+		Engine.Step();
+		Engine.Run(seconds);
+	}
+
+	static void Key(float seconds)
+	{
+		InputState.KeyDown(KeyCode.Escape);
 		Engine.Step();
 		Engine.Run(seconds);
 	}
@@ -116,6 +123,109 @@ public class BiosTests
 		Tap("Canvas/PhotoGallery/Logo", 1.5f);
 		Tap(Scrap + "Logo", 1.5f);
 		Assert.True(Active("Canvas/YearOne") && photos.All(p => p == null));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// The movie ticket plays the character's bio video (the "Character Bio" category of the video list) in the player; its
+	// normal end pays 7 charms. Back flips to the yearbook, whose Back asks before turning the page to the Hub.
+	[Fact]
+	public void MovieTicketPlaysTheBioVideoAndBackLeadsToTheHub() => Play.Run(() =>
+	{
+		ToBios();
+		Open("YearOne/Royal", 1);
+		Tap(Scrap + "Movie", 1);
+		Assert.Contains("[Log] UnityYoutubeBinding playing video srv-bio-1", Steps.Log);
+		Assert.Equal(207, GameEconomyManager.Instance.Charms);
+		Tap(Scrap + "Logo", 1.5f);
+		Tap("Canvas/YearOne/Logo");
+		Tap("Canvas/ExitPopUp(Clone)/Yes");
+		Assert.True(Steps.Until("Hub", 10));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// First visit: after a second idle, the yearbook tip (b_01), then in a scrapbook its tip (b_02). Next start: neither.
+	[Fact]
+	public void BiosTipsShowOnce()
+	{
+		string home = Play.NewHome();
+		Play.Run(() =>
+		{
+			ToBios();
+			Assert.Equal("Who do you want to meet?", Text("Canvas/PopUp(Clone)/text_Body"));
+			Tap("Canvas/PopUp(Clone)/Close", 1.5f);
+			Assert.False(Active("Canvas/PopUp(Clone)"));
+			Open("YearOne/Royal", 0);
+			Engine.Run(1);
+			Assert.Equal("Tap any object to learn more.", Text("Canvas/PopUp(Clone)/text_Body"));
+			Tap("Canvas/PopUp(Clone)/Close", 1.5f);
+			Assert.False(Active("Canvas/PopUp(Clone)"));
+		}, home);
+		Play.Run(() =>
+		{
+			ToBios();
+			Open("YearOne/Royal", 0);
+			Engine.Run(2);
+			Assert.False(Active("Canvas/PopUp(Clone)"));
+		}, home);
+	}
+
+	// The back key closes what is open first (a tip, the card, About Me, a zoomed photo), else steps back one page:
+	// page two to one, gallery to scrapbook, scrapbook to yearbook; on page one it asks to leave.
+	[Fact]
+	public void BackKeyClosesWhatIsOpenThenStepsBack() => Play.Run(() =>
+	{
+		ToBios();
+		Key(0.5f);
+		Assert.True(!Active("Canvas/PopUp(Clone)") && !Active("Canvas/ExitPopUp(Clone)"));
+		Tap("Canvas/YearOne/Next", 1.5f);
+		Key(1.5f);
+		Assert.True(Active("Canvas/YearOne"));
+		Open("YearOne/Royal", 0);
+		Engine.Run(1);
+		Key(0.5f);
+		Assert.True(!Active("Canvas/PopUp(Clone)") && Active("Canvas/ScrapMain"));
+		Tap(Scrap + "TradingCard_Front", 0.7f);
+		Key(0.7f);
+		Assert.True(!Active("Canvas/CardPanel") && Active(Scrap + "TradingCard_Front"));
+		Tap(Scrap + "AboutMe", 2.5f);
+		Key(0.7f);
+		Assert.False(Active("Canvas/AboutMePanel"));
+		Tap(Scrap + "Photos", 1.5f);
+		Tap(Children("Canvas/PhotoGallery/Grid-Left")[0].gameObject, 0.7f);
+		Key(0.7f);
+		Assert.True(!Active("Canvas/PhotoGallery/Overlay") && Active("Canvas/PhotoGallery"));
+		Key(1.5f);
+		Assert.True(Active("Canvas/ScrapMain"));
+		Key(1.5f);
+		Assert.True(Active("Canvas/YearOne"));
+		Key(0.5f);
+		Assert.True(Active("Canvas/ExitPopUp(Clone)"));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Offline, the bundled list shows, and the movie ticket says there is no connection instead of playing.
+	[Fact]
+	public void OfflineTheMovieTicketSaysThereIsNoConnection() => Play.Run(() =>
+	{
+		ToBios();
+		Open("YearOne/Royal", 0);
+		Assert.Equal("Apple", Text(Scrap + "TradingCard_Front/Name"));
+		Tap(Scrap + "Movie");
+		Assert.Equal("No internet connection. Try again later.", Text("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
+		Assert.DoesNotContain(Steps.Log, l => l.Contains("playing video"));
+		Assert.Empty(Engine.Exceptions);
+	}, serverUp: false);
+
+	// The scrapbook's Videos button opens the character's own page of the videos.
+	[Fact]
+	public void ScrapbookOpensTheCharactersVideoPage() => Play.Run(() =>
+	{
+		ToBios(bundled: true);
+		Open("YearOne/Royal", 0);
+		Tap(Scrap + "Videos");
+		Assert.True(Steps.Until("WatchVideo", 30));
+		Engine.Run(2);
+		Assert.Equal(new[] { "APPLE WHITE" }, GameObject.Find("Canvas/PanelMain/Category/ScrollRect/Content/Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text));
 		Assert.Empty(Engine.Exceptions);
 	});
 }
