@@ -106,8 +106,9 @@ public class VideoTests
 		Assert.Empty(Engine.Exceptions);
 	});
 
-	// Favouriting fills the Favorites page and VideoData.JSON; unfavouriting (here on the Favorites page) takes it out and
-	// clears the tile it came from. After a restart whose list lost a video, the other favourite is still there.
+	// Favouriting fills the Favorites page (three in its header, then its set row) and VideoData.JSON; unfavouriting (here
+	// on the Favorites page) takes it out, moves the set row's first up into the header and clears the tile it came from.
+	// After a restart whose list lost a video, the other favourites are still there.
 	[Fact]
 	public void FavouritesAreSavedAndSurviveARestart()
 	{
@@ -117,14 +118,15 @@ public class VideoTests
 			Steps.ToHub();
 			Enter();
 			VideoItem[] picks = Tiles("Server Picks");
-			Tap(Fav(picks[0]));
-			Tap(Fav(picks[2]));
-			Assert.Equal(new[] { "Server Video One", "Server Video Three" }, Titles("Favorites"));
+			foreach (VideoItem tile in picks.Append(Tiles("Server Shorts")[0]))
+				Tap(Fav(tile));
+			Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three", "Server Short One" }, Titles("Favorites"));
 			Assert.Equal(Faved, Fav(picks[0]).GetComponent<Image>().sprite.name);
 			Tap(Fav(Tiles("Favorites")[0]));
-			Assert.Equal(new[] { "Server Video Three" }, Titles("Favorites"));
+			Assert.Equal(new[] { "Server Video Two", "Server Video Three", "Server Short One" }, Titles("Favorites"));
+			Assert.Equal(3, GameObject.Find(Content + "Header/Mask/Header_Favorites").transform.childCount);
 			Assert.NotEqual(Faved, Fav(picks[0]).GetComponent<Image>().sprite.name);
-			Assert.Equal(new[] { "srv-video-3" }, Saved().Where(v => (bool)v["Favourite"]).Select(v => (string)v["VideoId"]));
+			Assert.Equal(new[] { "srv-video-2", "srv-video-3", "srv-short-1" }, Saved().Where(v => (bool)v["Favourite"]).Select(v => (string)v["VideoId"]));
 		}, home);
 		Play.Run(() =>
 		{
@@ -134,8 +136,8 @@ public class VideoTests
 			list["Videos"].AsArray().RemoveAt(0);
 			File.WriteAllText(path, list.ToJsonString());
 			Enter();
-			Assert.Equal(new[] { "Server Video Three" }, Titles("Favorites"));
-			Assert.Equal(Faved, Fav(Tiles("Server Picks")[1]).GetComponent<Image>().sprite.name);
+			Assert.Equal(new[] { "Server Video Two", "Server Video Three", "Server Short One" }, Titles("Favorites"));
+			Assert.Equal(Faved, Fav(Tiles("Server Picks")[0]).GetComponent<Image>().sprite.name);
 			Assert.Equal(4, Saved().Count);
 		}, home);
 	}
