@@ -320,8 +320,11 @@ public class ScrapBookTransitions : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Opens the videos on the current character's own page.
+	/// </summary>
 	public void OnClickCharacterVideos()
-	{                                                   // Opens the character's own page of the videos
+	{
 		CharacterDataSet characters = new CharacterDataSet();
 		characters.LoadFromFile(Application.persistentDataPath + "/CharacterData.JSON");
 		PersistantInfo.g_ptrCharacterData = characters.m_pszCharacters.Find(pData => pData.m_sName == CurrentCharacterData.CharacterName);
