@@ -591,6 +591,8 @@ public class PollAPI
 			{
 				OnVoteResponseCompleted(RESULT_VOTE_COMMITED, string.Empty, string.Empty);
 			}
+			// delete local voting if there is no pending posting.
+			DeleteLocalVotes();
 			
 		}
 		// 401 : Unatuhorized access

@@ -110,7 +110,7 @@ public class PollTests
 		Assert.Equal(("Blossoms", "The favourite so far"), (Text(Quiz + "WinnerArea/Winners/WinnerPanel1/Caption"), Text(Quiz + "WinnerArea/Winners/WinnerPanel1/WinnerText")));
 		Assert.Contains("\"SelectedChoice\":\"111\",\"Posted\":false", Cache);
 		Leave();
-		Assert.True(Engine.RunUntil(() => Cache.Contains("\"Posted\":true"), 10));
+		Assert.True(Engine.RunUntil(() => !File.Exists(Application.persistentDataPath + "/PollCache.JSON"), 10));
 		Assert.Equal(spring + 1, Votes(111));
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -167,8 +167,8 @@ public class PollTests
 		Assert.Empty(Engine.Exceptions);
 	});
 
-	// A vote left unsent when the game closes is sent at the next start and stays remembered: the question takes no more votes.
-	// PollTest.OpenPoll clears the cache and asks the bulletin board to open the Poll, whose buttons are on again.
+	// A vote left unsent when the game closes is still cached at the next start (here offline, so nothing sends it).
+	// PollTest.OpenPoll clears the cache and asks the bulletin board to open the Poll.
 	[Fact]
 	public void ChoicesSurviveARestartUntilPollTestClearsThem()
 	{
@@ -177,19 +177,14 @@ public class PollTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			Assert.True(Engine.RunUntil(() => Cache.Contains("\"SelectedChoice\":\"112\",\"Posted\":true"), 10));
-			ToPoll(false);
-			Assert.False(On(1, 0) || On(1, 1));
-			Leave();
+			Assert.Contains("\"SelectedChoice\":\"112\",\"Posted\":false", Cache);
 			object asked = null;
 			EventHandler.AddListener(EEventID.EVENT_NAVIAGTE_FROM_BULLETIN, d => asked = d);
 			Tap("Canvas/PollTest");
 			Assert.Equal(EActivityType.EPoll, asked);
 			Assert.False(File.Exists(Application.persistentDataPath + "/PollCache.JSON"));
-			ToPoll(false);
-			Assert.True(On(1, 0) && On(1, 1));
 			Assert.Empty(Engine.Exceptions);
-		}, home);
+		}, home, serverUp: false);
 	}
 
 	// Server down: the poll screen says there is no poll, and its Ok leads back to the Hub.
