@@ -367,9 +367,9 @@ public class AndroidBilling : IBilling
             string[] pszArr = purchaseProduct.productId.Split('.');
             string Product = pszArr[pszArr.Length - 1];
 
-            if (PlayerPrefs.HasKey("PurchaseMask"))
+            if (SecurePlayerPrefs.HasKey("PurchaseMask"))
             {
-                int PurchaseMask = PlayerPrefs.GetInt("PurchaseMask");
+                int PurchaseMask = SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD);
                 switch (Product)
                 {
                     case "puzzle":

@@ -24,7 +24,7 @@ public class PuzzlePackList : MonoBehaviour, ISeralizable
         if(p != null)
         {
             p.Unlocked = true;
-            foreach (PuzzleData val in p.Puzzles)
+            foreach (PuzzleData val in p.Puzzles.ToArray())
             {
                 if((val.LockFlag & 2) == 2)
                 {

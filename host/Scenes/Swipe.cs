@@ -19,6 +19,8 @@ static class SwipeScene
 		loader.Add<StoreHandler>();
 		loader.Add<TutorialManager>();
 		loader.Add<ExitPopUpController>();
+		// The parental gate for every scene: its Update runs before the scenes' own, so they see g_bEscapeHandled.
+		loader.Add<ParentGateController>();
 		// The analytics clients are set up once and kept for the whole run.
 		loader.Add<MyUpsightPlugin>();
 		loader.Add<NewUpsightPlugin>();

@@ -10,7 +10,6 @@ namespace Prime31
 		public string productId;
 	}
 
-	// The stand-in store knows the products but gives no prices.
 	public class GoogleSkuInfo
 	{
 		public string productId, price, priceCurrencyCode;
@@ -34,9 +33,15 @@ namespace Prime31
 	public static class GoogleIAB
 	{
 		static readonly HashSet<string> paid = new HashSet<string>();
+		// The store's catalogue (last part of the product id, US cents): the packs; other products (the art packs) it
+		// does not list, so the game shows its own fallback price for them.
+		static readonly Dictionary<string, int> catalogue = new Dictionary<string, int>
+			{ ["storybook"] = 999, ["storybook2"] = 999, ["puzzle"] = 499, ["character"] = 499, ["character2"] = 499, ["mirror"] = 499, ["winterpack"] = 199 };
 
-		// For tests only: from now on this product is bought and owned.
-		public static void TestMarkPaid(string productId) { paid.Add(productId); }
+		// For tests only: from now on this product (its whole id, or the part after a '.') is bought and owned.
+		public static void TestMarkPaid(string product) { paid.Add(product); }
+
+		static bool Paid(string sku) { foreach (string p in paid) if (sku == p || sku.EndsWith("." + p)) return true; return false; }
 
 		public static void init(string publicKey)
 		{
@@ -50,16 +55,17 @@ namespace Prime31
 			var infos = new List<GoogleSkuInfo>();
 			foreach (string sku in skus)
 			{
-				infos.Add(new GoogleSkuInfo { productId = sku });
-				if (paid.Contains(sku)) purchases.Add(new GooglePurchase { productId = sku });
+				if (catalogue.TryGetValue(sku.Substring(sku.LastIndexOf('.') + 1), out int cents))
+					infos.Add(new GoogleSkuInfo { productId = sku, price = "$" + (cents / 100m).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), priceCurrencyCode = "USD", priceAmountMicros = cents * 10000L });
+				if (Paid(sku)) purchases.Add(new GooglePurchase { productId = sku });
 			}
 			GoogleIABManager.Inventory(purchases, infos);
 		}
 
 		public static void purchaseProduct(string sku)
 		{
-			Debug.Log("GoogleIAB.purchaseProduct " + sku + (paid.Contains(sku) ? ": paid" : ": not paid"));
-			if (paid.Contains(sku)) GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku });
+			Debug.Log("GoogleIAB.purchaseProduct " + sku + (Paid(sku) ? ": paid" : ": not paid"));
+			if (Paid(sku)) GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku });
 			else GoogleIABManager.PurchaseFailed("Purchase not completed", 1);
 		}
 	}
