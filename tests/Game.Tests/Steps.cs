@@ -1,5 +1,6 @@
 // Shared test steps: start the game and reach the Hub, open an activity from its Hub hotspot.
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -52,5 +53,19 @@ public static class Steps
 		}, seconds), "neither " + scene + " nor its missing line");
 		Engine.Step();
 		return Application.loadedLevelName == scene;
+	}
+
+	/// <summary>Answers the open parental gate: types its spelled-out number on the keypad (wrong in the first digit when right
+	/// is false) and submits.</summary>
+	public static void Gate(Session s, bool right = true)
+	{
+		const string gate = "Canvas/ParentGate(Clone)";
+		int[] digits = GameObject.Find(gate + "/MachineText").GetComponent<UnityEngine.UI.Text>().text.Split(new[] { ", ", " & " }, System.StringSplitOptions.None)
+			.Select(w => Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w)).ToArray();
+		if (!right)
+			digits[0] = digits[0] % 9 + 1;
+		foreach (int d in digits)
+			s.Do("tap " + gate + "/Keypad/" + d);
+		s.Do("tap " + gate + "/Submit");
 	}
 }

@@ -23,29 +23,17 @@ public class StoreTests
 	static bool Active(string path) => GameObject.Find(path) != null;
 	static string Label(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static int Mask() => SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD);
-	static JsonArray Saved(string file, string list) => JsonNode.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, file)))[list].AsArray();
+	static JsonNode Saved(string file) => JsonNode.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, file)));
 	static bool Bought(string product) => Steps.Log.Any(l => l.EndsWith("." + product + ": paid"));
 
-	// Types the gate's spelled-out number on its keypad (changed in its first digit when wrong) and submits.
-	static void Answer(Session s, bool right = true)
-	{
-		int[] digits = Label(Gate + "/MachineText").Split(new[] { ", ", " & " }, StringSplitOptions.None)
-			.Select(w => Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w)).ToArray();
-		if (!right)
-			digits[0] = digits[0] % 9 + 1;
-		foreach (int d in digits)
-			s.Do("tap " + Gate + "/Keypad/" + d);
-		s.Do("tap " + Gate + "/Submit");
-	}
-
 	// Job 1: each pack shows the billing stand-in's price (it lists the packs, not the art pack: the code's $3.99), in its tile and
-	// pop-up; an owned pack shows its tick instead; the pack the player came from is moved up under the banner and glows.
+	// pop-up; an owned pack (the save's mask) shows its tick instead; the pack the player came from (as an activity's store
+	// redirect sets it) is moved up under the banner and glows.
 	[Fact]
 	public void PacksShowTheirPricesTicksAndThePackThePlayerCameFrom() => Play.Run(() =>
 	{
 		SecurePlayerPrefs.SetInt("PurchaseMask", 32, Constant.PLAYERPREFPASSWORD);
-		Steps.ToHub();
-		PersistantInfo.IapType = "Puzzles";
+		PersistantInfo.IapType = "MoreCharacter";
 		Session s = ToStore();
 		Assert.Equal("$4.99", Label(Tiles + "Puzzles/Parent/Price/Text"));
 		Assert.Equal("$3.99", Label(Tiles + "ArtPack/Parent/Price/Text"));
@@ -58,8 +46,8 @@ public class StoreTests
 		Assert.True(Active(Tiles + "WinterPack/Parent/Tick"));
 		Assert.Contains("Parent [button off]", Session.Show(Tiles + "WinterPack"));
 		Transform content = GameObject.Find(Content).transform;
-		Assert.Equal("Puzzles", content.GetChild(1).name);
-		Assert.True(Active(Tiles + "Puzzles/Glow") && content.GetChild(1).GetComponent<Animator>().enabled);
+		Assert.Equal("MoreCharacter", content.GetChild(1).name);
+		Assert.True(Active(Tiles + "MoreCharacter/Glow") && content.GetChild(1).GetComponent<Animator>().enabled);
 		Assert.False(Active(Tiles + "Fashion/Glow"));
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -71,23 +59,23 @@ public class StoreTests
 	{
 		Session s = ToStore();
 		s.Do("tap " + Tiles + "Puzzles/Parent");
-		Answer(s, false);
+		Steps.Gate(s, false);
 		Assert.Equal("", Label(Gate + "/UserText"));
 		s.Do("tap " + Gate + "/Close");
 		Engine.Step();
 		Assert.False(Active(Gate));
 		s.Do("tap " + Tiles + "Puzzles/Parent");
 		s.Do("key Escape");
-		s.Do("wait 1");
+		s.Do("wait 3");
 		Assert.False(Active(Gate));
 		Assert.Equal("Store", Application.loadedLevelName);
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("purchaseProduct"));
 		s.Do("tap " + Tiles + "Puzzles/Parent");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.Contains(Steps.Log, l => l.EndsWith(".puzzle: not paid"));
 		Assert.False(Active(Gate));
 		Assert.Equal(0, Mask());
-		Assert.False((bool)JsonNode.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PuzzlePacks_2.JSON")))["Unlocked"]);
+		Assert.False((bool)Saved("PuzzlePacks_2.JSON")["Unlocked"]);
 		Assert.True(Active(Tiles + "Puzzles/Parent/Price"));
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -101,17 +89,16 @@ public class StoreTests
 		GoogleIAB.TestMarkPaid("storybook2");
 		GoogleIAB.TestMarkPaid("winterpack");
 		s.Do("tap " + Tiles + "StoryBook/Parent");
-		Answer(s);
+		Steps.Gate(s);
 		s.Do("tap " + Tiles + "WinterPack/Title");
 		s.Do("tap PurchasePopUp/Winter/Buy");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.True(Bought("storybook2") && Bought("winterpack"));
 		Assert.Equal(8 | 16 | 32, Mask());
-		JsonArray packs2 = (JsonArray)JsonNode.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PuzzlePacks_2.JSON")))["Puzzles"];
-		Assert.All(packs2, p => Assert.Equal(4, (int)p["LockFlag"]));
-		Assert.Equal(0f, Saved("DressUpData.JSON", "DressUpCollection").Where(i => new[] { 3, 158, 14, 15, 218 }.Contains((int)i["ID"])).Sum(i => (float)i["StoreCost"]));
-		Assert.All(Saved("DollData.JSON", "DollCollection"), d => Assert.False((bool)d["IsLocked"]));
-		Assert.All(Saved("MakeSceneData.JSON", "MakeSceneCollection"), m => Assert.Equal(0f, (float)m["StoreCost"]));
+		Assert.All(Saved("PuzzlePacks_2.JSON")["Puzzles"].AsArray(), p => Assert.Equal(4, (int)p["LockFlag"]));
+		Assert.Equal(0f, Saved("DressUpData.JSON")["DressUpCollection"].AsArray().Where(i => new[] { 3, 158, 14, 15, 218 }.Contains((int)i["ID"])).Sum(i => (float)i["StoreCost"]));
+		Assert.All(Saved("DollData.JSON")["DollCollection"].AsArray(), d => Assert.False((bool)d["IsLocked"]));
+		Assert.All(Saved("MakeSceneData.JSON")["MakeSceneCollection"].AsArray(), m => Assert.Equal(0f, (float)m["StoreCost"]));
 		Assert.False(Active("PurchasePopUp/Bg"));
 		foreach (string tile in new[] { "StoryBook", "Puzzles", "ArtPack", "WinterPack" })
 			Assert.True(Active(Tiles + tile + "/Parent/Tick") && !Active(Tiles + tile + "/Parent/Price"), tile);
@@ -139,11 +126,11 @@ public class StoreTests
 		Assert.Equal("$3.99", Label("PurchasePopUp/ArtPack/Image/Price"));
 		Assert.False(Active("PurchasePopUp/ArtPack/Discount"));
 		s.Do("tap PurchasePopUp/ArtPack/Buy");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.Contains(Steps.Log, l => l.EndsWith(".art: not paid"));
 		GoogleIAB.TestMarkPaid("art");
 		s.Do("tap " + Tiles + "ArtPack/Parent");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.True(Bought("art"));
 		Assert.Equal(16, Mask());
 		Assert.True(Active(Tiles + "ArtPack/Parent/Tick"));
@@ -162,13 +149,13 @@ public class StoreTests
 		s.Do("tap Canvas/Panel/Shop");
 		Assert.False(Active(Content));
 		Assert.Contains("Shop sprite=SpritesArt/Store/On", Session.Show("Canvas/Panel"));
-		Answer(s, false);
+		Steps.Gate(s, false);
 		s.Do("tap " + Gate + "/Close");
 		Assert.True(Active(Content));
 		Assert.Contains("Book sprite=SpritesArt/Store/On", Session.Show("Canvas/Panel"));
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("OpenURL"));
 		s.Do("tap Canvas/Panel/Shop");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.Contains(Steps.Log, l => l.StartsWith("[Log] Application.OpenURL: http"));
 		Assert.True(Active(Content));
 		Assert.False(Active(Gate));
@@ -190,7 +177,7 @@ public class StoreTests
 				Steps.ToHub();
 				Assert.Equal((int)AppContext.GetData("run") == 0, Steps.Log.Contains("[Log] User bought winter pack, but not updated in app"));
 				Assert.Equal(32, Mask());
-				Assert.True((bool)JsonNode.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PuzzlePacks_3.JSON")))["Unlocked"]);
+				Assert.True((bool)Saved("PuzzlePacks_3.JSON")["Unlocked"]);
 			}, home);
 		}
 	}
@@ -201,7 +188,9 @@ public class StoreTests
 	public void TheGateInTheHubLocksTheHubUntilClosed() => Play.Run(() =>
 	{
 		Session s = Steps.ToHub();
-		Engine.Run(2);
+		Engine.Run(3);
+		s.Do("tap PopUp(Clone)/Welcome/WelcomeClose");
+		s.Do("tap PopUp(Clone)/Close");
 		ParentGateInfo info = new ParentGateInfo { SuccessDelegate = () => Debug.Log("gate passed"), FailureDelegate = () => { } };
 		EventHandler.TriggerEvent(EEventID.EVENT_SHOW_PARENT_GATE, info);
 		Assert.Contains("HotSpot_Videos [button off]", Session.Show());
@@ -213,8 +202,10 @@ public class StoreTests
 		Assert.Contains("Shop [button]", Session.Show("Canvas/Shop"));
 		EventHandler.TriggerEvent(EEventID.EVENT_SHOW_PARENT_GATE, info);
 		Engine.Step();
-		Answer(s);
+		Steps.Gate(s);
 		Assert.Contains("[Log] gate passed", Steps.Log);
+		s.Do("key Escape");
+		Assert.True(Active("GeneralPopUp(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	});
 }
