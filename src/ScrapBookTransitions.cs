@@ -321,6 +321,18 @@ public class ScrapBookTransitions : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Opens the videos on the current character's own page.
+	/// </summary>
+	public void OnClickCharacterVideos()
+	{
+		CharacterDataSet characters = new CharacterDataSet();
+		characters.LoadFromFile(Application.persistentDataPath + "/CharacterData.JSON");
+		PersistantInfo.g_ptrCharacterData = characters.m_pszCharacters.Find(pData => pData.m_sName == CurrentCharacterData.CharacterName);
+		PersistantInfo.g_bLoadCharacterVideo = true;
+		MySceneManager.Instance.LoadLevelAsynchrounously("WatchVideo");
+	}
+
+	/// <summary>
 	/// This returns the card to the position and rotation saved in Start, and to unit scale, over
 	/// 0.5s. Vector3.Lerp clamps t to 1, so the last frame lands exactly on the target even if time
 	/// overshoots.
