@@ -366,7 +366,7 @@ class XThread
             if ((int)response.StatusCode < 299 && (int)response.StatusCode >= 200)
             {
                 System.IO.Stream resStream = response.GetResponseStream();
-                resStream.ReadTimeout = 5000;
+                if (resStream.CanTimeout) resStream.ReadTimeout = 5000;	// not every runtime's response stream has one
                 var fileStream = System.IO.File.Create(Path.Combine(fileInfo.FilePath, fileInfo.FileName));
                 var buffer = new byte[2048];
                 Debug.Log("Downloading" + uri.ToString());

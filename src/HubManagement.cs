@@ -188,13 +188,18 @@ public class HubManagement : MonoBehaviour {
 	{
 		if (Helper.CheckConnectivity()) {
             SoundManager.Instance.PlayClip("Sound/Tap", 1f, false);
-            // The tap sound plays only when connected. With no connection the click does nothing.
+            // The tap sound plays only when connected; with no connection a pop-up says so.
             if (BulletinManager.g_bCanShowBulletin) {
 				EventHandler.TriggerEvent(EEventID.EVENT_SHOW_BULLETIN, false);
             }
             else {
                 EventHandler.TriggerEvent(EEventID.EVENT_SHOW_BULLETIN_COMING_SOON, null);
             }
+        }
+        else {
+            GameObject PopObj = Instantiate(Resources.Load("Prefabs/GeneralPopUp")) as GameObject;
+            PopObj.transform.SetParent(transform.root, false);
+            PopObj.GetComponent<GeneralPopup>().ShowOkay(LocalizationManager.Instance.GetText("internet_connection"), null);
         }
 	}
 

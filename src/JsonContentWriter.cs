@@ -320,6 +320,7 @@ public class JsonContentWriter : MonoBehaviour {
 					jsonLink = "http://content.example/tr-tr/hubapp/ios/json/bulletinboard.json";
 					break;
 			        default:
+					switchString = "en";	// the English feed, under the name BulletinManager reads
 					jsonLink = "http://content.example/en-us/hubapp/ios/json/bulletinboard.json";
 					break;
 			}

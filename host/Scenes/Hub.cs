@@ -47,6 +47,7 @@ static class HubScene
 		Build.Button("SingleDoor", bg1, menu.OnClickSingleDoor, 700);
 		Build.Button("Logo", canvas, menu.OnClickLogo, 0, 650);
 		Common.Charms(canvas);
+		BulletinScene.Add(canvas);
 	}
 
 	static Transform Background(Transform content, string name, float x)

@@ -27,7 +27,8 @@ namespace UnityEngine
 			try
 			{
 				var uri = new Uri(url);
-				if (uri.IsFile) bytes = File.ReadAllBytes(uri.LocalPath);
+				// "file:///" + an absolute path gives four slashes, which .NET reads as a network share.
+				if (uri.IsFile) bytes = File.ReadAllBytes(uri.IsUnc ? "/" + uri.LocalPath.Replace('\\', '/').TrimStart('/') : uri.LocalPath);
 				else
 				{
 					var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, WebRedirect.Rewrite(uri));

@@ -63,13 +63,16 @@ public class HubTests
 	static void Key() { InputState.KeyDown(KeyCode.Escape); Engine.Step(); Engine.Step(); }
 
 	// Lets the page turn end (the logo waits for it), then closes the first visit's two dialogues: the welcome (h_05),
-	// then the videos hint (h_01) the camera looks at.
+	// then the videos hint (h_01) the camera looks at; and the bulletin board, which the welcome's close opens.
 	static void CloseTips()
 	{
 		Engine.Run(2);
 		Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
 		Tap("Canvas/PopUp(Clone)/Close");
 		Assert.False(Active("PopUp(Clone)"));
+		Engine.Run(0.3f);
+		Key();
+		Assert.False(Active("Canvas/Bulletin/Panel"));
 	}
 
 	// The logo opens the menu (hotspots, scroll and shop off) and closes it; the sound and music switches are saved and mute

@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BulletinTests
+{
+	const string Board = "Canvas/Bulletin/Panel", NoConnection = "No internet connection. Try again later.";
+	static bool Active(string path) => GameObject.Find(path) != null;
+	static void Tap(string path) { Assert.True(Active(path), path); Engine.Tap(GameObject.Find(path)); Engine.Step(); }
+	static void Key() { InputState.KeyDown(KeyCode.Escape); Engine.Step(); Engine.Step(); }
+	static string Label(string path) => GameObject.Find(path).GetComponent<Text>().text;
+	static Transform Card(int i) => GameObject.Find(Board + "/BoardPanel").transform.GetChild(i);
+	static void Picture(int i) { Engine.Tap(Card(i).Find("Frame/Mask/Picture").gameObject); Engine.Step(); }
+	static string[] Texts(int i) => new[] { "Title", "SubTitle", "Content" }.Select(c => Card(i).Find(c).GetComponent<Text>().text).ToArray();
+	// Where the cards stand and which dot is lit.
+	static (float, string) Page() => (GameObject.Find(Board + "/BoardPanel").transform.localPosition.x,
+		GameObject.Find(Board + "/DotPanel").transform.Cast<Transform>().Single(d => d.GetComponent<Image>().sprite.name == "Bulletin/DotOn").name);
+	static void Swipe(float dx) { InputState.MouseDown(new Vector3(1024, 700, 0)); Engine.Step(); InputState.MouseUp(new Vector3(1024 + dx, 700, 0)); Engine.Run(1); }
+
+	// Closes the first visit's welcome, which opens the board on its own 0.2 s later, and the videos tip (it would take Escape).
+	static void Welcome()
+	{
+		Engine.Run(2);
+		Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
+		Tap("Canvas/PopUp(Clone)/Close");
+		Engine.Run(0.3f);
+	}
+
+	// At the first start the board opens on its own once the welcome is closed: one card per entry of the downloaded feed,
+	// on its layout's board, with its texts. Swipes and dots page it; Escape (not asking to leave) and a card's Close shut it,
+	// back on the first card; the wall board opens it again at once.
+	[Fact]
+	public void BoardOpensAtStartUpPagesAndCloses() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		Welcome();
+		Button charms = GameObject.Find("Canvas/Charms-TopLayer/CharmsText").GetComponent<Button>();
+		Assert.True(Active(Board) && !charms.enabled && PlayerPrefs.GetString("Bulletin_type") == "auto");
+		Assert.Equal(new[] { "Board1(Clone)", "Board2(Clone)", "Board1(Clone)" }, GameObject.Find(Board + "/BoardPanel").transform.Cast<Transform>().Select(c => c.name));
+		Assert.Equal(new[] { "Server bulletin: news", "Read more", "Open the news page in the browser." }, Texts(1));
+		Assert.Equal((0f, "Dot1"), Page());
+		Swipe(-600);
+		Assert.Equal((-2048f, "Dot2"), Page());
+		Tap(Board + "/DotPanel/Dot3");
+		Engine.Run(1);
+		Swipe(-600);
+		Assert.Equal((-4096f, "Dot3"), Page());
+		Swipe(300);
+		Swipe(600);
+		Assert.Equal((-2048f, "Dot2"), Page());
+		Key();
+		Assert.False(Active(Board) || Active("Canvas/GeneralPopUp(Clone)"));
+		Assert.True(charms.enabled);
+		Tap("BulletinBoard");
+		Assert.True(Active(Board) && PlayerPrefs.GetString("Bulletin_type") == "manual");
+		Assert.Equal((0f, "Dot1"), Page());
+		Engine.Tap(Card(2).Find("Close").gameObject);
+		Engine.Step();
+		Assert.False(Active(Board));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// A saved feed that turns the board off (ShowBulletin "0", same date, so kept at the next start) opens nothing on its own;
+	// the wall board shows "coming soon" instead, which its Close and Escape shut.
+	[Fact]
+	public void AFeedThatTurnsTheBoardOffShowsComingSoon()
+	{
+		string home = Play.NewHome();
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			string feed = Application.persistentDataPath + "/BulletinInfoEn.JSON";
+			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"ShowBulletin\": \"1\"", "\"ShowBulletin\": \"0\""));
+		}, home);
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			Engine.Run(2);
+			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
+			Engine.Run(1);
+			Assert.False(Active(Board));
+			Tap("BulletinBoard");
+			Tap("Canvas/Bulletin/ComingSoon/Close");
+			Assert.False(Active("Canvas/Bulletin/ComingSoon"));
+			Tap("BulletinBoard");
+			Key();
+			Assert.False(Active("Canvas/Bulletin/ComingSoon") || Active(Board) || Active("Canvas/GeneralPopUp(Clone)"));
+			Assert.Empty(Engine.Exceptions);
+		}, home);
+	}
+
+	// With the server down the board still opens at start-up, from the shipped feed ("null" texts left empty); its video card
+	// and the wall board report that there is no connection.
+	[Fact]
+	public void WithNoConnectionTheBoardReportsIt() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		Welcome();
+		Assert.Equal(new[] { "Visit us", "", "Find more on our site." }, Texts(1));
+		Picture(2);
+		Assert.Equal(NoConnection, Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
+		Tap("Canvas/GeneralPopUp(Clone)/Ok");
+		Key();
+		Assert.False(Active(Board));
+		Tap("BulletinBoard");
+		Assert.Equal(NoConnection, Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
+		Assert.False(Active(Board));
+		Assert.Empty(Engine.Exceptions);
+	}, serverUp: false);
+
+	// A Url card opens its page and a VideoId card plays its video, each closing the board; a Scene card ("poll") closes it
+	// and turns the page to that activity as its hotspot does.
+	[Fact]
+	public void ACardOpensItsPagePlaysItsVideoOrGoesToItsActivity() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		Welcome();
+		Picture(1);
+		Assert.Contains("[Log] Application.OpenURL: http://www.example.com/stand-in-news", Steps.Log);
+		Assert.False(Active(Board));
+		Tap("BulletinBoard");
+		Picture(2);
+		Assert.Contains("[Log] UnityYoutubeBinding playing video srv-bulletin-video", Steps.Log);
+		Assert.False(Active(Board));
+		Tap("BulletinBoard");
+		Assert.Empty(Engine.Exceptions);
+		Picture(0);
+		Assert.False(Active(Board));
+		Steps.Until("Poll", 30);
+		Assert.Equal(("Loading", EActivityType.EPoll), (Steps.Visited[3], HotSpots.ActivityType));
+	});
+
+	// A device language the game lacks still shows the downloaded (English) feed.
+	[Fact]
+	public void ALanguageTheGameLacksShowsTheDownloadedFeed() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		Welcome();
+		Assert.Equal("Server bulletin: vote now", Texts(0)[0]);
+	}, language: "Japanese");
+
+	// Thumbnails come from the server into BulletinImages/ and, at the next start, from there. The Loader's download queue
+	// takes the first request at once, then the high queue, then the rest by priority; FileDownloadStatus.JSON keeps what is
+	// done across starts, and a tag's files can be flushed.
+	[Fact]
+	public void ThumbnailsAndDownloadsAreKeptForTheNextStart()
+	{
+		string home = Play.NewHome();
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			Welcome();
+			string dir = Application.persistentDataPath;
+			Image picture = Card(0).Find("Frame/Mask/Picture").GetComponent<Image>();
+			Assert.True(picture.sprite.texture.width == 320 && picture.color == Color.white && !Active(Board + "/BoardPanel/Board1(Clone)/Frame/Mask/Picture/Text"));
+			Assert.Equal(new[] { "srv-news.png", "srv-poll.png", "srv-video.png" }, Directory.GetFiles(dir + "/BulletinImages").Select(Path.GetFileName).OrderBy(f => f));
+			File.WriteAllBytes(dir + "/BulletinImages/srv-poll.png", new Texture2D(4, 4).EncodeToPNG());
+
+			DownloadManager dm = GameObject.Find("Loader").GetComponent<DownloadManager>();
+			List<string> order = new List<string>();
+			System.Action<string, string> done = (path, name) => order.Add(name);
+			dm.DownloadFile("http://hubapp.example/a.png", dir, "a.png", QueuePriority.High, done);
+			dm.DownloadFile("http://hubapp.example/b.png", dir, "b.png", "photos", QueuePriority.High, done);
+			dm.DownloadFile("http://hubapp.example/c.png", dir, "c.png", QueuePriority.VeryHigh, done);
+			dm.DownloadFile("http://hubapp.example/d.png", dir, "d.png", QueuePriority.High, done, DownloadPriority.High);
+			// The downloads run on a thread: frames until they are all done, in real time.
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => { Engine.Step(); return order.Count == 4; }, 10000));
+			Assert.Equal(new[] { "a.png", "d.png", "c.png", "b.png" }, order);
+			Assert.True(File.Exists(dir + "/c.png") && dm.VerifyFile("c.png") && !dm.VerifyFile("e.png"));
+		}, home);
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			Engine.Run(2);
+			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
+			Engine.Run(0.3f);
+			Assert.Equal(4, Card(0).Find("Frame/Mask/Picture").GetComponent<Image>().sprite.texture.width);
+			Assert.Contains("[Log] image exists, will not save", Steps.Log);
+			DownloadManager dm = GameObject.Find("Loader").GetComponent<DownloadManager>();
+			Assert.True(dm.VerifyFile("a.png") && dm.VerifyFile("b.png"));
+			dm.FlushFiles("photos");
+			Assert.False(dm.VerifyFile("b.png") || File.Exists(Application.persistentDataPath + "/b.png"));
+			Assert.DoesNotContain("b.png", File.ReadAllText(Application.persistentDataPath + "/FileDownloadStatus.JSON"));
+			Assert.Empty(Engine.Exceptions);
+		}, home);
+	}
+}
