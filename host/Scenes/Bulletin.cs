@@ -5,11 +5,11 @@ using UnityEngine.UI;
 static class BulletinScene
 {
 	/// <summary>Canvas/Bulletin (BulletinManager and the HotSpots its Scene cards go through): Panel (BoardPanel, DotPanel),
-	/// ComingSoon (Close); and Content/HubBg_02/BulletinBoard, the wall board (HubManagement.OnClickBulletinBoard).</summary>
+	/// ComingSoon (Close); and the wall board Content/HubBg_02/HotSpot_BulletinBoard (HubManagement.OnClickBulletinBoard).</summary>
 	public static void Add(Transform canvas)
 	{
 		Transform content = canvas.Find("Hub_Panel/Content");
-		Build.Button("BulletinBoard", content.Find("HubBg_02"), content.GetComponent<HubManagement>().OnClickBulletinBoard, 750, 200);
+		Build.Button("HotSpot_BulletinBoard", content.Find("HubBg_02"), content.GetComponent<HubManagement>().OnClickBulletinBoard, 750, 200);
 		GameObject go = Build.Go("Bulletin", canvas);
 		go.Add<HotSpots>();
 		BulletinManager board = go.Add<BulletinManager>("m_ptrCharmButton", canvas.Find("Charms-TopLayer/CharmsText").GetComponent<Button>(),

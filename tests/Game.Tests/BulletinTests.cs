@@ -37,6 +37,7 @@ public class BulletinTests
 	public void BoardOpensAtStartUpPagesAndCloses() => Play.Run(() =>
 	{
 		Steps.ToHub();
+		Assert.False(Active(Board));
 		Welcome();
 		Button charms = GameObject.Find("Canvas/Charms-TopLayer/CharmsText").GetComponent<Button>();
 		Assert.True(Active(Board) && !charms.enabled && PlayerPrefs.GetString("Bulletin_type") == "auto");
@@ -55,7 +56,7 @@ public class BulletinTests
 		Key();
 		Assert.False(Active(Board) || Active("Canvas/GeneralPopUp(Clone)"));
 		Assert.True(charms.enabled);
-		Tap("BulletinBoard");
+		Tap("HotSpot_BulletinBoard");
 		Assert.True(Active(Board) && PlayerPrefs.GetString("Bulletin_type") == "manual");
 		Assert.Equal((0f, "Dot1"), Page());
 		Engine.Tap(Card(2).Find("Close").gameObject);
@@ -83,10 +84,10 @@ public class BulletinTests
 			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
 			Engine.Run(1);
 			Assert.False(Active(Board));
-			Tap("BulletinBoard");
+			Tap("HotSpot_BulletinBoard");
 			Tap("Canvas/Bulletin/ComingSoon/Close");
 			Assert.False(Active("Canvas/Bulletin/ComingSoon"));
-			Tap("BulletinBoard");
+			Tap("HotSpot_BulletinBoard");
 			Key();
 			Assert.False(Active("Canvas/Bulletin/ComingSoon") || Active(Board) || Active("Canvas/GeneralPopUp(Clone)"));
 			Assert.Empty(Engine.Exceptions);
@@ -106,7 +107,7 @@ public class BulletinTests
 		Tap("Canvas/GeneralPopUp(Clone)/Ok");
 		Key();
 		Assert.False(Active(Board));
-		Tap("BulletinBoard");
+		Tap("HotSpot_BulletinBoard");
 		Assert.Equal(NoConnection, Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Assert.False(Active(Board));
 		Assert.Empty(Engine.Exceptions);
@@ -122,11 +123,11 @@ public class BulletinTests
 		Picture(1);
 		Assert.Contains("[Log] Application.OpenURL: http://www.example.com/stand-in-news", Steps.Log);
 		Assert.False(Active(Board));
-		Tap("BulletinBoard");
+		Tap("HotSpot_BulletinBoard");
 		Picture(2);
 		Assert.Contains("[Log] UnityYoutubeBinding playing video srv-bulletin-video", Steps.Log);
 		Assert.False(Active(Board));
-		Tap("BulletinBoard");
+		Tap("HotSpot_BulletinBoard");
 		Assert.Empty(Engine.Exceptions);
 		Picture(0);
 		Assert.False(Active(Board));
