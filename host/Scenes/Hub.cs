@@ -50,6 +50,7 @@ static class HubScene
 		// PollTest: clears the cached poll votes and asks the bulletin board (its listener) to open the Poll.
 		Button pollTest = Build.Button("PollTest", canvas, null, 900, -650);
 		pollTest.onClick.AddListener(pollTest.gameObject.Add<PollTest>().OpenPoll);
+		BulletinScene.Add(canvas);
 	}
 
 	static Transform Background(Transform content, string name, float x)
