@@ -180,6 +180,7 @@ public class DollItem : MonoBehaviour
 		transform.parent.GetComponent<DollManager>().DisableSpine();
 		// Kept for RedirectToStore, which picks the store page from this value.
 		purchaseType = IAPtype;
+		EventHandler.TriggerEvent(EEventID.EVENT_PURCHASE_OVERLAY, IAPtype);
 		GameObject panel = Instantiate(Resources.Load("Prefabs/GeneralPopUp")) as GameObject;
 		panel.transform.SetParent(transform.root, false);
 		panel.transform.localPosition = Vector3.zero;

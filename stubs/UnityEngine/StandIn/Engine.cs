@@ -273,6 +273,7 @@ namespace StandIn
 		internal static void Message(Component c, string name, params object[] args)
 		{
 			var m = Method(c.GetType(), name, args.Length);
+			if (m == null && args.Length > 0 && (m = Method(c.GetType(), name, 0)) != null) args = new object[0];	// a message may omit its parameter
 			if (m != null && Call(c, m, args) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, null);
 		}
 		internal static object Invoke(Object target, string name, object arg, out bool found)
