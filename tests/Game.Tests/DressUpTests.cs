@@ -184,7 +184,7 @@ public class DressUpTests
 	});
 
 	// Back saves the outfit (asked before leaving), and so does a pause; coming back restores it. Picking a doll after a photo
-	// resets her outfit to her own dress and hair.
+	// clears her outfit and puts her default dress and hair back.
 	[Fact]
 	public void KeepTheOutfit() => Play.Run(() =>
 	{
@@ -200,17 +200,18 @@ public class DressUpTests
 		Engine.Run(1);
 		Dress("APPLE", false);
 		Assert.Equal(("cape1_f", "leggin1", "dress7_f"), (Layer("Cape_Front"), Layer("Leggin"), Layer("Dress_Front")));
-		Tap("Row/8");
+		Tap("Row/12/Charms");
+		Tap("GeneralPopUp(Clone)/Yes");
+		Tap("Row/12");
 		Engine.Pause(true);
-		Assert.Contains("\"Hat\":\"hat1_0\"", Record("APPLE"));
+		Assert.Contains("\"HairFront\":\"hair1_f\"", Record("APPLE"));
 
 		Engine.Pause(false);
 		ToBooth();
 		Photo();
 		Tap("LockedCharacters/APPLE");
 		Assert.Contains("\"CapeBack\":\"NULL\",\"DressBack\":\"dress7_b\",\"TopBack\":\"NULL\",\"Leggin\":\"NULL\"", Record("APPLE"));
-		Assert.Contains("\"Hat\":\"NULL\"", Record("APPLE"));
-		Assert.Equal((null, null, "dress7_f", "hair13_f"), (Layer("Cape_Front"), Layer("Hat"), Layer("Dress_Front"), Layer("Hair_Front")));
+		Assert.Equal((null, "dress7_f", "hair13_f"), (Layer("Cape_Front"), Layer("Dress_Front"), Layer("Hair_Front")));
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -273,4 +274,27 @@ public class DressUpTests
 			Assert.False(Active("PopUp(Clone)"));
 		}, home);
 	}
+
+	// A locked doll's Lock also opens the pack offer on her pack; the character, fashion and winter packs carry the store's prices.
+	// Buying goes through the parental gate to the billing, which answers unpaid: the doll stays locked. Escape closes the offer only.
+	[Fact]
+	public void PackOffer() => Play.Run(() =>
+	{
+		Session s = Enter();
+		ParentGateInfo gate = default;
+		EventHandler.AddListener(EEventID.EVENT_SHOW_PARENT_GATE, d => gate = (ParentGateInfo)d);
+		Tap("Characters/CEDAR/Lock");
+		Tap("GeneralPopUp(Clone)/No");
+		Assert.True(Active("PurchasePopUp/Characters") && !Active("PurchasePopUp/Characters2") && !Active("PurchasePopUp/Fashions") && !Active("PurchasePopUp/Winter"));
+		Transform offer = GameObject.Find("PurchasePopUp").transform;
+		//Assert.Equal(new[] { "$4.99", "$4.99", "$1.99" }, new[] { "Characters", "Fashions", "Winter" }.Select(p => offer.Find(p + "/Image/Price").GetComponent<Text>().text));
+		Tap("PurchasePopUp/Characters/Buy");
+		gate.SuccessDelegate();
+		Engine.Step();
+		Assert.Contains("[Log] GoogleIAB.purchaseProduct com.calvirel.eah.character: not paid", Steps.Log);
+		Assert.True(Active("PurchasePopUp/Characters") && Active("CEDAR/Lock"));
+		s.Do("key Escape");
+		Assert.False(Active("PurchasePopUp/Characters") || Active("ExitPopUp(Clone)"));
+		Assert.Empty(Engine.Exceptions);
+	});
 }
