@@ -1,6 +1,7 @@
 // The dress-up: the doll choice (MirrorPanel: DollManager and the dolls), the dressing room (DressUpPanel: Avatar, the shelves of
 // HorizontalScroll, the photo booth PhotoShoot), the pack offer (PurchasePopUp), the photo's reset pop-up and the swipe hint (GhostHand).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -111,7 +112,7 @@ static class DressUpScene
 			"MultipleImageItems", Sprites(new[] { "cape1_b", "cape1_f", "cape2_b", "cape2_f", "shoe1_0", "shoe2_0", "shoe3_0", "hat1_0" }));
 	}
 
-	static System.Collections.Generic.List<Sprite> Sprites(System.Collections.Generic.IEnumerable<string> names) => names.Select(Resources.Load<Sprite>).ToList();
+	static List<Sprite> Sprites(IEnumerable<string> names) => names.Select(Resources.Load<Sprite>).ToList();
 
 	// A shelf with its parts: each part path/Scroll/Content (ItemArrangement) holds a row of slots named by item id. Kind: 0 the slot
 	// is the item (button), 1 the item is the slot's "Image" (button: skirts, leggins), 2 the slot is the button and its "Image"

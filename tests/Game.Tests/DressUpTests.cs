@@ -41,7 +41,7 @@ public class DressUpTests
 		return s;
 	}
 
-	// Taps a free doll and waits for the dressing room; the first time closes the shelf tip and lets the swipe hint play.
+	// Taps a free doll and waits for the dressing room; the first time closes the shelf tip and lets the swipe hint play out.
 	static void Dress(string doll = "APPLE", bool tip = true)
 	{
 		Tap("Characters/" + doll);
@@ -49,7 +49,9 @@ public class DressUpTests
 		if (tip)
 		{
 			Tip("Tap to try anything on.");
+			Assert.True(Active("SwipeTutorial/Horizontal"));
 			Engine.Run(2);
+			Assert.False(Active("Canvas/SwipeTutorial"));
 		}
 	}
 
@@ -85,7 +87,7 @@ public class DressUpTests
 	}
 
 	// The dolls show their lock state; a free doll walks to the mirror and the dressing room opens with her own defaults.
-	// A locked doll asks to go to the Store; "Yes" turns the page to the Store's character page.
+	// A locked doll asks to go to the Store; "Yes" turns the page to the Store, its character pack glowing.
 	[Fact]
 	public void ChooseADoll()
 	{
@@ -105,9 +107,7 @@ public class DressUpTests
 			Tap("Characters/CEDAR/Lock");
 			Assert.Equal("Go to the store?", Text("GeneralPopUp(Clone)/Cloud/Text"));
 			Tap("GeneralPopUp(Clone)/Yes");
-			Steps.Until("Store", 10);
-			Assert.Equal(new[] { "DressUp", "Loading" }, Steps.Visited.Skip(4).Take(2));
-			Assert.Equal("Characters", PersistantInfo.IapType);
+			Assert.True(Steps.Until("Store", 10) && Active("Content/Characters/Glow"));
 		});
 	}
 
@@ -152,7 +152,7 @@ public class DressUpTests
 	});
 
 	// A charm item asks to spend its charms: bought (saved, the tag gone, the item wearable) when there are enough, refused with a
-	// notice that holds the shelves when not. A store item asks to go to the Store and opens its pack page, saving the outfit first.
+	// notice that holds the shelves when not. A store item asks to go to the Store, its pack glowing, saving the outfit first.
 	[Fact]
 	public void PayForItems() => Play.Run(() =>
 	{
@@ -178,8 +178,7 @@ public class DressUpTests
 		Tap("Row/3/Store");
 		Assert.Equal("Go to the store?", Text("GeneralPopUp(Clone)/Cloud/Text"));
 		Tap("GeneralPopUp(Clone)/Yes");
-		Steps.Until("Store", 10);
-		Assert.Equal("Fashion", PersistantInfo.IapType);
+		Assert.True(Steps.Until("Store", 10) && Active("Content/Fashion/Glow"));
 		Assert.Contains("dress1_f", Record("APPLE"));
 	});
 
@@ -254,12 +253,7 @@ public class DressUpTests
 		Play.Run(() =>
 		{
 			Enter();
-			Tap("Characters/APPLE");
-			Engine.Run(5);
-			Tap("Canvas/PopUp(Clone)/Close");
-			Assert.True(Active("SwipeTutorial/Horizontal"));
-			Engine.Run(2);
-			Assert.False(Active("Canvas/SwipeTutorial"));
+			Dress();
 			ToBooth();
 			Assert.Equal(1, PlayerPrefs.GetInt("PhotoTutorialCompleted"));
 		}, home);
@@ -281,16 +275,15 @@ public class DressUpTests
 	public void PackOffer() => Play.Run(() =>
 	{
 		Session s = Enter();
-		ParentGateInfo gate = default;
-		EventHandler.AddListener(EEventID.EVENT_SHOW_PARENT_GATE, d => gate = (ParentGateInfo)d);
 		Tap("Characters/CEDAR/Lock");
 		Tap("GeneralPopUp(Clone)/No");
 		Assert.True(Active("PurchasePopUp/Characters") && !Active("PurchasePopUp/Characters2") && !Active("PurchasePopUp/Fashions") && !Active("PurchasePopUp/Winter"));
 		Transform offer = GameObject.Find("PurchasePopUp").transform;
-		//Assert.Equal(new[] { "$4.99", "$4.99", "$1.99" }, new[] { "Characters", "Fashions", "Winter" }.Select(p => offer.Find(p + "/Image/Price").GetComponent<Text>().text));
+		Assert.Equal(new[] { "$4.99", "$4.99", "$1.99" }, new[] { "Characters", "Fashions", "Winter" }.Select(p => offer.Find(p + "/Image/Price").GetComponent<Text>().text));
 		Tap("PurchasePopUp/Characters/Buy");
-		gate.SuccessDelegate();
-		Engine.Step();
+		foreach (string w in Text("ParentGate(Clone)/MachineText").Split(new[] { ", ", " & " }, System.StringSplitOptions.None))
+			Tap("ParentGate(Clone)/Keypad/" + Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w));
+		Tap("ParentGate(Clone)/Submit");
 		Assert.Contains("[Log] GoogleIAB.purchaseProduct com.calvirel.eah.character: not paid", Steps.Log);
 		Assert.True(Active("PurchasePopUp/Characters") && Active("CEDAR/Lock"));
 		s.Do("key Escape");
