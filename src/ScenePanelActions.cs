@@ -391,13 +391,11 @@ public class ScenePanelActions : MonoBehaviour
         // Swipes are ignored while the purchase dialogue is open.
         if(!MakeScenePurchaseDialogue.g_bMASPurchaseOpen)
         {
-            if (Input.GetMouseButton(0))
+            if (Input.GetMouseButtonDown(0))
             {
                 if (!PlacableObject.m_bIsDragged)
                 {
                     m_bIsSwipeStarted = true;
-                    // The start point is taken on every held frame, so it ends as the position on
-                    // the last held frame, not where the press began.
                     m_fDragStartPos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
                 }
                 else
@@ -453,6 +451,7 @@ public class ScenePanelActions : MonoBehaviour
     {
         SoundManager.Instance.PlayClip("Sound/Tap", 1.0f, false);
         m_ptrConfirmationPopUp.SetActive(false);
+        m_fXDeltaPos = 0;
         transform.parent.GetComponent<PhotoCapture>().HandleParticles(true);
     }
 

@@ -60,6 +60,7 @@ namespace StandIn
 			time += FrameStep * Time.timeScale;
 			realTime += FrameStep;
 			InputState.Begin();
+			Press();
 			for (bool any = true; any;)
 			{
 				any = false;
@@ -322,6 +323,20 @@ namespace StandIn
 			ev.position = start + delta; ev.delta = delta;
 			Bubble<IDragHandler>(go, h => h.OnDrag(ev));
 			Bubble<IEndDragHandler>(go, h => h.OnEndDrag(ev));
+		}
+		// The raw pointer's press and release reach the collider under it, as the engine's mouse events and physics raycaster do.
+		static GameObject pressed;
+		static void Press()
+		{
+			if (!(InputState.down || InputState.up) || !(Camera.main is Camera c)) return;
+			Vector3 o = c.ScreenToWorldPoint(InputState.pos);
+			GameObject hit = Physics.Raycast(new Vector3(o.x, o.y, c.transform.position.z), Vector3.forward, out var h) ? h.collider.gameObject : null;
+			var ev = new PointerEventData { position = InputState.pos, pointerEnter = hit };
+			if (InputState.down && (pressed = hit) != null) { Bubble<IPointerDownHandler>(hit, x => x.OnPointerDown(ev)); Mouse(hit, "OnMouseDown"); }
+			if (!InputState.up || pressed == null) return;
+			Bubble<IPointerUpHandler>(pressed, x => x.OnPointerUp(ev));
+			if (pressed == hit) Mouse(hit, "OnMouseUpAsButton");
+			pressed = null;
 		}
 		static void Mouse(GameObject go, string name)
 		{
