@@ -162,8 +162,7 @@ public class ScenePanelActions : MonoBehaviour
         if ((string)data == "winter")
         {
             transform.parent.FindChild("Camera").GetComponent<Button>().enabled = true;
-            // Called again after a purchase, so m_pszPictures gets every picture appended a second
-            // time and its Count doubles.
+            m_pszPictures.Clear();
             ArrangePictures();
             CameraActivation(true);
         }

@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using Prime31;
 using Xunit;
 
 public class MakeASceneTests
@@ -188,12 +189,42 @@ public class MakeASceneTests
 		Assert.True(MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
 		Assert.Equal(GameObject.Find("Loader").GetComponent<StoreHandler>().GetFormattedPriceFor("winterpack", "$1.99"), GameObject.Find("Canvas/PurchasePopUp/IAPBundle/Image/Price").GetComponent<Text>().text);
 		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Buy");
-		s.Do("wait 1");
-		Assert.Equal("winterpack", StoreHandler.PData.PurchaseID);
+		Answer(s);
+		Assert.Contains(Steps.Log, l => l.EndsWith(".winterpack: not paid"));
 		Assert.Equal(0, SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD) & 32);
+		Assert.True(Active(Pictures + "Content/SUGAR/Lock") && MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
 		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Close");
 		Assert.False(Active("Canvas/PurchasePopUp/IAPBundle") || MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
 	});
+
+	// Bought in the scene (the test marks it paid), the pack closes the offer and opens the winter backgrounds and stickers at
+	// once; the strip still ends at COOKIE.
+	[Fact]
+	public void WinterPackBoughtInTheSceneOpensItAtOnce() => Play.Run(() =>
+	{
+		Session s = Enter();
+		Arrow(s, "Right", 7);
+		GoogleIAB.TestMarkPaid("winterpack");
+		s.Do("tap " + Items + "Mask/Content/SUGAR_ob_1/Store");
+		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Buy");
+		Answer(s);
+		Assert.False(MakeScenePurchaseDialogue.g_bMASPurchaseOpen || Active(Pictures + "Content/SUGAR/Lock"));
+		Assert.True(GameObject.Find("Canvas/Camera").GetComponent<Button>().enabled);
+		Arrow(s, "Right", 2);
+		Assert.Equal("COOKIE", ScenePanelActions.g_bCurrentSceneName);
+		Assert.False(Active("Canvas/PicturePanel/RightArrow"));
+		Place(s, "COOKIE_char_1");
+		Assert.Equal(1, Placed());
+	});
+
+	// Types the parental gate's spelled-out number on its keypad and submits.
+	static void Answer(Session s)
+	{
+		const string gate = "Canvas/ParentGate(Clone)/";
+		foreach (string w in GameObject.Find(gate + "MachineText").GetComponent<Text>().text.Split(new[] { ", ", " & " }, System.StringSplitOptions.None))
+			s.Do("tap " + gate + "Keypad/" + Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w));
+		s.Do("tap " + gate + "Submit");
+	}
 
 	// The camera hides the interface, writes a screenshot and shows the preview; closing it gives 3 charms when the scene
 	// holds something, none when it is empty.
