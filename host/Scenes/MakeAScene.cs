@@ -14,7 +14,7 @@ static class MakeAScene
 		Transform canvas = Build.Canvas();
 		canvas.gameObject.Add<LoadingSlideOut>();
 		canvas.gameObject.Add<ScreenCapture>();
-		Build.Image("Panel", canvas);
+		Build.Image("Panel", canvas);	// the locked-scene pop-up goes beside the "Panel"
 		Writer(canvas);
 
 		// The winter offer starts before the tray's stickers, which read its pack.
@@ -38,6 +38,7 @@ static class MakeAScene
 		Build.Button("LeftArrow", panel, strip.MoveRight, -900);
 		Build.Button("RightArrow", panel, strip.MoveLeft, 900);
 
+		// The tray listens for the sticker tab before StickerScroll's Start announces the first one.
 		GameObject tray = Build.Go("ContentScroll", canvas, 0, -650);
 		ContentButtonAction stickers = tray.Add<ContentButtonAction>("ContentItem", Resources.Load<GameObject>("Prefabs/MakeScene/ContentItem"));
 		Build.Set(stickers, "m_ptrItems", Tray("ItemsPanel", tray.transform, stickers));

@@ -187,7 +187,7 @@ public class MakeASceneTests
 		Assert.False(GameObject.Find(Items + "Mask/Content/SUGAR_ob_1").GetComponent<Button>().enabled);
 		s.Do("tap " + Items + "Mask/Content/SUGAR_ob_1/Store");
 		Assert.True(MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
-		Assert.Equal(GameObject.Find("Loader").GetComponent<StoreHandler>().GetFormattedPriceFor("winterpack", "$1.99"), GameObject.Find("Canvas/PurchasePopUp/IAPBundle/Image/Price").GetComponent<Text>().text);
+		Assert.Equal("$1.99", GameObject.Find("Canvas/PurchasePopUp/IAPBundle/Image/Price").GetComponent<Text>().text);
 		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Buy");
 		Answer(s);
 		Assert.Contains(Steps.Log, l => l.EndsWith(".winterpack: not paid"));
