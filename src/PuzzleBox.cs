@@ -143,6 +143,7 @@ public class PuzzleBox : MonoBehaviour
 		}
 		else if( ( m_ptrData.LockFlag & (int)LockType.ERobotTail ) == (int)LockType.ERobotTail )
 		{
+			EventHandler.TriggerEvent( EEventID.EVENT_PUZZLE_PURCHASE_OVERLAY, ( m_ptrData.StateFlag & (int)PState.EWinterPack ) == (int)PState.EWinterPack ? "winter" : "puzzle" );
 			Transform popUpRoot = GameObject.Find( "Panel" ).transform.parent ;
 			GameObject confirm = Instantiate( Resources.Load( "Prefabs/GeneralPopUp") ) as GameObject;			
 			confirm.transform.SetParent( popUpRoot, false );

@@ -31,7 +31,7 @@ public class PuzzleTutorial : ITutorial {
         m_pData1 = TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "p_01");
         m_pData2 = TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "p_02");
         m_pData3 = TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "p_03");
-        m_ptrPuzzle = GameObject.Find("NORDAFEN PUzzle");
+        m_ptrPuzzle = GameObject.Find("EAH PUzzle");
     }
 
     public void Execute()

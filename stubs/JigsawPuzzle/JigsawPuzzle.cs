@@ -94,6 +94,13 @@ public abstract class JigsawPuzzle : MonoBehaviour
 
 	public void OnPause(object data) { paused = (bool)data; }
 
+	// Replay: the pieces are cut and scattered again on the next frame.
+	public void Restart()
+	{
+		if (pieces != null) foreach (var p in pieces) Destroy(p);
+		pieces = null; held = null; placed.Clear(); home.Clear(); solved = false; moves = 0; time = 0;
+	}
+
 	// Pieces are children of two root objects, loose ones in "piecesContainer" and placed ones in "puzzleContainer",
 	// in front of the board. A piece's local unit is the screen width, at half size while loose.
 	void Cut()
@@ -110,9 +117,12 @@ public abstract class JigsawPuzzle : MonoBehaviour
 		Vector3 centre = transform.position + board.center;
 		float w = board.size.x / columns, h = board.size.y / rows;
 		snap = Mathf.Min(w, h) / 3;
-		piecesContainer = new GameObject("piecesContainer");
-		puzzleContainer = new GameObject("puzzleContainer");
-		piecesContainer.transform.position = puzzleContainer.transform.position = new Vector3(0, 0, centre.z - 2);
+		if (piecesContainer == null)
+		{
+			piecesContainer = new GameObject("piecesContainer");
+			puzzleContainer = new GameObject("puzzleContainer");
+			piecesContainer.transform.position = puzzleContainer.transform.position = new Vector3(0, 0, centre.z - 2);
+		}
 		pieces = new List<GameObject>();
 		for (int r = 0; r < rows; r++)
 			for (int c = 0; c < columns; c++)

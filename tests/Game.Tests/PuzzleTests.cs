@@ -1,0 +1,352 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PuzzleTests
+{
+	const string Picker = "Canvas/Panel/OptionPanelNew/Panel/", Popup = "Canvas/GeneralPopUp(Clone)/", Offer = "Canvas/PurchaseDialogue/";
+	static Session session;
+
+	static void Tap(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, path);
+		Engine.Tap(go);
+		Engine.Step();
+	}
+	static bool Active(string path) => GameObject.Find(path) != null;
+	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
+	static int Charms => GameEconomyManager.Instance.Charms;
+
+	// Hub -> puzzle hotspot -> PuzzleSelection, its first tips closed.
+	static void ToSelection()
+	{
+		session = Steps.ToHub();
+		Assert.True(Steps.Open("PuzzleSelection"));
+		CloseTips();
+	}
+
+	// Closes the tutorial tips that show after a moment without input.
+	static void CloseTips()
+	{
+		Engine.Run(1);
+		while (Active("Canvas/PopUp(Clone)/Close"))
+			Tap("Canvas/PopUp(Clone)/Close");
+	}
+
+	// The active boxes, shelf by shelf, and the puzzle each shows (by its thumbnail).
+	static IEnumerable<string> Boxes()
+	{
+		foreach (Transform shelf in GameObject.Find("Canvas/Panel/Scroll/Content/Locker").transform)
+			foreach (Transform box in shelf.Find("Boxes"))
+				if (box.gameObject.activeSelf)
+					yield return "Canvas/Panel/Scroll/Content/Locker/" + shelf.name + "/Boxes/" + box.name;
+	}
+	static int Id(string box) => int.Parse(GameObject.Find(box + "/Thumbnail").GetComponent<Image>().sprite.name.Split("/puzzle").Last());
+	static string Box(int id) => Boxes().First(b => Id(b) == id);
+
+	// The puzzle as saved in the pack files.
+	static PuzzleData Saved(int id)
+	{
+		PuzzlePackList packs = new PuzzlePackList();
+		packs.LoadFromFile(Application.persistentDataPath + "/PuzzlePacks.JSON");
+		return packs.m_pszPuzzlePacks.SelectMany(p => p.Puzzles).Single(p => p.PuzzleID == id);
+	}
+
+	// Chooses a puzzle and a difficulty, runs until the Puzzle scene has started and closes its tips.
+	static void Start(int id, string level)
+	{
+		Tap(Box(id));
+		Tap(Picker + level);
+		Assert.True(Steps.Until("Puzzle", 30));
+		CloseTips();
+	}
+
+	static Transform Piece(string name) => GameObject.Find("piecesContainer/" + name)?.transform;
+	static Vector3 Home(int c, int r, int n) => new Vector3(-512 + (c + 0.5f) * 1024 / n, 384 - (r + 0.5f) * 768 / n);
+	static void Mouse(string what, Vector3 world) => session.Do(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1} {2}", what, world.x + 1024, world.y + 768));
+	static void Click(Vector3 at) { Mouse("down", at); Mouse("up", at); }
+	static void Move(Vector3 from, Vector3 to) { Mouse("down", from); Mouse("move", to); Mouse("up", to); }
+
+	// Drags every loose piece from its centre to its place, in the order the pieces were cut.
+	static void Solve(int n)
+	{
+		for (int r = 0; r < n; r++)
+			for (int c = 0; c < n; c++)
+				if (Piece("piece_" + c + "_" + r) is Transform piece)
+					Move(piece.position, Home(c, r, n));
+	}
+	static bool Sparkles(int heart) => GameObject.Find("Canvas/PuzzleWinScreen/WinRating/Items/Heart_" + heart + "/sparkleheartsV4").GetComponent<ParticleSystem>().isPlaying;
+
+	// Job 1: the shelves show the puzzles in PuzzleGrid's order with the new one's badge; a free puzzle opens the difficulty
+	// picker, whose locked Hard is bought for 200 charms; a store-locked puzzle asks to go to the Store.
+	[Fact]
+	public void BrowseAndChoose() => Play.Run(() =>
+	{
+		ToSelection();
+		Assert.Equal(new[] { 8, 2, 1, 4, 3, 7, 6, 5 }, Boxes().Select(Id));
+		Assert.Equal(new[] { 8 }, Boxes().Where(b => Active(b + "/Sticker_New")).Select(Id));
+		Assert.Equal(new[] { 4, 3 }, Boxes().Where(b => Active(b + "/CharmsLock")).Select(Id));
+		Assert.Equal(new[] { 7, 6, 5 }, Boxes().Where(b => Active(b + "/CartLock")).Select(Id));
+		Tap(Box(1));
+		Assert.EndsWith("puzzle1", GameObject.Find(Picker + "PuzzleBox/Thumbnail").GetComponent<Image>().sprite.name);
+		Assert.True(Active(Picker + "Hard/HeartLock"));
+		Tap(Picker + "Hard");
+		Assert.False(Active(Picker + "Hard/HeartLock"));
+		Assert.Equal(0, Charms);
+		Assert.False(Saved(1).HardLocked);
+		Tap(Picker + "Close");
+		Assert.False(Active(Picker + "Easy"));
+
+		Tap(Box(5));
+		Assert.Equal("Go to the store?", Text(Popup + "Cloud/Text"));
+		Assert.Empty(Engine.Exceptions);
+		Tap(Popup + "Yes");
+		Assert.Equal("Puzzles", PersistantInfo.IapType);
+		Steps.Until("Store", 30);
+		Assert.Equal("Store", PersistantInfo.g_sLevelInLoading);
+	});
+
+	// A charms-locked puzzle asks to spend its cost: with enough charms it unlocks, is saved and the charms are taken; a dearer one
+	// is refused with a notice and stays locked; Hard is not sold for less than 200.
+	[Fact]
+	public void CharmsUnlockOnlyWhatTheyCover() => Play.Run(() =>
+	{
+		ToSelection();
+		Tap(Box(3));
+		Assert.Equal("Spend 20 charms?", Text(Popup + "Cloud/Text"));
+		Tap(Popup + "Yes");
+		Assert.False(Active(Box(3) + "/CharmsLock"));
+		Assert.Equal(180, Charms);
+		Assert.Equal(4, Saved(3).LockFlag);
+		Tap(Box(4));
+		Tap(Popup + "Yes");
+		Tap("Canvas/Confirmation(Clone)/btnOkay");
+		Assert.False(Active("Canvas/Confirmation(Clone)"));
+		Assert.True(Active(Box(4) + "/CharmsLock"));
+		Assert.Equal(1, Saved(4).LockFlag);
+		Tap(Box(3));
+		Tap(Picker + "Hard");
+		Assert.True(Active(Picker + "Hard/HeartLock"));
+		Assert.Equal(180, Charms);
+		Assert.True(Saved(3).HardLocked);
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Job 2: the chosen puzzle loads at its difficulty; pieces are dragged, turned by a tap on the board and snap into place only
+	// upright; the last one solves it: the win screen shows the first-finish and no-hints hearts, the fairy dust gives 5 charms, the
+	// ratings and time are recorded and, back in the selection, saved, the new badge cleared and the hearts shown.
+	[Fact]
+	public void SolveAPuzzle() => Play.Run(() =>
+	{
+		ToSelection();
+		Start(8, "Easy");
+		float? solved = null;
+		EventHandler.AddListener(EEventID.PUZZLE_SOLVED, t => solved = (float)t);
+		Assert.Equal(9, GameObject.Find("piecesContainer").transform.childCount);
+		Transform piece = Piece("piece_0_0");
+		Click(piece.position);
+		Assert.Equal(0, piece.localEulerAngles.z);
+		Move(piece.position, Vector3.zero);
+		Click(Vector3.zero);
+		Assert.Equal(270, Mathf.Round(piece.localEulerAngles.z));
+		Move(Vector3.zero, Home(0, 0, 3));
+		Assert.Equal("piecesContainer", piece.parent.name);
+		Click(Home(0, 0, 3));
+		Click(Home(0, 0, 3));
+		Assert.Equal("piecesContainer", piece.parent.name);
+		Click(Home(0, 0, 3));
+		Assert.Equal("puzzleContainer", piece.parent.name);
+		Solve(3);
+		Assert.Equal(9, GameObject.Find("puzzleContainer").transform.childCount);
+		Assert.NotNull(solved);
+		Engine.Run(10);
+		Assert.True(Active("Canvas/PuzzleWinScreen/WinRating"));
+		Assert.True(Sparkles(1) && Sparkles(2) && !Sparkles(3));
+		Assert.Equal(205, Charms);
+		PuzzleData data = PersistantInfo.g_ptrPuzzleData.Key;
+		Assert.Equal(new[] { 3, 0, 0 }, data.Ratings);
+		Assert.Equal(new[] { (int)solved, 0, 0 }, data.FinishTime);
+
+		Tap("Canvas/PuzzleWinScreen/Exit");
+		Assert.True(Steps.Until("PuzzleSelection", 30));
+		data = Saved(8);
+		Assert.Equal(new[] { 3, 0, 0 }, data.Ratings);
+		Assert.Equal(new[] { (int)solved, 0, 0 }, data.FinishTime);
+		Assert.Equal(3, data.StateFlag);
+		CloseTips();
+		Assert.False(Active(Box(8) + "/Sticker_New"));
+		Tap(Box(8));
+		Assert.Equal(new[] { "On", "On", "Off" }, new[] { 1, 2, 3 }.Select(i => GameObject.Find(Picker + "Easy/Heart_" + i).GetComponent<Image>().sprite.name.Split('_').Last()));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Job 3: a hint places a piece, then the hint waits out its cooldown; the Logo pauses (EVENT_GAME_PAUSE, the pause screen, pieces
+	// stay put) and Resume resumes, as does going to the background; Replay starts over; Exit returns to the selection.
+	[Fact]
+	public void HintPauseReplayAndExit() => Play.Run(() =>
+	{
+		ToSelection();
+		Start(2, "Easy");
+		List<object> paused = new List<object>();
+		EventHandler.AddListener(EEventID.EVENT_GAME_PAUSE, paused.Add);
+		Tap("Canvas HUD/Hint");
+		Assert.Equal("piece_0_0", GameObject.Find("puzzleContainer").transform.GetChild(0).name);
+		Assert.NotNull(GameObject.Find("Canvas HUD/Hint").transform.Find("HintEffect(Clone)"));
+		Assert.Contains("Hint [button off]", Session.Show("Canvas HUD"));
+		Engine.Run(2.1f);
+		Assert.Contains("Hint [button]", Session.Show("Canvas HUD"));
+
+		Tap("Canvas HUD/Logo");
+		Assert.True(Active("Canvas/PuzzleHUdPanel"));
+		Transform piece = Piece("piece_1_0");
+		Vector3 at = piece.position;
+		Move(at, Vector3.zero);
+		Assert.Equal(at, piece.position);
+		Tap("Canvas/PuzzleHUdPanel/Resume");
+		Assert.False(Active("Canvas/PuzzleHUdPanel"));
+		Move(at, Vector3.zero);
+		Assert.NotEqual(at, piece.position);
+		session.Do("pause");
+		Assert.True(Active("Canvas/PuzzleHUdPanel"));
+		Assert.Equal(new object[] { true, false, true }, paused);
+
+		Tap("Canvas/PuzzleHUdPanel/Replay");
+		Assert.False(Active("Canvas/PuzzleHUdPanel"));
+		Assert.Equal(9, GameObject.Find("piecesContainer").transform.childCount);
+		Assert.Equal(0, GameObject.Find("puzzleContainer").transform.childCount);
+		Assert.Contains("Hint [button]", Session.Show("Canvas HUD"));
+
+		Tap("Canvas HUD/Logo");
+		Tap("Canvas/PuzzleHUdPanel/Exit");
+		Assert.True(Steps.Until("PuzzleSelection", 30));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Job 3: the selection's tips (ps_01, ps_03, then ps_02 at the picker) and the puzzle's (p_01, p_02; p_03 on Medium and Hard)
+	// show once; while a puzzle tip shows, the pieces do not move.
+	[Fact]
+	public void FirstTimeTipsShowOnce() => Play.Run(() =>
+	{
+		session = Steps.ToHub();
+		Assert.True(Steps.Open("PuzzleSelection"));
+		string Tip() { Engine.Run(1); string tip = Active("Canvas/PopUp(Clone)") ? Text("Canvas/PopUp(Clone)/text_Body") : null; if (tip != null) Tap("Canvas/PopUp(Clone)/Close"); return tip; }
+		Assert.Equal(new[] { "Choose any box.", "Win charms for every puzzle!", null }, new[] { Tip(), Tip(), Tip() });
+		Tap(Box(2));
+		Assert.Equal(new[] { "Choose a difficulty.", null }, new[] { Tip(), Tip() });
+		Tap(Picker + "Easy");
+		Assert.True(Steps.Until("Puzzle", 30));
+		Engine.Run(1);
+		Transform piece = Piece("piece_0_0");
+		Vector3 at = piece.position;
+		Move(at, Vector3.zero);
+		Assert.Equal(at, piece.position);
+		Assert.Equal(new[] { "Tap a piece, drag it into place.", "Stuck? Tap the hint bag.", null }, new[] { Tip(), Tip(), Tip() });
+		Move(at, Vector3.zero);
+		Assert.NotEqual(at, piece.position);
+
+		Tap("Canvas HUD/Logo");
+		Tap("Canvas/PuzzleHUdPanel/Exit");
+		Assert.True(Steps.Until("PuzzleSelection", 30));
+		Assert.Null(Tip());
+		Tap(Box(2));
+		Assert.Null(Tip());
+		Tap(Picker + "Medium");
+		Assert.True(Steps.Until("Puzzle", 30));
+		Assert.Equal(new[] { "Tap to rotate pieces.", null }, new[] { Tip(), Tip() });
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Hard hides the picture on a grey board; its win pays 20 charms. Replayed with a hint and faster, the run earns only the
+	// fastest heart, and the better time is kept.
+	[Fact]
+	public void HardPaysMoreAndAFasterReplayWithAHintEarnsFastest() => Play.Run(() =>
+	{
+		ToSelection();
+		Start(2, "Hard");
+		float? solved = null;
+		EventHandler.AddListener(EEventID.PUZZLE_SOLVED, t => solved = (float)t);
+		Material board = GameObject.Find("EAH PUzzle").GetComponent<Renderer>().material;
+		Assert.Null(board.mainTexture);
+		Assert.Equal(new Color(146f / 255, 146f / 255, 146f / 255, 1), board.color);
+		Assert.Equal(25, GameObject.Find("piecesContainer").transform.childCount);
+		Engine.Run(3);
+		Solve(5);
+		int first = (int)solved;
+		Engine.Run(10);
+		Assert.Equal(220, Charms);
+		Assert.False(Sparkles(3));
+
+		Tap("Canvas/PuzzleWinScreen/Replay");
+		Tap("Canvas HUD/Hint");
+		Solve(5);
+		Assert.True((int)solved < first);
+		Engine.Run(10);
+		Assert.True(Sparkles(3));
+		Assert.Equal(Achievements.FASTEST, PersistantInfo.gLastAchievement);
+		Assert.Equal(new[] { 0, 0, 7 }, PersistantInfo.g_ptrPuzzleData.Key.Ratings);
+		Assert.Equal((int)solved, PersistantInfo.g_ptrPuzzleData.Key.FinishTime[2]);
+		Assert.Equal(240, Charms);
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Job 4: a store-locked box also raises the pack offer (EVENT_PUZZLE_PURCHASE_OVERLAY): its price and description; buying goes
+	// EVENT_TRY_PURCHASE -> StoreHandler -> the parental gate -> billing, which answers unpaid, so nothing unlocks. The winter box
+	// offers the winter pack.
+	[Fact]
+	public void ThePackOfferBuysThroughTheStore() => Play.Run(() =>
+	{
+		ToSelection();
+		ParentGateInfo? gate = null;
+		EventHandler.AddListener(EEventID.EVENT_SHOW_PARENT_GATE, g => gate = (ParentGateInfo)g);
+		Tap(Box(5));
+		Tap(Popup + "No");
+		Assert.True(Active(Offer + "puzzle") && !Active(Offer + "winter"));
+		Assert.Equal(GameObject.Find("Loader").GetComponent<StoreHandler>().GetFormattedPriceFor("puzzle", "$3.99"), Text(Offer + "puzzle/Image/Price"));
+		Assert.False(GameObject.Find(Offer + "puzzle/Image/Tick").GetComponent<Image>().enabled);
+		Assert.Equal("Get more puzzles!", Text(Offer + "Bubble/Text"));
+		Tap(Offer + "puzzle");
+		Assert.Equal("puzzle", StoreHandler.PData.PurchaseID);
+		gate.Value.SuccessDelegate();
+		Engine.Step();
+		Assert.Contains("[Log] GoogleIAB.purchaseProduct com.calvirel.eah.puzzle: not paid", Steps.Log);
+		Assert.True(Active(Box(5) + "/CartLock") && Active(Offer + "puzzle"));
+		Assert.Equal(2, Saved(5).LockFlag);
+		Tap(Offer + "Bg/Close");
+		Assert.False(Active(Offer + "puzzle") || PuzzlePurchaseDialogue.g_bPurchaseDialogOpen);
+
+		Tap(Box(7));
+		Tap(Popup + "No");
+		Assert.True(Active(Offer + "winter") && !Active(Offer + "puzzle"));
+		Assert.Equal("Get the winter pack!", Text(Offer + "Bubble/Text"));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// A paid puzzle pack bought from the offer unlocks its boxes in place (not the winter one), saves the unlock, and the offer
+	// ticks the pack as owned and closes.
+	[Fact]
+	public void APaidPackUnlocksInPlace() => Play.Run(() =>
+	{
+		ToSelection();
+		ParentGateInfo? gate = null;
+		EventHandler.AddListener(EEventID.EVENT_SHOW_PARENT_GATE, g => gate = (ParentGateInfo)g);
+		Prime31.GoogleIAB.TestMarkPaid("com.calvirel.eah.puzzle");
+		Tap(Box(5));
+		Tap(Popup + "No");
+		Tap(Offer + "puzzle");
+		gate.Value.SuccessDelegate();
+		Engine.Step();
+		Assert.Equal(new[] { 7 }, Boxes().Where(b => Active(b + "/CartLock")).Select(Id));
+		System.IO.File.WriteAllText("/tmp/pz/ex.txt", string.Join("\n", Engine.Exceptions) + string.Join("\n", Steps.Log.TakeLast(40)));
+		Assert.Equal(4, Saved(6).LockFlag);
+		Assert.False(Active(Offer + "puzzle") || PuzzlePurchaseDialogue.g_bPurchaseDialogOpen);
+		Assert.True(GameObject.Find("Canvas/PurchaseDialogue").transform.Find("puzzle/Image/Tick").GetComponent<Image>().enabled);
+		Tap(Box(5));
+		Assert.True(Active(Picker + "Easy"));
+		Assert.Empty(Engine.Exceptions);
+	});
+}
