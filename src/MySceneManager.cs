@@ -67,6 +67,7 @@ public class MySceneManager
 
             // The target is handed over in PersistantInfo for the "Loading" scene to pick up.
             PersistantInfo.g_sLevelInLoading = level;
+            currentLoadingLevel = level;
 
             LoadProgress = 0;
 

@@ -203,6 +203,9 @@ public class WaterColorDrawingSelection : MonoBehaviour {
 
 	public void AnimCallback_BordDownStart()
 	{
+		BarObject.SetActive (true);
+		MainBarObject.SetActive (false);
+		WaterColorPanel.GetComponent<WaterColorManager>().IsDrawingPadOpen = true;
 	}
 
 	public void OnDrawingBoardDown()

@@ -89,7 +89,7 @@ public class WaterColorIAPFlow : MonoBehaviour {
 		DiscountObject.SetActive (false);
 		PriceText.gameObject.SetActive (false);
 		Tick.enabled = true;
-		if(Application.loadedLevelName.Contains("watercolor"))
+		if(Application.loadedLevelName.Contains("WaterColor"))
 		transform.FindChild ("PurchaseDP").gameObject.GetComponent<Button> ().enabled = false;
 	}
 

@@ -8,9 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class WaterColorManager : MonoBehaviour
 {
-	public const int TOOL_PAD = 0, TOOL_GLITTER = 1, TOOL_STAMP = 2, TOOL_STICKER = 3;
-
-	// Tool buttons, in the order of the TOOL_ values.
+	// Tool buttons: 0 pad, 1 glitter, 2 stamp, 3 sticker.
 	public GameObject M_ptrPad;
 	public GameObject M_ptrGlitter;
 	public GameObject M_ptrStamp;
@@ -20,15 +18,15 @@ public class WaterColorManager : MonoBehaviour
 	public AudioClip ToolBoxOpen;
 	public AudioClip ToolBoxClose;
 
-	public GameObject[] Panels;			// the kit's panel for each tool, in the order of the TOOL_ values
+	public GameObject[] Panels;			// the kit's panel for each tool, in tool order
 	public ScrollRect[] ScrollRects;	// the panels' lists, put back to the top when the kit closes
 	public GameObject[] GUI;			// what ShowGUI shows and hides
 	public Image Drawing;				// the drawing being coloured; its pivot is its centre
 	public DummyParticleTest Glitter;
-	public Color M_Color = Color.red;
+	public Color M_Color;
 
 	private Texture2D m_ptrTexture;
-	private int m_iTool = TOOL_PAD;
+	private int m_iTool;
 	private bool m_bShowGUI = true;
 
 	public bool IsDrawingPadOpen { get; set; }
@@ -49,12 +47,12 @@ public class WaterColorManager : MonoBehaviour
 			int y = Mathf.FloorToInt((pos.y / size.y + 0.5f) * m_ptrTexture.height);
 			if (x >= 0 && y >= 0 && x < m_ptrTexture.width && y < m_ptrTexture.height)
 			{
-				if (m_iTool == TOOL_PAD)
+				if (m_iTool == 0)
 				{
 					m_ptrTexture.FloodFillArea(x, y, M_Color);
 					m_ptrTexture.Apply();
 				}
-				else if (m_iTool == TOOL_GLITTER)
+				else if (m_iTool == 1)
 				{
 					Glitter.Shade = M_Color;
 					Glitter.Tracking = true;
@@ -66,7 +64,8 @@ public class WaterColorManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tool button: opens that tool's panel and rolls the kit up.
+	/// Tool button: opens that tool's panel and rolls the tools out (the roll's "NewRollOut" state,
+	/// whose events bring the kit up).
 	/// </summary>
 	public void OnClickTool(int tool)
 	{
@@ -74,7 +73,7 @@ public class WaterColorManager : MonoBehaviour
 		m_iTool = tool;
 		HideAllPanels();
 		Panels[tool].SetActive(true);
-		M_ptrRollAnimator.SetTrigger("t_RollUp");
+		M_ptrRollAnimator.Play("NewRollOut");
 	}
 
 	/// <summary>
@@ -102,8 +101,6 @@ public class WaterColorManager : MonoBehaviour
 		m_bShowGUI = show;
 		foreach (GameObject obj in GUI)
 			obj.SetActive(show);
-		if (!show && Glitter.Tracking)
-			Glitter.Tracking = false;
 	}
 
 	/// <summary>

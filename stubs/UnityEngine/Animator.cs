@@ -41,7 +41,8 @@ namespace UnityEngine
 		string state = "";
 		public float speed = 1;
 		public void AddEvent(string key, float afterSeconds, string method, object arg = null) => events.Add(key, afterSeconds, method, arg);
-		public void SetTrigger(string name) => events.Fire(this, name, Enter);
+		// "State>trigger" keys fire only when the trigger is set in that state (a transition from that state).
+		public void SetTrigger(string name) { events.Fire(this, name, Enter); events.Fire(this, state + ">" + name, Enter); }
 		public void ResetTrigger(string name) { }
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0) => Enter(stateName);
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) => Enter(state);
