@@ -31,14 +31,14 @@ public class WaterColorTests
 		art.SetPixels(Enumerable.Range(0, 64 * 64).Select(i => i % 64 == 32 ? Color.black : Color.clear).ToArray());
 	}
 
-	/// <summary>From the Hub through the art-club door; closes the first-time tips unless asked not to.</summary>
-	static Session Enter(bool tips = false, Action before = null)
+	/// <summary>From the Hub through the art-club door (after an optional step); closes the first-time tips.</summary>
+	static Session Enter(Action before = null)
 	{
 		Session s = Steps.ToHub();
 		before?.Invoke();
 		Assert.True(Steps.Open("WaterColor"));
 		Engine.Run(1.5f);
-		while (!tips && Active("Canvas/PopUp(Clone)"))
+		while (Active("Canvas/PopUp(Clone)"))
 			Tap("Canvas/PopUp(Clone)/Close");
 		return s;
 	}
