@@ -191,6 +191,8 @@ public class StoreTests
 		Engine.Run(3);
 		s.Do("tap PopUp(Clone)/Welcome/WelcomeClose");
 		s.Do("tap PopUp(Clone)/Close");
+		s.Do("wait 0.3");
+		s.Do("key Escape");
 		ParentGateInfo info = new ParentGateInfo { SuccessDelegate = () => Debug.Log("gate passed"), FailureDelegate = () => { } };
 		EventHandler.TriggerEvent(EEventID.EVENT_SHOW_PARENT_GATE, info);
 		Assert.Contains("HotSpot_Videos [button off]", Session.Show());
