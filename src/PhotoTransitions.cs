@@ -99,7 +99,7 @@ public class PhotoTransitions : MonoBehaviour {
             SoundSource = SoundManager.Instance.PlayClip("Sound/Tap", 1f);
             IgnoreLayoutInPhotos(true);
             canClickFrame = false;
-            string[] splitName = name.Split(new char[] { '_' }, 2);
+            string[] splitName = name.Split(new char[] { '_' });
 
 			if (splitName[0] == "R")
 			{

@@ -112,7 +112,7 @@ public class BiosTests
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("playing video"));
 		Tap(Scrap + "Photos", 1.5f);
 		Transform[] photos = Children("Canvas/PhotoGallery/Grid-Left");
-		Assert.Equal(new[] { "L_srv_ada0", "L_srv_ada1" }, photos.Select(p => p.name));
+		Assert.Equal(new[] { "L_srvada0", "L_srvada1" }, photos.Select(p => p.name));
 		Assert.True(Wait(() => photos.All(p => Downloaded(p, "Mask/Image"))));
 		Tap(photos[1].gameObject, 0.7f);
 		Assert.True(Active("Canvas/PhotoGallery/Overlay"));
