@@ -119,6 +119,7 @@ public class JsonContentWriter : MonoBehaviour {
 		filesNamesToCopy.Add("EulaNotUS.html");
 		filesNamesToCopy.Add("Android_EULA.html");
 		filesNamesToCopy.Add("Privacy.html");
+		filesNamesToCopy.Add("release_dg.zip");
 	}
 
 	private IEnumerator MoveFilesForMerge(List<string> files)
@@ -148,6 +149,7 @@ public class JsonContentWriter : MonoBehaviour {
 			if(fileName.Substring(fileName.Length - 3, 3) == "zip") {
 				if(PlayerPrefs.HasKey("ANDROID_VERSION_5") && PlayerPrefs.GetInt("ANDROID_VERSION_5") != 1)
 					continue;
+				m_bUnzipArchive = true;
 			}
 			WWW wStream = new WWW(new System.Uri(fromPath + fileName).ToString());
 			yield return wStream;
@@ -157,6 +159,8 @@ public class JsonContentWriter : MonoBehaviour {
 			}
 			File.WriteAllBytes(toPath + fileName, wStream.bytes);
 		}
+		if(m_bUnzipArchive)
+			Helper.UnZipArchive(toPath + "release_dg.zip", toPath + "release_dg");
 		if(m_bDressupOutDated) {
 			DressUpDataCollection dressupCollection = new DressUpDataCollection();
 			dressupCollection.MergeWith(Application.persistentDataPath + "/Temp_DressUpData.JSON");

@@ -159,6 +159,8 @@ public class MiniGameWebView : MonoBehaviour
 			Debug.Log(message.rawMessage);
 			MyUpsightPlugin.FireUpsightEvent("exit_spring_unsprung",Constant.UPSIGHTUSER, "from_main_menu");
 		}
+		else if(message.rawMessage.Contains("level=")) // the page completed a level: "uniwebview://level=N"
+			PersistantInfo.HTMLGameCompletedLevel = int.Parse(message.rawMessage.Split('=')[1]);
 	}
 	
 	/// <summary>

@@ -101,7 +101,10 @@ static class HubScene
 		Build.Button("Music-Off", settings, menu.ToggleMusic);
 		Build.Button("ResetTutorial", settings, menu.OnClickResetTutorial);
 		Build.Button("ResetGame", settings, menu.ResetGame);
-		Build.Button("Privacy", settings, menu.OnClickPrivacy);
+		// Privacy and EULA show their pages in AccessWebView's web view.
+		AccessWebView web = Build.Go<AccessWebView>("WebView", canvas);
+		Build.Button("Privacy", settings, menu.OnClickPrivacy).onClick.AddListener(web.PGSuccessPrivacy);
+		Build.Button("EULA", settings, menu.OnClickPrivacy).onClick.AddListener(web.PGSuccessEula);
 		Build.Text("Text", Build.Go("Credits", pages).transform, "Credits");
 		Build.Go("Restore", pages);
 		return menu;
