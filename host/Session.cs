@@ -7,6 +7,7 @@ using System.Text;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public class Session
 {
@@ -60,7 +61,11 @@ public class Session
 				else InputState.MouseMove(p);
 				break;
 			case "key":
-				InputState.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
+				// A shown web view takes the back key itself (Android's key code 4), as on the device.
+				UniWebView view = key == KeyCode.Escape ? Object.FindObjectsOfType(typeof(UniWebView)).Cast<UniWebView>().FirstOrDefault(v => v.shown) : null;
+				if (view != null) view.ReceiveKeyCode(4);
+				else InputState.KeyDown(key);
 				break;
 			case "wait":
 				Engine.Run(F(w[1]));

@@ -34,7 +34,7 @@ public class UniWebView : MonoBehaviour
 	public bool backButtonEnable = true;
 	public UniWebViewEdgeInsets insets;
 	public string currentUrl { get; private set; }
-	bool shown;
+	public bool shown { get; private set; }
 
 	public void Load()
 	{

@@ -45,7 +45,7 @@ public class SpringTests
 		s.Do("tap Canvas/No");
 		Assert.Contains("[Log] On Press No : Connection Broken", Steps.Log);
 		Assert.Equal(2, Loads("release_dg/index.html"));
-		View("MiniGame").ReceiveKeyCode(4);
+		s.Do("key Escape");
 		Assert.True(Steps.Until("Hub", 10));
 		Assert.Empty(Engine.Exceptions);
 	});
