@@ -6,12 +6,11 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class BiosTests
 {
 	const string Scrap = "Canvas/ScrapMain/";
-	static bool Active(string path) => GameObject.Find(path) != null;
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static bool Enabled(string path) => GameObject.Find(path).GetComponent<Button>().enabled;
 	static Transform[] Children(string path) => GameObject.Find(path).transform.Cast<Transform>().ToArray();
 	static string[] Names(string group) => Children("Canvas/" + group).Select(c => c.FindChild("NamePlate/Text").GetComponent<Text>().text).ToArray();
@@ -19,21 +18,6 @@ public class BiosTests
 	static bool Downloaded(Transform t, string image) => t.FindChild(image).GetComponent<Image>().sprite.texture?.width == 320;
 	// The download threads take wall-clock time: let some pass between frames.
 	static bool Wait(Func<bool> done) => Engine.RunUntil(() => { Thread.Sleep(5); return done(); }, 60);
-	static void Tap(string path, float seconds = 0) => Tap(GameObject.Find(path), seconds);
-	static void Tap(GameObject go, float seconds)
-	{
-		Assert.NotNull(go);
-		Engine.Tap(go);
-		Engine.Step();
-		Engine.Run(seconds);
-	}
-
-	static void Key(float seconds)
-	{
-		InputState.KeyDown(KeyCode.Escape);
-		Engine.Step();
-		Engine.Run(seconds);
-	}
 
 	// Hub -> bios hotspot, past the page turn. bundled: the downloaded Bios_En.JSON is gone, so the bundled list (9) is read.
 	static void ToBios(bool bundled = false)
@@ -64,7 +48,7 @@ public class BiosTests
 		Assert.Empty(Names("YearTwo/Rebel"));
 		Assert.True(Wait(() => Downloaded(Children("Canvas/YearTwo/Royal")[0], "Frame/Image")));
 		Open("YearTwo/Royal", 0);
-		Assert.Equal(new[] { "Dexter", "Prince Charming" }, new[] { Text(Scrap + "TradingCard_Front/Name"), Text(Scrap + "TradingCard_Front/Description") });
+		Assert.Equal(new[] { "Dexter", "Prince Charming" }, new[] { Label(Scrap + "TradingCard_Front/Name"), Label(Scrap + "TradingCard_Front/Description") });
 		Tap(Scrap + "Logo", 1.5f);
 		Assert.True(Active("Canvas/YearTwo") && !Active("Canvas/ScrapMain"));
 		Assert.Empty(Engine.Exceptions);
@@ -83,7 +67,7 @@ public class BiosTests
 		Assert.True(Active("Canvas/CardPanel") && !Active(Scrap + "TradingCard_Front") && !Enabled(Scrap + "Photos"));
 		string back = "Canvas/CardPanel/Card/Card_back_fg/";
 		Assert.Equal(new[] { "Wren Thistle (server)", "Server banner", "June 21", "Gemini", "Quick wit", "Honey toast", "Rules are for rewriting." },
-			new[] { "Name", "Banner/BannerText", "Birthday", "Sign", "Personality", "Food", "Quote" }.Select(t => Text(back + t)));
+			new[] { "Name", "Banner/BannerText", "Birthday", "Sign", "Personality", "Food", "Quote" }.Select(t => Label(back + t)));
 		Tap("Canvas/CardPanel/Card", 1.1f);
 		Transform front = GameObject.Find("Canvas/CardPanel/Card/Card_front").transform;
 		Assert.Equal(new[] { 90f, 0f }, new[] { front.eulerAngles.y, GameObject.Find(back.TrimEnd('/')).transform.eulerAngles.y }.Select(a => MathF.Round(a)));
@@ -95,7 +79,7 @@ public class BiosTests
 		Assert.True(Active("Canvas/AboutMePanel") && !Enabled(Scrap + "Photos"));
 		string lines = "Canvas/AboutMePanel/Scroll/Content/Line";
 		Assert.Equal(new[] { "Rebel of the server stories", "Ada Bramble", "Art", "Ada" },
-			new[] { "0/Description", "1/RoomMate_txt", "6/FavSubject_txt", "8/BestFriend_txt" }.Select(t => Text(lines + t)));
+			new[] { "0/Description", "1/RoomMate_txt", "6/FavSubject_txt", "8/BestFriend_txt" }.Select(t => Label(lines + t)));
 		Tap("Canvas/AboutMePanel/Close", 0.7f);
 		Assert.True(!Active("Canvas/AboutMePanel") && Enabled(Scrap + "Photos"));
 		Assert.Empty(Engine.Exceptions);
@@ -151,12 +135,12 @@ public class BiosTests
 		Play.Run(() =>
 		{
 			ToBios();
-			Assert.Equal("Who do you want to meet?", Text("Canvas/PopUp(Clone)/text_Body"));
+			Assert.Equal("Who do you want to meet?", Label("Canvas/PopUp(Clone)/text_Body"));
 			Tap("Canvas/PopUp(Clone)/Close", 1.5f);
 			Assert.False(Active("Canvas/PopUp(Clone)"));
 			Open("YearOne/Royal", 0);
 			Engine.Run(1);
-			Assert.Equal("Tap any object to learn more.", Text("Canvas/PopUp(Clone)/text_Body"));
+			Assert.Equal("Tap any object to learn more.", Label("Canvas/PopUp(Clone)/text_Body"));
 			Tap("Canvas/PopUp(Clone)/Close", 1.5f);
 			Assert.False(Active("Canvas/PopUp(Clone)"));
 		}, home);
@@ -209,9 +193,9 @@ public class BiosTests
 	{
 		ToBios();
 		Open("YearOne/Royal", 0);
-		Assert.Equal("Apple", Text(Scrap + "TradingCard_Front/Name"));
+		Assert.Equal("Apple", Label(Scrap + "TradingCard_Front/Name"));
 		Tap(Scrap + "Movie");
-		Assert.Equal("No internet connection. Try again later.", Text("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
+		Assert.Equal("No internet connection. Try again later.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("playing video"));
 		Assert.Empty(Engine.Exceptions);
 	}, serverUp: false);

@@ -5,30 +5,18 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class BulletinTests
 {
 	const string Board = "Canvas/Bulletin/Panel", NoConnection = "No internet connection. Try again later.";
-	static bool Active(string path) => GameObject.Find(path) != null;
-	static void Tap(string path) { Assert.True(Active(path), path); Engine.Tap(GameObject.Find(path)); Engine.Step(); }
-	static void Key() { InputState.KeyDown(KeyCode.Escape); Engine.Step(); Engine.Step(); }
-	static string Label(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static Transform Card(int i) => GameObject.Find(Board + "/BoardPanel").transform.GetChild(i);
-	static void Picture(int i) { Engine.Tap(Card(i).Find("Frame/Mask/Picture").gameObject); Engine.Step(); }
+	static void Picture(int i) => Tap(Card(i).Find("Frame/Mask/Picture").gameObject);
 	static string[] Texts(int i) => new[] { "Title", "SubTitle", "Content" }.Select(c => Card(i).Find(c).GetComponent<Text>().text).ToArray();
 	// Where the cards stand and which dot is lit.
 	static (float, string) Page() => (GameObject.Find(Board + "/BoardPanel").transform.localPosition.x,
 		GameObject.Find(Board + "/DotPanel").transform.Cast<Transform>().Single(d => d.GetComponent<Image>().sprite.name == "Bulletin/DotOn").name);
 	static void Swipe(float dx) { InputState.MouseDown(new Vector3(1024, 700, 0)); Engine.Step(); InputState.MouseUp(new Vector3(1024 + dx, 700, 0)); Engine.Run(1); }
-
-	// Closes the first visit's welcome, which opens the board on its own 0.2 s later, and the videos tip (it would take Escape).
-	static void Welcome()
-	{
-		Engine.Run(2);
-		Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
-		Tap("Canvas/PopUp(Clone)/Close");
-		Engine.Run(0.3f);
-	}
 
 	// At the first start the board opens on its own once the welcome is closed: one card per entry of the downloaded feed,
 	// on its layout's board, with its texts. Swipes and dots page it; Escape (not asking to leave) and a card's Close shut it,
@@ -38,7 +26,7 @@ public class BulletinTests
 	{
 		Steps.ToHub();
 		Assert.False(Active(Board));
-		Welcome();
+		Welcome(board: true);
 		Button charms = GameObject.Find("Canvas/Charms-TopLayer/CharmsText").GetComponent<Button>();
 		Assert.True(Active(Board) && !charms.enabled && PlayerPrefs.GetString("Bulletin_type") == "auto");
 		Assert.Equal(new[] { "Board1(Clone)", "Board2(Clone)", "Board1(Clone)" }, GameObject.Find(Board + "/BoardPanel").transform.Cast<Transform>().Select(c => c.name));
@@ -59,8 +47,7 @@ public class BulletinTests
 		Tap("HotSpot_BulletinBoard");
 		Assert.True(Active(Board) && PlayerPrefs.GetString("Bulletin_type") == "manual");
 		Assert.Equal((0f, "Dot1"), Page());
-		Engine.Tap(Card(2).Find("Close").gameObject);
-		Engine.Step();
+		Tap(Card(2).Find("Close").gameObject);
 		Assert.False(Active(Board));
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -100,7 +87,7 @@ public class BulletinTests
 	public void WithNoConnectionTheBoardReportsIt() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		Welcome();
+		Welcome(board: true);
 		Assert.Equal(new[] { "Visit us", "", "Find more on our site." }, Texts(1));
 		Picture(2);
 		Assert.Equal(NoConnection, Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
@@ -119,7 +106,7 @@ public class BulletinTests
 	public void ACardOpensItsPagePlaysItsVideoOrGoesToItsActivity() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		Welcome();
+		Welcome(board: true);
 		Picture(1);
 		Assert.Contains("[Log] Application.OpenURL: http://www.example.com/stand-in-news", Steps.Log);
 		Assert.False(Active(Board));
@@ -140,7 +127,7 @@ public class BulletinTests
 	public void ALanguageTheGameLacksShowsTheDownloadedFeed() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		Welcome();
+		Welcome(board: true);
 		Assert.Equal("Server bulletin: vote now", Texts(0)[0]);
 	}, language: "Japanese");
 
@@ -154,7 +141,7 @@ public class BulletinTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			Welcome();
+			Welcome(board: true);
 			string dir = Application.persistentDataPath;
 			Image picture = Card(0).Find("Frame/Mask/Picture").GetComponent<Image>();
 			Assert.True(picture.sprite.texture.width == 320 && picture.color == Color.white && !Active(Board + "/BoardPanel/Board1(Clone)/Frame/Mask/Picture/Text"));

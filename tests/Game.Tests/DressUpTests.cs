@@ -4,18 +4,10 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class DressUpTests
 {
-	static void Tap(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, path);
-		Engine.Tap(go);
-		Engine.Step();
-	}
-	static bool Active(string path) => GameObject.Find(path) != null;
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	// The sprite an Avatar layer shows (null when off).
 	static string Layer(string name)
 	{
@@ -27,7 +19,7 @@ public class DressUpTests
 	static void Tip(string text)
 	{
 		Engine.Run(1);
-		Assert.Equal(text, Text("Canvas/PopUp(Clone)/text_Body"));
+		Assert.Equal(text, Label("Canvas/PopUp(Clone)/text_Body"));
 		Tap("Canvas/PopUp(Clone)/Close");
 	}
 
@@ -63,7 +55,7 @@ public class DressUpTests
 		if (tips)
 		{
 			Tip("Swipe up and down to change the backdrop.");
-			Assert.Equal("Win charms for every photo!", Text("Canvas/PopUp(Clone)/text_Body"));
+			Assert.Equal("Win charms for every photo!", Label("Canvas/PopUp(Clone)/text_Body"));
 			Tap("Canvas/PopUp(Clone)/Close");
 		}
 		Engine.Run(2.5f);
@@ -105,7 +97,7 @@ public class DressUpTests
 		{
 			Enter();
 			Tap("Characters/CEDAR/Lock");
-			Assert.Equal("Go to the store?", Text("GeneralPopUp(Clone)/Cloud/Text"));
+			Assert.Equal("Go to the store?", Label("GeneralPopUp(Clone)/Cloud/Text"));
 			Tap("GeneralPopUp(Clone)/Yes");
 			Assert.True(Steps.Until("Store", 10) && Active("Content/Characters/Glow"));
 		});
@@ -159,7 +151,7 @@ public class DressUpTests
 		Enter();
 		Dress();
 		Tap("Row/2/Charms");
-		Assert.Equal("Spend 10 charms?", Text("GeneralPopUp(Clone)/Cloud/Text"));
+		Assert.Equal("Spend 10 charms?", Label("GeneralPopUp(Clone)/Cloud/Text"));
 		Tap("GeneralPopUp(Clone)/Yes");
 		Assert.Equal(190, GameEconomyManager.Instance.Charms);
 		Assert.Contains("\"ID\":2,\"DisplayImage\":\"dress1\",\"ImageOne\":\"dress1_b\",\"ImageTwo\":\"dress1_f\",\"DressUpType\":\"DRESSES\",\"CharmsCost\":0", Saved("DressUpData.JSON"));
@@ -176,7 +168,7 @@ public class DressUpTests
 		Assert.False(Active("Confirmation(Clone)") || GameObject.Find("HorizontalScroll").GetComponent<HorizontalScroll>().ScrollLock);
 
 		Tap("Row/3/Store");
-		Assert.Equal("Go to the store?", Text("GeneralPopUp(Clone)/Cloud/Text"));
+		Assert.Equal("Go to the store?", Label("GeneralPopUp(Clone)/Cloud/Text"));
 		Tap("GeneralPopUp(Clone)/Yes");
 		Assert.True(Steps.Until("Store", 10) && Active("Content/Fashion/Glow"));
 		Assert.Contains("dress1_f", Record("APPLE"));
@@ -281,9 +273,7 @@ public class DressUpTests
 		Transform offer = GameObject.Find("PurchasePopUp").transform;
 		Assert.Equal(new[] { "$4.99", "$4.99", "$1.99" }, new[] { "Characters", "Fashions", "Winter" }.Select(p => offer.Find(p + "/Image/Price").GetComponent<Text>().text));
 		Tap("PurchasePopUp/Characters/Buy");
-		foreach (string w in Text("ParentGate(Clone)/MachineText").Split(new[] { ", ", " & " }, System.StringSplitOptions.None))
-			Tap("ParentGate(Clone)/Keypad/" + Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w));
-		Tap("ParentGate(Clone)/Submit");
+		Steps.Gate(s);
 		Assert.Contains("[Log] GoogleIAB.purchaseProduct com.calvirel.eah.character: not paid", Steps.Log);
 		Assert.True(Active("PurchasePopUp/Characters") && Active("CEDAR/Lock"));
 		s.Do("key Escape");

@@ -4,24 +4,15 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class HiddenObjectTests
 {
 	static HiddenObjectPanel Panel => GameObject.Find("Canvas").GetComponent<HiddenObjectPanel>();
-	static bool Active(string path) => GameObject.Find(path) != null;
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
-	static string Timer => Text("Canvas/GamePanel/Timer");
+	static string Timer => Label("Canvas/GamePanel/Timer");
 	static string Tile(string name) => "Canvas/SelectionPanel/LevelsNew/Content/" + name;
 	static string Level(string file) => File.ReadAllText(Application.persistentDataPath + "/" + file + ".Json");
 	static TrayItem[] Tray => GameObject.Find("Canvas/GamePanel/ItemTray/Content").GetComponentsInChildren<TrayItem>();
-	static void Key() { InputState.KeyDown(KeyCode.Escape); Engine.Step(); Engine.Step(); }
-	static void Tap(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, path);
-		Engine.Tap(go);
-		Engine.Step();
-	}
 
 	// Hub -> hidden-object hotspot, with the first `done` level files completed and one optional edit (file, from, to)
 	// made before; past the splash and the tutorial to the map.
@@ -86,7 +77,7 @@ public class HiddenObjectTests
 		Assert.Contains("\"isCompleted\":true", Level("HOG_DaringRosabella_E"));
 		Tap(Tile("PinkGroupEasy/Button"));
 		FindAll();
-		Assert.Equal("Time : " + Timer, Text("Canvas/FinishPanel/Time/CurrentTime"));
+		Assert.Equal("Time : " + Timer, Label("Canvas/FinishPanel/Time/CurrentTime"));
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -118,8 +109,8 @@ public class HiddenObjectTests
 		FindAll();
 		time = Timer;
 		Assert.True(Active("Canvas/FinishPanel"));
-		Assert.Equal(("Time : " + time, "Best Time : " + time), (Text("Canvas/FinishPanel/Time/CurrentTime"), Text("Canvas/FinishPanel/Time/BestTime")));
-		Assert.Equal("205", Text("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
+		Assert.Equal(("Time : " + time, "Best Time : " + time), (Label("Canvas/FinishPanel/Time/CurrentTime"), Label("Canvas/FinishPanel/Time/BestTime")));
+		Assert.Equal("205", Label("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
 		Assert.Contains("\"isCompleted\":true", Level("HOG_Cafeteria_E"));
 		Assert.Contains("\"BestTime\":\"" + time + "\"", Level("HOG_Cafeteria_E"));
 		Assert.Empty(Engine.Exceptions);
@@ -198,7 +189,7 @@ public class HiddenObjectTests
 		Engine.Run(0.4f);
 		Assert.Null(Tray[2].transform.Find("Thumb").GetComponent<Image>().material);
 		FindAll();
-		Assert.Equal("Best Time : 00:01", Text("Canvas/FinishPanel/Time/BestTime"));
+		Assert.Equal("Best Time : 00:01", Label("Canvas/FinishPanel/Time/BestTime"));
 		Assert.Equal(210, GameEconomyManager.Instance.Charms);
 		Assert.Contains("\"BestTime\":\"00:01\"", Level("HOG_Cafeteria_M"));
 		Assert.Empty(Engine.Exceptions);

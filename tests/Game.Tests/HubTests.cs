@@ -5,18 +5,10 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class HubTests
 {
-	static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
-	static void Tap(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, path);
-		Engine.Tap(go);
-		Engine.Step();
-	}
-
 	// Each hotspot turns the page and goes to its activity through the Loading scene (Spring is loaded directly, as the code says).
 	// An activity whose scene is not built yet is reached by name: the Loading scene logs it as missing.
 	[Fact]
@@ -58,22 +50,7 @@ public class HubTests
 		Assert.Empty(Engine.Exceptions);
 	});
 
-	static bool Active(string path) => GameObject.Find(path) != null;
 	static string Pref(string key) => Engine.Prefs().TryGetValue(key, out object v) ? v.ToString() : null;
-	static void Key() { InputState.KeyDown(KeyCode.Escape); Engine.Step(); Engine.Step(); }
-
-	// Lets the page turn end (the logo waits for it), then closes the first visit's two dialogues: the welcome (h_05),
-	// then the videos hint (h_01) the camera looks at; and the bulletin board, which the welcome's close opens.
-	static void CloseTips()
-	{
-		Engine.Run(2);
-		Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
-		Tap("Canvas/PopUp(Clone)/Close");
-		Assert.False(Active("PopUp(Clone)"));
-		Engine.Run(0.3f);
-		Key();
-		Assert.False(Active("Canvas/Bulletin/Panel"));
-	}
 
 	// The logo opens the menu (hotspots, scroll and shop off) and closes it; the sound and music switches are saved and mute
 	// the SoundManager; credits; the coming-soon door; Escape asks to leave, "No" stays, "Yes" quits.
@@ -81,7 +58,7 @@ public class HubTests
 	public void MenuSettingsComingSoonAndQuit() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		CloseTips();
+		Welcome();
 		Tap("Canvas/Logo");
 		Assert.False(GameObject.Find("HotSpot_Videos").GetComponent<Button>().enabled || Active("Canvas/Shop") || GameObject.Find("Hub_Panel").GetComponent<ScrollRect>().enabled);
 		Engine.Run(0.6f);
@@ -104,7 +81,7 @@ public class HubTests
 		Assert.False(Active("Canvas/ComingSoon"));
 
 		Key();
-		Assert.Equal("Leave the game?", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text").text);
+		Assert.Equal("Leave the game?", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Tap("Canvas/GeneralPopUp(Clone)/No");
 		Key();
 		Tap("Canvas/GeneralPopUp(Clone)/Yes");
@@ -119,17 +96,17 @@ public class HubTests
 	public void ResetTutorialsAndResetGame() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		CloseTips();
+		Welcome();
 		Tap("Canvas/Logo");
 		Engine.Run(0.6f);
 		Tap("Canvas/MenuPanel/Bg/Settings");
 		Tap("Canvas/MenuPanel/WhiteBg/Settings/ResetTutorial");
-		Assert.Equal("The tips will show again.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text").text);
+		Assert.Equal("The tips will show again.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Tap("Canvas/GeneralPopUp(Clone)/Ok");
 		Assert.False(Active("PopUp(Clone)"));
 		Tap("Canvas/Logo");
 		Engine.Run(1);
-		Assert.Equal("Watch videos here!", Label("Canvas/PopUp(Clone)/text_Body").text);
+		Assert.Equal("Watch videos here!", Label("Canvas/PopUp(Clone)/text_Body"));
 		Tap("Canvas/PopUp(Clone)/Close");
 
 		string dir = Application.persistentDataPath, hog = dir + "/HOG_Cafeteria_E.Json";
@@ -143,7 +120,7 @@ public class HubTests
 		Tap("Canvas/MenuPanel/Bg/Settings");
 		Tap("Canvas/MenuPanel/WhiteBg/Settings/Music-On");
 		Tap("Canvas/MenuPanel/WhiteBg/Settings/ResetGame");
-		Assert.Equal("Start the game over? All progress will be lost.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text").text);
+		Assert.Equal("Start the game over? All progress will be lost.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Tap("Canvas/GeneralPopUp(Clone)/No");
 		Assert.Contains("true", File.ReadAllText(hog));
 		Tap("Canvas/MenuPanel/WhiteBg/Settings/ResetGame");
@@ -164,11 +141,11 @@ public class HubTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			Assert.Equal("200", Label("Canvas/Charms-TopLayer/CharmsText").text);
+			Assert.Equal("200", Label("Canvas/Charms-TopLayer/CharmsText"));
 			PlayerPrefs.SetString("LastDayPlayed", DateTime.Now.Date.AddDays(-1).ToString());
 		}, home);
-		Play.Run(() => { Steps.ToHub(); Assert.Equal("275", Label("Canvas/Charms-TopLayer/CharmsText").text); }, home);
-		Play.Run(() => { Steps.ToHub(); Assert.Equal("275", Label("Canvas/Charms-TopLayer/CharmsText").text); }, home);
+		Play.Run(() => { Steps.ToHub(); Assert.Equal("275", Label("Canvas/Charms-TopLayer/CharmsText")); }, home);
+		Play.Run(() => { Steps.ToHub(); Assert.Equal("275", Label("Canvas/Charms-TopLayer/CharmsText")); }, home);
 	}
 
 	// The counter opens the charms pop-up once (a second tap adds none); Escape or Close shuts it. The flying book gives
@@ -177,7 +154,7 @@ public class HubTests
 	public void CharmsPopUpAndTheBookReward() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		CloseTips();
+		Welcome();
 		Tap("Canvas/Charms-TopLayer/CharmsText");
 		Tap("Canvas/Charms-TopLayer/CharmsText");
 		Assert.Single(GameObject.Find("Canvas").transform.Cast<Transform>(), t => t.name == "ShowCharmPopUp(Clone)");
@@ -191,7 +168,7 @@ public class HubTests
 		Tap("BookButton");
 		Tap("BookButton");
 		Engine.Run(5);
-		Assert.Equal("203", Label("Canvas/Charms-TopLayer/CharmsText").text);
+		Assert.Equal("203", Label("Canvas/Charms-TopLayer/CharmsText"));
 		Assert.True(Active("BookButton/BookIdle") && GameObject.Find("BookButton").GetComponent<Button>().enabled);
 		Tap("BookButton");
 		Engine.Run(5);
@@ -208,13 +185,13 @@ public class HubTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			Assert.Equal("Welcome to school! Swipe left or right, tap to explore.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText").text);
+			Assert.Equal("Welcome to school! Swipe left or right, tap to explore.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText"));
 			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
-			Assert.Equal("Watch videos here!", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Assert.Equal("Watch videos here!", Label("Canvas/PopUp(Clone)/text_Body"));
 			Tap("Canvas/PopUp(Clone)/Close");
 			Engine.Drag(GameObject.Find("Hub_Panel"), new Vector2(-1500, 0));
 			Engine.Step();
-			Assert.Equal("Dress up your friends!", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Assert.Equal("Dress up your friends!", Label("Canvas/PopUp(Clone)/text_Body"));
 			Tap("Canvas/PopUp(Clone)/Close");
 			Engine.Drag(GameObject.Find("Hub_Panel"), new Vector2(-2500, 0));
 			Engine.Step();
@@ -227,7 +204,7 @@ public class HubTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			Assert.Equal("Welcome to school!", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText").text);
+			Assert.Equal("Welcome to school!", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText"));
 			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
 			Engine.Run(1);
 			Assert.False(Active("PopUp(Clone)"));
@@ -242,14 +219,14 @@ public class HubTests
 		{
 			Steps.ToHub();
 			Assert.Equal("Fr", LocalizationManager.Instance.GetCurrentLanguage());
-			Assert.Equal("Bienvenue à l'école ! Glisse à gauche ou à droite, touche pour explorer.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText").text);
+			Assert.Equal("Bienvenue à l'école ! Glisse à gauche ou à droite, touche pour explorer.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText"));
 			Assert.True(File.Exists(Application.persistentDataPath + "/Bios_Fr.JSON") && File.Exists(Application.persistentDataPath + "/BulletinInfoFr.JSON"));
 		}, language: "French");
 		Play.Run(() =>
 		{
 			Steps.ToHub();
 			Assert.Equal("En", LocalizationManager.Instance.GetCurrentLanguage());
-			Assert.Equal("Welcome to school! Swipe left or right, tap to explore.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText").text);
+			Assert.Equal("Welcome to school! Swipe left or right, tap to explore.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText"));
 		}, language: "Japanese");
 	}
 }

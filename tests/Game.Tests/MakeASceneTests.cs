@@ -5,12 +5,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Prime31;
 using Xunit;
+using static Steps;
 
 public class MakeASceneTests
 {
 	const string Pictures = "Canvas/PicturePanel/PictureMask/", Items = "Canvas/ContentScroll/ItemsPanel/", Characters = "Canvas/ContentScroll/CharactersPanel/";
 
-	static bool Active(string path) => GameObject.Find(path) != null;
 	static float X(string path) => GameObject.Find(path).transform.localPosition.x;
 	static int Placed() => GameObject.Find(Pictures + "UserContent").transform.childCount;
 
@@ -106,7 +106,7 @@ public class MakeASceneTests
 		Assert.Equal("SUGAR", ScenePanelActions.g_bCurrentSceneName);
 		Assert.False(GameObject.Find("Canvas/Camera").GetComponent<Button>().enabled);
 		s.Do("tap " + Pictures + "Content/SUGAR/Lock");
-		Assert.Equal("Go to the store?", GameObject.Find("Canvas/GeneralPopUp(Clone)/Cloud/Text").GetComponent<Text>().text);
+		Assert.Equal("Go to the store?", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		s.Do("tap Canvas/GeneralPopUp(Clone)/Yes");
 		Assert.Equal("WinterPack", PersistantInfo.IapType);
 		Steps.Until("Store", 30);
@@ -187,9 +187,9 @@ public class MakeASceneTests
 		Assert.False(GameObject.Find(Items + "Mask/Content/SUGAR_ob_1").GetComponent<Button>().enabled);
 		s.Do("tap " + Items + "Mask/Content/SUGAR_ob_1/Store");
 		Assert.True(MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
-		Assert.Equal("$1.99", GameObject.Find("Canvas/PurchasePopUp/IAPBundle/Image/Price").GetComponent<Text>().text);
+		Assert.Equal("$1.99", Label("Canvas/PurchasePopUp/IAPBundle/Image/Price"));
 		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Buy");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.Contains(Steps.Log, l => l.EndsWith(".winterpack: not paid"));
 		Assert.Equal(0, SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD) & 32);
 		Assert.True(Active(Pictures + "Content/SUGAR/Lock") && MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
@@ -207,7 +207,7 @@ public class MakeASceneTests
 		GoogleIAB.TestMarkPaid("winterpack");
 		s.Do("tap " + Items + "Mask/Content/SUGAR_ob_1/Store");
 		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Buy");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.False(MakeScenePurchaseDialogue.g_bMASPurchaseOpen || Active(Pictures + "Content/SUGAR/Lock"));
 		Assert.True(GameObject.Find("Canvas/Camera").GetComponent<Button>().enabled);
 		Arrow(s, "Right", 2);
@@ -216,15 +216,6 @@ public class MakeASceneTests
 		Place(s, "COOKIE_char_1");
 		Assert.Equal(1, Placed());
 	});
-
-	// Types the parental gate's spelled-out number on its keypad and submits.
-	static void Answer(Session s)
-	{
-		const string gate = "Canvas/ParentGate(Clone)/";
-		foreach (string w in GameObject.Find(gate + "MachineText").GetComponent<Text>().text.Split(new[] { ", ", " & " }, System.StringSplitOptions.None))
-			s.Do("tap " + gate + "Keypad/" + Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w));
-		s.Do("tap " + gate + "Submit");
-	}
 
 	// The camera hides the interface, writes a screenshot and shows the preview; closing it gives 3 charms when the scene
 	// holds something, none when it is empty.

@@ -8,22 +8,16 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class PollTests
 {
 	const string Quiz = "Canvas/Poll/Content/BGPanel/PanelWithContent/QuizContainer/", Popup = "Canvas/GeneralPopUp(Clone)";
 
 	static GameObject Find(string path) => GameObject.Find(path);
-	static string Text(string path) => Find(path).GetComponent<Text>().text;
 	static string Option(int page, int i) => Quiz + "Options/OptionContainerPanel" + page + "/Option" + i;
 	static bool On(int page, int i) => Find(Option(page, i) + "/Button").GetComponent<Button>().interactable;
 	static string Cache => File.ReadAllText(Application.persistentDataPath + "/PollCache.JSON");
-	static void Tap(string path)
-	{
-		Assert.True(Find(path) != null, path);
-		Engine.Tap(Find(path));
-		Engine.Step();
-	}
 
 	// Hub -> Poll hotspot, then until the campaign is loaded and the first page is built.
 	static void ToPoll(bool fromStart = true)
@@ -73,9 +67,9 @@ public class PollTests
 	public void LoadBuildsAPagePerQuestion() => Play.Run(() =>
 	{
 		ToPoll();
-		Assert.Equal(("Server Poll One", "Pick your favourites"), (Text(Quiz + "Headers/HeaderTextPanel1/TitleText"), Text(Quiz + "Headers/HeaderTextPanel1/Description")));
-		Assert.Equal("Which season do you like best?", Text(Quiz + "Questions/QuestionTextPanel1"));
-		Assert.Equal(new[] { "Spring", "Winter" }, new[] { 0, 1 }.Select(i => Text(Option(1, i) + "/Button/Text")));
+		Assert.Equal(("Server Poll One", "Pick your favourites"), (Label(Quiz + "Headers/HeaderTextPanel1/TitleText"), Label(Quiz + "Headers/HeaderTextPanel1/Description")));
+		Assert.Equal("Which season do you like best?", Label(Quiz + "Questions/QuestionTextPanel1"));
+		Assert.Equal(new[] { "Spring", "Winter" }, new[] { 0, 1 }.Select(i => Label(Option(1, i) + "/Button/Text")));
 		Assert.Equal(2, Find(Quiz + "Questions").transform.childCount);
 		Transform page2 = Find(Quiz + "Questions/QuestionTextPanel2").transform;
 		Assert.Equal(2360, page2.localPosition.x);
@@ -100,14 +94,14 @@ public class PollTests
 		ToPoll();
 		int spring = Votes(111), winter = Votes(112);
 		Tap(Option(1, 0) + "/Button");
-		Assert.Equal("Thanks for voting in Server Poll One!", Text(Popup + "/Cloud/Text"));
-		Assert.Equal("207", Text("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
+		Assert.Equal("Thanks for voting in Server Poll One!", Label(Popup + "/Cloud/Text"));
+		Assert.Equal("207", Label("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
 		Tap(Popup + "/Ok");
 		Engine.Run(1.5f);
 		Assert.Null(Find(Quiz + "Options/OptionContainerPanel1"));
 		Assert.Equal(1, Find(Quiz + "Results/ResultPanel1").GetComponent<CanvasGroup>().alpha);
-		Assert.Equal(Math.Round(100.0 * spring / (spring + winter)) + "%", Text(Quiz + "Results/ResultPanel1/Result0/Percentage"));
-		Assert.Equal(("Blossoms", "The favourite so far"), (Text(Quiz + "WinnerArea/Winners/WinnerPanel1/Caption"), Text(Quiz + "WinnerArea/Winners/WinnerPanel1/WinnerText")));
+		Assert.Equal(Math.Round(100.0 * spring / (spring + winter)) + "%", Label(Quiz + "Results/ResultPanel1/Result0/Percentage"));
+		Assert.Equal(("Blossoms", "The favourite so far"), (Label(Quiz + "WinnerArea/Winners/WinnerPanel1/Caption"), Label(Quiz + "WinnerArea/Winners/WinnerPanel1/WinnerText")));
 		Assert.Contains("\"SelectedChoice\":\"111\",\"Posted\":false", Cache);
 		Leave();
 		Assert.True(Engine.RunUntil(() => !File.Exists(Application.persistentDataPath + "/PollCache.JSON"), 10));
@@ -127,20 +121,20 @@ public class PollTests
 		Swipe();
 		Tap(Popup + "/Yes");
 		Engine.Run(1);
-		Assert.Equal(" Votes : " + Votes(211), Text(Option(1, 0) + "/VotePercentage"));
+		Assert.Equal(" Votes : " + Votes(211), Label(Option(1, 0) + "/VotePercentage"));
 		Tap(Option(1, 0) + "/Button");
-		Assert.Equal("Thanks for voting in Server Poll Two!", Text(Popup + "/Cloud/Text"));
+		Assert.Equal("Thanks for voting in Server Poll Two!", Label(Popup + "/Cloud/Text"));
 		Tap(Popup + "/Ok");
 		Assert.True(On(1, 0) && On(1, 1));
 		Vote(1, 1);
 		Assert.False(On(1, 0) || On(1, 1));
-		Assert.Equal("228", Text("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
+		Assert.Equal("228", Label("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
 		Swipe();
 		Vote(2, 3);
 		Swipe();
 		Tap(Popup + "/Yes");
 		Engine.Run(1);
-		Assert.Equal("Server Poll Three", Text(Quiz + "Headers/HeaderTextPanel1/TitleText"));
+		Assert.Equal("Server Poll Three", Label(Quiz + "Headers/HeaderTextPanel1/TitleText"));
 		Assert.False(On(1, 0) || On(1, 1));
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -153,9 +147,9 @@ public class PollTests
 		Vote(1, 1);
 		Swipe();
 		Vote(2, 2);
-		Assert.Equal("The favourite so far", Text(Quiz + "WinnerArea/Winners/WinnerPanel2/WinnerText"));
+		Assert.Equal("The favourite so far", Label(Quiz + "WinnerArea/Winners/WinnerPanel2/WinnerText"));
 		Swipe();
-		Assert.Equal("You voted on every question. See the next poll?", Text(Popup + "/Cloud/Text"));
+		Assert.Equal("You voted on every question. See the next poll?", Label(Popup + "/Cloud/Text"));
 		Tap(Popup + "/No");
 		Swipe();
 		Assert.Equal(0, Find(Quiz + "Questions/QuestionTextPanel1").transform.localPosition.x);
@@ -163,7 +157,7 @@ public class PollTests
 		Swipe();
 		Tap(Popup + "/Yes");
 		Engine.Run(1);
-		Assert.Equal(("Server Poll Two", "Which pet would you keep?"), (Text(Quiz + "Headers/HeaderTextPanel1/TitleText"), Text(Quiz + "Questions/QuestionTextPanel1")));
+		Assert.Equal(("Server Poll Two", "Which pet would you keep?"), (Label(Quiz + "Headers/HeaderTextPanel1/TitleText"), Label(Quiz + "Questions/QuestionTextPanel1")));
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -194,7 +188,7 @@ public class PollTests
 		Steps.ToHub();
 		Assert.True(Steps.Open("Poll"));
 		Assert.True(Engine.RunUntil(() => Find(Popup + "/Ok") != null, 10));
-		Assert.Equal("No poll right now. Come back soon!", Text(Popup + "/Cloud/Text"));
+		Assert.Equal("No poll right now. Come back soon!", Label(Popup + "/Cloud/Text"));
 		Tap(Popup + "/Ok");
 		Assert.True(Steps.Until("Hub", 10));
 		Assert.Empty(Engine.Exceptions);

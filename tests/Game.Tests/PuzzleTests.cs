@@ -5,21 +5,13 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class PuzzleTests
 {
-	const string Picker = "Canvas/Panel/OptionPanelNew/Panel/", Popup = "Canvas/GeneralPopUp(Clone)/", Offer = "Canvas/PurchaseDialogue/", Gate = "Canvas/ParentGate(Clone)/";
+	const string Picker = "Canvas/Panel/OptionPanelNew/Panel/", Popup = "Canvas/GeneralPopUp(Clone)/", Offer = "Canvas/PurchaseDialogue/";
 	static Session session;
 
-	static void Tap(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, path);
-		Engine.Tap(go);
-		Engine.Step();
-	}
-	static bool Active(string path) => GameObject.Find(path) != null;
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static int Charms => GameEconomyManager.Instance.Charms;
 
 	// Hub -> puzzle hotspot -> PuzzleSelection, its first tips closed.
@@ -27,15 +19,7 @@ public class PuzzleTests
 	{
 		session = Steps.ToHub();
 		Assert.True(Steps.Open("PuzzleSelection"));
-		CloseTips();
-	}
-
-	// Closes the tutorial tips that show after a moment without input.
-	static void CloseTips()
-	{
-		Engine.Run(1);
-		while (Active("Canvas/PopUp(Clone)/Close"))
-			Tap("Canvas/PopUp(Clone)/Close");
+		CloseTips(1);
 	}
 
 	// The active boxes, shelf by shelf, and the puzzle each shows (by its thumbnail).
@@ -63,7 +47,7 @@ public class PuzzleTests
 		Tap(Box(id));
 		Tap(Picker + level);
 		Assert.True(Steps.Until("Puzzle", 30));
-		CloseTips();
+		CloseTips(1);
 	}
 
 	static Transform Piece(string name) => GameObject.Find("piecesContainer/" + name)?.transform;
@@ -79,13 +63,6 @@ public class PuzzleTests
 			for (int c = 0; c < n; c++)
 				if (Piece("piece_" + c + "_" + r) is Transform piece)
 					Move(piece.position, Home(c, r, n));
-	}
-	// Answers the parental gate: types its spelled-out number on the keypad and submits.
-	static void PassGate()
-	{
-		foreach (string w in Text(Gate + "MachineText").Split(new[] { ", ", " & " }, System.StringSplitOptions.None))
-			Tap(Gate + "Keypad/" + Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w));
-		Tap(Gate + "Submit");
 	}
 
 	static bool Sparkles(int heart) => GameObject.Find("Canvas/PuzzleWinScreen/WinRating/Items/Heart_" + heart + "/sparkleheartsV4").GetComponent<ParticleSystem>().isPlaying;
@@ -108,7 +85,7 @@ public class PuzzleTests
 		Assert.False(Saved(1).HardLocked);
 
 		Tap(Box(5));
-		Assert.Equal("Go to the store?", Text(Popup + "Cloud/Text"));
+		Assert.Equal("Go to the store?", Label(Popup + "Cloud/Text"));
 		Assert.Empty(Engine.Exceptions);
 		Tap(Popup + "Yes");
 		Assert.Equal("Puzzles", PersistantInfo.IapType);
@@ -123,7 +100,7 @@ public class PuzzleTests
 	{
 		ToSelection();
 		Tap(Box(3));
-		Assert.Equal("Spend 20 charms?", Text(Popup + "Cloud/Text"));
+		Assert.Equal("Spend 20 charms?", Label(Popup + "Cloud/Text"));
 		Tap(Popup + "Yes");
 		Assert.False(Active(Box(3) + "/CharmsLock"));
 		Assert.Equal(180, Charms);
@@ -176,7 +153,7 @@ public class PuzzleTests
 		Assert.Equal(new[] { 3, 0, 0 }, data.Ratings);
 		Assert.Equal(new[] { (int)solved, 0, 0 }, data.FinishTime);
 		Assert.Equal(3, data.StateFlag);
-		CloseTips();
+		CloseTips(1);
 		Assert.False(Active(Box(8) + "/Sticker_New"));
 		Tap(Box(8));
 		Assert.Equal(new[] { "On", "On", "Off" }, new[] { 1, 2, 3 }.Select(i => GameObject.Find(Picker + "Easy/Heart_" + i).GetComponent<Image>().sprite.name.Split('_').Last()));
@@ -237,7 +214,7 @@ public class PuzzleTests
 			Engine.Run(1);
 			if (!Active("Canvas/PopUp(Clone)"))
 				return null;
-			string tip = Text("Canvas/PopUp(Clone)/text_Body");
+			string tip = Label("Canvas/PopUp(Clone)/text_Body");
 			Tap("Canvas/PopUp(Clone)/Close");
 			return tip;
 		}
@@ -310,17 +287,17 @@ public class PuzzleTests
 		Tap(Box(5));
 		Tap(Popup + "No");
 		Assert.True(Active(Offer + "puzzle") && !Active(Offer + "winter"));
-		Assert.Equal("$4.99", Text(Offer + "puzzle/Image/Price"));
-		Assert.Equal("Get more puzzles!", Text(Offer + "Bubble/Text"));
+		Assert.Equal("$4.99", Label(Offer + "puzzle/Image/Price"));
+		Assert.Equal("Get more puzzles!", Label(Offer + "Bubble/Text"));
 		Tap(Offer + "puzzle");
-		PassGate();
+		Steps.Gate(session);
 		Assert.Contains("[Log] GoogleIAB.purchaseProduct com.calvirel.eah.puzzle: not paid", Steps.Log);
 		Assert.True(Active(Box(5) + "/CartLock") && Active(Offer + "puzzle"));
 		Assert.Equal(2, Saved(5).LockFlag);
 
 		Prime31.GoogleIAB.TestMarkPaid("puzzle");
 		Tap(Offer + "puzzle");
-		PassGate();
+		Steps.Gate(session);
 		Assert.Equal(new[] { 7 }, Boxes().Where(b => Active(b + "/CartLock")).Select(Id));
 		Assert.Equal(4, Saved(6).LockFlag);
 		Assert.False(Active(Offer + "puzzle") || PuzzlePurchaseDialogue.g_bPurchaseDialogOpen);
@@ -329,7 +306,7 @@ public class PuzzleTests
 		Tap(Box(7));
 		Tap(Popup + "No");
 		Assert.True(Active(Offer + "winter") && !Active(Offer + "puzzle"));
-		Assert.Equal("Get the winter pack!", Text(Offer + "Bubble/Text"));
+		Assert.Equal("Get the winter pack!", Label(Offer + "Bubble/Text"));
 		Assert.Empty(Engine.Exceptions);
 	});
 }

@@ -2,15 +2,13 @@ using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class SpringTests
 {
 	static string Saved(string file) => Path.Combine(Application.persistentDataPath, file);
 	static int Loads(string page) => Steps.Log.Count(l => l == "[Log] UniWebView loaded file:///" + Saved(page));
-	static UniWebView View(string path) => GameObject.Find(path).GetComponent<UniWebView>();
-	static string Charms() => GameObject.Find("Canvas/Charms-TopLayer/CharmsText").GetComponent<Text>().text;
 
 	// Below Android 5 the hotspot shows the version pop-up and stays in the Hub; from 5 on it loads Spring directly, whose
 	// web view loads the page start-up unpacked from release_dg.zip; the page's "exit" message goes back to the Hub.
@@ -22,7 +20,7 @@ public class SpringTests
 		s.Do("tap HotSpot_Spring");
 		Engine.Run(2);
 		Assert.Equal("Hub", Application.loadedLevelName);
-		Assert.Equal(LocalizationManager.Instance.GetText("version_5"), GameObject.Find("GeneralPopUp(Clone)/Cloud/Text").GetComponent<Text>().text);
+		Assert.Equal(LocalizationManager.Instance.GetText("version_5"), Label("GeneralPopUp(Clone)/Cloud/Text"));
 		PlayerPrefs.SetInt("ANDROID_VERSION_5", 1);
 		Assert.True(Steps.Open("Spring"));
 		Assert.Equal(new[] { "Hub", "Spring" }, Steps.Visited.TakeLast(2));
@@ -62,7 +60,7 @@ public class SpringTests
 			s.Do("message MiniGame uniwebview://level=" + level);
 			s.Do("message MiniGame uniwebview://exit");
 			Assert.True(Steps.Until("Hub", 10));
-			Assert.Equal((charms, level), (Charms(), PlayerPrefs.GetInt("MiniGameLevel")));
+			Assert.Equal((charms, level), (Label("Canvas/Charms-TopLayer/CharmsText"), PlayerPrefs.GetInt("MiniGameLevel")));
 		}
 		Assert.Empty(Engine.Exceptions);
 	});

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static Steps;
 
 public class StartUpTests
 {
@@ -24,7 +25,7 @@ public class StartUpTests
 		Assert.Contains(Steps.Log, l => l.Contains("API KEY received"));
 		Assert.Equal("En", LocalizationManager.Instance.GetCurrentLanguage());
 		Assert.Contains("HotSpot_Videos [button]", Session.Show());
-		Assert.Equal("200", GameObject.Find("Canvas/Charms-TopLayer/CharmsText").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("200", Label("Canvas/Charms-TopLayer/CharmsText"));
 	});
 
 	// A second start merges the shipped catalogue into the saved one (Temp_ files): new items come in, the player's changes stay.

@@ -1,4 +1,4 @@
-// Shared test steps: start the game and reach the Hub, open an activity from its Hub hotspot.
+// Shared test steps: start the game and reach the Hub, open an activity from its Hub hotspot; tap, back key, tips, the parental gate.
 using System.Collections.Generic;
 using System.Linq;
 using StandIn;
@@ -55,12 +55,66 @@ public static class Steps
 		return Application.loadedLevelName == scene;
 	}
 
+	/// <summary>Whether an active object is at path.</summary>
+	public static bool Active(string path) => GameObject.Find(path) != null;
+
+	/// <summary>The text of the Text at path.</summary>
+	public static string Label(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+	/// <summary>Taps the active object at path and plays a frame, then seconds more of game time.</summary>
+	public static void Tap(string path, float seconds = 0)
+	{
+		Assert.True(Active(path), path);
+		Tap(GameObject.Find(path), seconds);
+	}
+
+	public static void Tap(GameObject go, float seconds = 0)
+	{
+		Assert.NotNull(go);
+		Engine.Tap(go);
+		Engine.Step();
+		if (seconds > 0)
+			Engine.Run(seconds);
+	}
+
+	/// <summary>The back key (Escape) down for a frame, then seconds more of game time (one frame at least).</summary>
+	public static void Key(float seconds = 0)
+	{
+		InputState.KeyDown(KeyCode.Escape);
+		Engine.Step();
+		Engine.Run(seconds);
+	}
+
+	/// <summary>Lets the Hub's page turn end (the logo waits for it), then closes the first visit's welcome (h_05) and the
+	/// videos hint (h_01) the camera looks at. The bulletin board, which the welcome's close opens 0.2 s later, stays open
+	/// when board is true, else the back key shuts it.</summary>
+	public static void Welcome(bool board = false)
+	{
+		Engine.Run(2);
+		Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
+		Tap("Canvas/PopUp(Clone)/Close");
+		Assert.False(Active("PopUp(Clone)"));
+		Engine.Run(0.3f);
+		if (board)
+			return;
+		Key();
+		Assert.False(Active("Canvas/Bulletin/Panel"));
+	}
+
+	/// <summary>Idles for that long, then closes the tips that show one after another.</summary>
+	public static void CloseTips(float idle)
+	{
+		Engine.Run(idle);
+		while (Active("Canvas/PopUp(Clone)/Close"))
+			Tap("Canvas/PopUp(Clone)/Close");
+	}
+
 	/// <summary>Answers the open parental gate: types its spelled-out number on the keypad (wrong in the first digit when right
 	/// is false) and submits.</summary>
 	public static void Gate(Session s, bool right = true)
 	{
 		const string gate = "Canvas/ParentGate(Clone)";
-		int[] digits = GameObject.Find(gate + "/MachineText").GetComponent<UnityEngine.UI.Text>().text.Split(new[] { ", ", " & " }, System.StringSplitOptions.None)
+		int[] digits = Label(gate + "/MachineText").Split(new[] { ", ", " & " }, System.StringSplitOptions.None)
 			.Select(w => Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == w)).ToArray();
 		if (!right)
 			digits[0] = digits[0] % 9 + 1;

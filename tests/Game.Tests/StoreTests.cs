@@ -7,6 +7,7 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class StoreTests
 {
@@ -20,8 +21,6 @@ public class StoreTests
 		return s;
 	}
 
-	static bool Active(string path) => GameObject.Find(path) != null;
-	static string Label(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static int Mask() => SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD);
 	static JsonNode Saved(string file) => JsonNode.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, file)));
 	static bool Bought(string product) => Steps.Log.Any(l => l.EndsWith("." + product + ": paid"));
@@ -188,11 +187,7 @@ public class StoreTests
 	public void TheGateInTheHubLocksTheHubUntilClosed() => Play.Run(() =>
 	{
 		Session s = Steps.ToHub();
-		Engine.Run(3);
-		s.Do("tap PopUp(Clone)/Welcome/WelcomeClose");
-		s.Do("tap PopUp(Clone)/Close");
-		s.Do("wait 0.3");
-		s.Do("key Escape");
+		Welcome();
 		ParentGateInfo info = new ParentGateInfo { SuccessDelegate = () => Debug.Log("gate passed"), FailureDelegate = () => { } };
 		EventHandler.TriggerEvent(EEventID.EVENT_SHOW_PARENT_GATE, info);
 		Assert.Contains("HotSpot_Videos [button off]", Session.Show());

@@ -5,16 +5,14 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class VideoTests
 {
 	const string Content = "Canvas/PanelMain/Category/ScrollRect/Content/";
 	const string Faved = "SpritesArt/WatchVidoesNew/avatar_0008_Layer-7";
 
-	static void Tap(GameObject go) { Assert.NotNull(go); Engine.Tap(go); Engine.Step(); }
-	static void Tap(string path) => Tap(GameObject.Find(path));
 	static CategoryHandler Category => GameObject.Find("Canvas/PanelMain/Category").GetComponent<CategoryHandler>();
-	static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
 	static string[] Pages() => GameObject.Find(Content + "Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 	static float X(string category) => GameObject.Find(Content + "Header/Mask/Header_" + category).transform.localPosition.x;
 	static GameObject Fav(VideoItem tile) => tile.transform.FindChild("Favourite").gameObject;
@@ -30,9 +28,7 @@ public class VideoTests
 	static void Enter()
 	{
 		Assert.True(Steps.Open("WatchVideo"));
-		Engine.Run(1.5f);
-		while (GameObject.Find("Canvas/PopUp(Clone)/Close") != null)
-			Tap("Canvas/PopUp(Clone)/Close");
+		CloseTips(1.5f);
 	}
 
 	static void Swipe(Session s, int dx)
@@ -77,7 +73,7 @@ public class VideoTests
 		Assert.NotNull(GameObject.Find(Content + "VideoSet_1/Mask/Set_Chapter 1"));
 		Assert.All(tiles, t => Assert.Equal(("SpritesArt/WatchVidoesNew/NoVids", "", false), (Thumb(t).name, Title(t), Fav(t).GetComponent<Button>().interactable)));
 		Tap(tiles[0].gameObject);
-		Assert.Equal("No internet connection. Try again later.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text").text);
+		Assert.Equal("No internet connection. Try again later.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Assert.True(Category.ScrollLock);
 	}, serverUp: false);
 
@@ -156,7 +152,7 @@ public class VideoTests
 		Assert.False(logo.enabled);
 		Engine.Step();
 		Assert.True(logo.enabled);
-		Assert.Equal("207", Label("Canvas/CommonPanel/Charms-TopLayer/CharmsText").text);
+		Assert.Equal("207", Label("Canvas/CommonPanel/Charms-TopLayer/CharmsText"));
 		Tap(picks[1].gameObject);
 		Engine.Step();
 		Assert.Equal(214, PlayerPrefs.GetInt("Charms"));
@@ -199,13 +195,13 @@ public class VideoTests
 			Session s = Steps.ToHub();
 			Assert.True(Steps.Open("WatchVideo"));
 			Engine.Run(3);
-			Assert.Equal("Swipe to see more chapters.", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Assert.Equal("Swipe to see more chapters.", Label("Canvas/PopUp(Clone)/text_Body"));
 			Assert.True(Category.ScrollLock);
 			s.Do("key Escape");
-			Assert.Equal("Tap to watch. Give favorites a thumbs up.", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Assert.Equal("Tap to watch. Give favorites a thumbs up.", Label("Canvas/PopUp(Clone)/text_Body"));
 			Assert.Null(GameObject.Find("ExitPopUp(Clone)"));
 			Tap("Canvas/PopUp(Clone)/Close");
-			Assert.Equal("Win charms for watching videos!", Label("Canvas/PopUp(Clone)/text_Body").text);
+			Assert.Equal("Win charms for watching videos!", Label("Canvas/PopUp(Clone)/text_Body"));
 			Tap("Canvas/PopUp(Clone)/Close");
 			Assert.False(Category.ScrollLock);
 			Assert.NotNull(GameObject.Find("Canvas/PanelMain/SwipeTutorial"));

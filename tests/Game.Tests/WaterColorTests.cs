@@ -5,24 +5,15 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Steps;
 
 public class WaterColorTests
 {
-	const string Grid = "Canvas/NewDrawingSelection/Scroll/Content/Section_", Panel = "Canvas/Panel/PurchasePanel", Gate = "Canvas/ParentGate(Clone)";
+	const string Grid = "Canvas/NewDrawingSelection/Scroll/Content/Section_", Panel = "Canvas/Panel/PurchasePanel";
 
 	static WaterColorManager Pad => GameObject.Find("Canvas/WaterColorPanel").GetComponent<WaterColorManager>();
 	static WaterColorDrawingSelection Board => GameObject.Find("Canvas").GetComponent<WaterColorDrawingSelection>();
 	static Texture2D Drawing => Pad.Drawing.sprite.texture;
-	static bool Active(string path) => GameObject.Find(path) != null;
-	static string Label(string path) => GameObject.Find(path).GetComponent<Text>().text;
-	static void Tap(string path, float wait = 0)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, path);
-		Engine.Tap(go);
-		Engine.Step();
-		Engine.Run(wait);
-	}
 
 	/// <summary>The art of a drawing (the blank placeholder) with a black line down its middle, before the game copies it.</summary>
 	static void Line(string drawing)
@@ -37,18 +28,8 @@ public class WaterColorTests
 		Session s = Steps.ToHub();
 		before?.Invoke();
 		Assert.True(Steps.Open("WaterColor"));
-		Engine.Run(1.5f);
-		while (Active("Canvas/PopUp(Clone)"))
-			Tap("Canvas/PopUp(Clone)/Close");
+		CloseTips(1.5f);
 		return s;
-	}
-
-	/// <summary>Answers the parental gate: the spelled-out number on its keypad.</summary>
-	static void Answer(Session s)
-	{
-		foreach (string word in Label(Gate + "/MachineText").Split(new[] { ", ", " & " }, StringSplitOptions.None))
-			s.Do("tap " + Gate + "/Keypad/" + Enumerable.Range(1, 9).First(n => LocalizationManager.Instance.GetText("pg_" + n) == word));
-		s.Do("tap " + Gate + "/Submit");
 	}
 
 	// Job 1: the notepad brings the board down (its bar and arrow, the pad closed) listing the drawings, only the art-pack one
@@ -166,12 +147,12 @@ public class WaterColorTests
 		Assert.Equal("$3.99", Label(Panel + "/Price"));
 		Assert.False(Active(Panel + "/Discount") || Active("Canvas/WaterColorPanel/ColorBox"));
 		Tap(Panel + "/PurchaseDP");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.Contains(Steps.Log, l => l.EndsWith(".art: not paid"));
 		Assert.True(Active(Panel + "/Price") && !GameObject.Find(Panel + "/Tick").GetComponent<Image>().enabled);
 		GoogleIAB.TestMarkPaid("art");
 		Tap(Panel + "/PurchaseDP");
-		Answer(s);
+		Steps.Gate(s);
 		Assert.Equal(16, SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD));
 		Assert.False(Active(Panel + "/Price") || GameObject.Find(Panel + "/PurchaseDP").GetComponent<Button>().enabled);
 		Assert.True(GameObject.Find(Panel + "/Tick").GetComponent<Image>().enabled);
