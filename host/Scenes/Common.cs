@@ -107,23 +107,5 @@ public static class Common
 	}
 
 	/// <summary>canvas/CommonPanel with the charms HUD (CommonPanel/Charms-TopLayer/CharmsText).</summary>
-	public static GameObject CommonPanel(Transform canvas)
-	{
-		GameObject panel = Build.Go("CommonPanel", canvas);
-		Charms(panel.transform);
-		return panel;
-	}
-
-	/// <summary>An activity scene's frame: the root "Canvas" with LoadingSlideOut (turns the page in and confirms the load),
-	/// Canvas/CommonPanel with the charms HUD and the "Back" button (BacktoHub.BackToHub: the Loader's ExitPopUpController asks,
-	/// "Yes" turns the page back to the Hub). Returns the Canvas.</summary>
-	public static Transform Activity()
-	{
-		Transform canvas = Build.Canvas();
-		canvas.gameObject.Add<LoadingSlideOut>();
-		GameObject panel = CommonPanel(canvas);
-		Button back = Build.Button("Back", panel.transform, null, -950, 650);
-		back.onClick.AddListener(back.gameObject.Add<BacktoHub>().BackToHub);
-		return canvas;
-	}
+	public static void CommonPanel(Transform canvas) => Charms(Build.Go("CommonPanel", canvas).transform);
 }

@@ -25,7 +25,7 @@ public class BiosTests
 		Steps.ToHub();
 		if (bundled)
 			File.Delete(Application.persistentDataPath + "/Bios_En.JSON");
-		Assert.True(Steps.Open("CharacterBios"));
+		Steps.Open("CharacterBios");
 		Engine.Run(1.5f);
 	}
 
@@ -123,7 +123,7 @@ public class BiosTests
 		Tap(Scrap + "Logo", 1.5f);
 		Tap("Canvas/YearOne/Logo");
 		Tap("Canvas/ExitPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -207,7 +207,7 @@ public class BiosTests
 		ToBios(bundled: true);
 		Open("YearOne/Royal", 0);
 		Tap(Scrap + "Videos");
-		Assert.True(Steps.Until("WatchVideo", 30));
+		Steps.Until("WatchVideo", 30);
 		Engine.Run(2);
 		Assert.Equal(new[] { "APPLE WHITE" }, GameObject.Find("Canvas/PanelMain/Category/ScrollRect/Content/Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text));
 		Assert.Empty(Engine.Exceptions);

@@ -27,7 +27,7 @@ public class DressUpTests
 	static Session Enter(bool tip = true)
 	{
 		Session s = Steps.ToHub();
-		Assert.True(Steps.Open("DressUp"));
+		Steps.Open("DressUp");
 		if (tip)
 			Tip("Choose a friend to dress up.");
 		return s;
@@ -99,7 +99,8 @@ public class DressUpTests
 			Tap("Characters/CEDAR/Lock");
 			Assert.Equal("Go to the store?", Label("GeneralPopUp(Clone)/Cloud/Text"));
 			Tap("GeneralPopUp(Clone)/Yes");
-			Assert.True(Steps.Until("Store", 10) && Active("Content/Characters/Glow"));
+			Steps.Until("Store", 10);
+			Assert.True(Active("Content/Characters/Glow"));
 		});
 	}
 
@@ -170,7 +171,8 @@ public class DressUpTests
 		Tap("Row/3/Store");
 		Assert.Equal("Go to the store?", Label("GeneralPopUp(Clone)/Cloud/Text"));
 		Tap("GeneralPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Store", 10) && Active("Content/Fashion/Glow"));
+		Steps.Until("Store", 10);
+		Assert.True(Active("Content/Fashion/Glow"));
 		Assert.Contains("dress1_f", Record("APPLE"));
 	});
 
@@ -186,8 +188,8 @@ public class DressUpTests
 		Tap("DressUpPanel/Logo");
 		Assert.Contains("\"CapeBack\":\"cape1_b\",\"DressBack\":\"dress7_b\",\"TopBack\":\"NULL\",\"Leggin\":\"leggin1\"", Record("APPLE"));
 		Tap("Canvas/ExitPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Hub", 10));
-		Assert.True(Steps.Open("DressUp"));
+		Steps.Until("Hub", 10);
+		Steps.Open("DressUp");
 		Engine.Run(1);
 		Dress("APPLE", false);
 		Assert.Equal(("cape1_f", "leggin1", "dress7_f"), (Layer("Cape_Front"), Layer("Leggin"), Layer("Dress_Front")));

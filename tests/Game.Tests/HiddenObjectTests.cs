@@ -24,7 +24,7 @@ public class HiddenObjectTests
 			File.WriteAllText(dir + level + ".Json", Level(level).Replace("\"isCompleted\":false", "\"isCompleted\":true"));
 		if (edit.Length > 0)
 			File.WriteAllText(dir + edit[0] + ".Json", Level(edit[0]).Replace(edit[1], edit[2]));
-		Assert.True(Steps.Open("HiddenObjectGame"));
+		Steps.Open("HiddenObjectGame");
 		Engine.Run(3.1f);
 		Tap("Canvas/Tutorial");
 	}
@@ -160,7 +160,7 @@ public class HiddenObjectTests
 		Assert.True(Active("Canvas/SelectionPanel") && !Active("Canvas/GamePanel") && !Active("Canvas/PausePanel"));
 		Key();
 		Tap("Canvas/ExitPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Empty(Engine.Exceptions);
 	});
 

@@ -10,7 +10,6 @@ using static Steps;
 public class HubTests
 {
 	// Each hotspot turns the page and goes to its activity through the Loading scene (Spring is loaded directly, as the code says).
-	// An activity whose scene is not built yet is reached by name: the Loading scene logs it as missing.
 	[Fact]
 	public void EveryHotspotOpensItsActivity()
 	{
@@ -21,9 +20,8 @@ public class HubTests
 			{
 				string scene = (string)AppContext.GetData("scene");
 				Steps.ToHub();
-				bool built = Steps.Open(scene);
-				string[] route = (scene == "Spring" ? new string[0] : new[] { "Loading" }).Concat(built ? new[] { scene } : new string[0]).ToArray();
-				Assert.Equal(route, Steps.Visited.Skip(3));
+				Steps.Open(scene);
+				Assert.Equal(scene == "Spring" ? new[] { scene } : new[] { "Loading", scene }, Steps.Visited.Skip(3));
 			});
 		}
 	}
@@ -33,18 +31,16 @@ public class HubTests
 	public void BackFromAnActivityReturnsToTheHubWhereItWas() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		// The simplest activity scene: the common frame alone (charms HUD and Back button).
-		Engine.RegisterScene("HiddenObjectGame", () => Common.Activity());
 		Engine.Drag(GameObject.Find("Hub_Panel"), new Vector2(-1500, 0));
-		Assert.True(Steps.Open("HiddenObjectGame"));
+		Steps.Open("HiddenObjectGame");
 		Engine.Run(2);
-		Tap("Canvas/CommonPanel/Back");
+		Tap("Canvas/SelectionPanel/Logo");
 		Tap("Canvas/ExitPopUp(Clone)/No");
 		Engine.Step();
 		Assert.Null(GameObject.Find("ExitPopUp(Clone)"));
-		Tap("Canvas/CommonPanel/Back");
+		Tap("Canvas/SelectionPanel/Logo");
 		Tap("Canvas/ExitPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Equal(new[] { "HiddenObjectGame", "Loading", "Hub" }, Steps.Visited.TakeLast(3));
 		Assert.Equal(-1500, GameObject.Find("Hub_Panel/Content").transform.localPosition.x);
 		Assert.Empty(Engine.Exceptions);

@@ -22,7 +22,7 @@ public class MakeASceneTests
 		Session s = Steps.ToHub();
 		if (winterPaid)
 			SecurePlayerPrefs.SetInt("PurchaseMask", 32, Constant.PLAYERPREFPASSWORD);
-		Assert.True(Steps.Open("MakeAScene"));
+		Steps.Open("MakeAScene");
 		for (int i = 1; i <= 6; i++)
 		{
 			s.Do("wait 1");
@@ -257,7 +257,7 @@ public class MakeASceneTests
 		Play.Run(() =>
 		{
 			Session s = Steps.ToHub();
-			Assert.True(Steps.Open("MakeAScene"));
+			Steps.Open("MakeAScene");
 			s.Do("wait 3");
 			Assert.False(Active("Canvas/PopUp(Clone)") || Active("Canvas/Epic2"));
 			Arrow(s, "Right");
@@ -272,7 +272,7 @@ public class MakeASceneTests
 		Steps.ToHub();
 		string file = Path.Combine(Application.persistentDataPath, "MakeSceneData.JSON");
 		File.Delete(file);
-		Assert.True(Steps.Open("MakeAScene"));
+		Steps.Open("MakeAScene");
 		Assert.Equal(26, MakeSceneDataCollection.m_pszData.Count);
 		Assert.True(File.Exists(file));
 		Assert.Equal(new[] { "EPIC2_char_1", "EPIC2_char_2" }, Shown(Characters));

@@ -24,7 +24,7 @@ public class PollTests
 	{
 		if (fromStart)
 			Steps.ToHub();
-		Assert.True(Steps.Open("Poll"));
+		Steps.Open("Poll");
 		Assert.True(Engine.RunUntil(() => Find(Quiz + "Headers/HeaderTextPanel1") != null && Find(Popup) == null, 30));
 		Engine.Run(1);
 	}
@@ -50,7 +50,7 @@ public class PollTests
 		InputState.KeyDown(KeyCode.Escape);
 		Engine.Run(0.2f);
 		Tap("Canvas/ExitPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 	}
 
 	// The server's count for a choice (its poll is the choice id / 100).
@@ -186,11 +186,11 @@ public class PollTests
 	public void OfflineSaysSoAndLeaves() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		Assert.True(Steps.Open("Poll"));
+		Steps.Open("Poll");
 		Assert.True(Engine.RunUntil(() => Find(Popup + "/Ok") != null, 10));
 		Assert.Equal("No poll right now. Come back soon!", Label(Popup + "/Cloud/Text"));
 		Tap(Popup + "/Ok");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Empty(Engine.Exceptions);
 	}, serverUp: false);
 }

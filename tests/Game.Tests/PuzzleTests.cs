@@ -18,7 +18,7 @@ public class PuzzleTests
 	static void ToSelection()
 	{
 		session = Steps.ToHub();
-		Assert.True(Steps.Open("PuzzleSelection"));
+		Steps.Open("PuzzleSelection");
 		CloseTips(1);
 	}
 
@@ -46,7 +46,7 @@ public class PuzzleTests
 	{
 		Tap(Box(id));
 		Tap(Picker + level);
-		Assert.True(Steps.Until("Puzzle", 30));
+		Steps.Until("Puzzle", 30);
 		CloseTips(1);
 	}
 
@@ -148,7 +148,7 @@ public class PuzzleTests
 		Assert.Equal(205, Charms);
 
 		Tap("Canvas/PuzzleWinScreen/Exit");
-		Assert.True(Steps.Until("PuzzleSelection", 30));
+		Steps.Until("PuzzleSelection", 30);
 		PuzzleData data = Saved(8);
 		Assert.Equal(new[] { 3, 0, 0 }, data.Ratings);
 		Assert.Equal(new[] { (int)solved, 0, 0 }, data.FinishTime);
@@ -198,7 +198,7 @@ public class PuzzleTests
 
 		Tap("Canvas HUD/Logo");
 		Tap("Canvas/PuzzleHUdPanel/Exit");
-		Assert.True(Steps.Until("PuzzleSelection", 30));
+		Steps.Until("PuzzleSelection", 30);
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -208,7 +208,7 @@ public class PuzzleTests
 	public void FirstTimeTipsShowOnce() => Play.Run(() =>
 	{
 		session = Steps.ToHub();
-		Assert.True(Steps.Open("PuzzleSelection"));
+		Steps.Open("PuzzleSelection");
 		string Tip()
 		{
 			Engine.Run(1);
@@ -222,7 +222,7 @@ public class PuzzleTests
 		Tap(Box(2));
 		Assert.Equal(new[] { "Choose a difficulty.", null }, new[] { Tip(), Tip() });
 		Tap(Picker + "Easy");
-		Assert.True(Steps.Until("Puzzle", 30));
+		Steps.Until("Puzzle", 30);
 		Engine.Run(1);
 		Transform piece = Piece("piece_0_0");
 		Vector3 at = piece.position;
@@ -234,12 +234,12 @@ public class PuzzleTests
 
 		Tap("Canvas HUD/Logo");
 		Tap("Canvas/PuzzleHUdPanel/Exit");
-		Assert.True(Steps.Until("PuzzleSelection", 30));
+		Steps.Until("PuzzleSelection", 30);
 		Assert.Null(Tip());
 		Tap(Box(2));
 		Assert.Null(Tip());
 		Tap(Picker + "Medium");
-		Assert.True(Steps.Until("Puzzle", 30));
+		Steps.Until("Puzzle", 30);
 		Assert.Equal(new[] { "Tap to rotate pieces.", null }, new[] { Tip(), Tip() });
 		Assert.Empty(Engine.Exceptions);
 	});

@@ -22,12 +22,12 @@ public class SpringTests
 		Assert.Equal("Hub", Application.loadedLevelName);
 		Assert.Equal(LocalizationManager.Instance.GetText("version_5"), Label("GeneralPopUp(Clone)/Cloud/Text"));
 		PlayerPrefs.SetInt("ANDROID_VERSION_5", 1);
-		Assert.True(Steps.Open("Spring"));
+		Steps.Open("Spring");
 		Assert.Equal(new[] { "Hub", "Spring" }, Steps.Visited.TakeLast(2));
 		Assert.Contains("<a href=\"uniwebview://exit\">", File.ReadAllText(Saved("release_dg/index.html")));
 		Assert.Equal(1, Loads("release_dg/index.html"));
 		s.Do("message MiniGame uniwebview://exit");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -37,14 +37,14 @@ public class SpringTests
 	public void AfterAPauseNoRebuildsTheViewAndBackLeaves() => Play.Run(() =>
 	{
 		Session s = Steps.ToHub();
-		Assert.True(Steps.Open("Spring"));
+		Steps.Open("Spring");
 		s.Do("pause");
 		s.Do("resume");
 		s.Do("tap Canvas/No");
 		Assert.Contains("[Log] On Press No : Connection Broken", Steps.Log);
 		Assert.Equal(2, Loads("release_dg/index.html"));
 		s.Do("key Escape");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -56,10 +56,10 @@ public class SpringTests
 		Session s = Steps.ToHub();
 		foreach ((int level, string charms) in new[] { (3, "245"), (4, "260") })
 		{
-			Assert.True(Steps.Open("Spring"));
+			Steps.Open("Spring");
 			s.Do("message MiniGame uniwebview://level=" + level);
 			s.Do("message MiniGame uniwebview://exit");
-			Assert.True(Steps.Until("Hub", 10));
+			Steps.Until("Hub", 10);
 			Assert.Equal((charms, level), (Label("Canvas/Charms-TopLayer/CharmsText"), PlayerPrefs.GetInt("MiniGameLevel")));
 		}
 		Assert.Empty(Engine.Exceptions);

@@ -26,33 +26,28 @@ public static class Steps
 	{
 		Engine.Log += Log.Add;
 		Session s = Session.Start();
-		Assert.True(Until("Hub", 60), "the Hub was not reached");
+		Until("Hub", 60);
 		Assert.Empty(Engine.Exceptions);
 		return s;
 	}
 
-	/// <summary>Taps the Hub hotspot of an activity scene and runs until that scene has started. False when the scene
-	/// is not built yet: the game then reached the Loading scene and logged the scene as missing.</summary>
-	public static bool Open(string scene)
+	/// <summary>Taps the Hub hotspot of an activity scene and runs until that scene has started.</summary>
+	public static void Open(string scene)
 	{
-		GameObject spot = GameObject.Find(Hotspot[scene]);
-		Assert.NotNull(spot);
-		Engine.Tap(spot);
-		return Until(scene, 30);
+		Tap(Hotspot[scene]);
+		Until(scene, 30);
 	}
 
-	/// <summary>Runs until scene has loaded and started (true), or until it is logged as missing (false).</summary>
-	public static bool Until(string scene, float seconds)
+	/// <summary>Runs until scene has loaded, then plays its first frame (Start).</summary>
+	public static void Until(string scene, float seconds)
 	{
-		string missing = "[Error] Scene '" + scene + "' is not registered (missing)";
 		Assert.True(Engine.RunUntil(() =>
 		{
 			if (Visited.Count == 0 || Visited[Visited.Count - 1] != Application.loadedLevelName)
 				Visited.Add(Application.loadedLevelName);
-			return Application.loadedLevelName == scene || Log.Contains(missing);
-		}, seconds), "neither " + scene + " nor its missing line");
+			return Application.loadedLevelName == scene;
+		}, seconds), scene + " was not reached");
 		Engine.Step();
-		return Application.loadedLevelName == scene;
 	}
 
 	/// <summary>Whether an active object is at path.</summary>

@@ -16,7 +16,7 @@ public class StoreTests
 	static Session ToStore()
 	{
 		Session s = Steps.ToHub();
-		Assert.True(Steps.Open("Store"));
+		Steps.Open("Store");
 		Engine.Run(3);
 		return s;
 	}

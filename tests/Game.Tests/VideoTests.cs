@@ -27,7 +27,7 @@ public class VideoTests
 	/// <summary>From the Hub to the videos; closes the first-time tips if they show.</summary>
 	static void Enter()
 	{
-		Assert.True(Steps.Open("WatchVideo"));
+		Steps.Open("WatchVideo");
 		CloseTips(1.5f);
 	}
 
@@ -88,7 +88,7 @@ public class VideoTests
 		GameObject scrapBook = new GameObject("ScrapMain");
 		scrapBook.SetActive(false);
 		scrapBook.AddComponent<ScrapBookTransitions>().OnClickCharacterVideos();
-		Assert.True(Steps.Until("WatchVideo", 30));
+		Steps.Until("WatchVideo", 30);
 		Engine.Run(3);
 		Assert.Equal(new[] { "APPLE WHITE" }, Pages());
 		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three", "Server Short One", "Server Bio One" }, Titles("Apple White"));
@@ -96,7 +96,7 @@ public class VideoTests
 		Assert.Null(GameObject.Find("PopUp(Clone)"));
 		s.Do("key Escape");
 		Assert.Null(GameObject.Find("ExitPopUp(Clone)"));
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Enter();
 		Assert.Equal(3, Pages().Length);
 		Assert.Empty(Engine.Exceptions);
@@ -180,7 +180,7 @@ public class VideoTests
 		Engine.Step();
 		Tap("Canvas/Bar/Logo");
 		Tap("Canvas/ExitPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -193,7 +193,7 @@ public class VideoTests
 		Play.Run(() =>
 		{
 			Session s = Steps.ToHub();
-			Assert.True(Steps.Open("WatchVideo"));
+			Steps.Open("WatchVideo");
 			Engine.Run(3);
 			Assert.Equal("Swipe to see more chapters.", Label("Canvas/PopUp(Clone)/text_Body"));
 			Assert.True(Category.ScrollLock);
@@ -211,7 +211,7 @@ public class VideoTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			Assert.True(Steps.Open("WatchVideo"));
+			Steps.Open("WatchVideo");
 			Engine.Run(3);
 			Assert.Null(GameObject.Find("PopUp(Clone)"));
 		}, home);

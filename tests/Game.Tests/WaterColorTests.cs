@@ -27,7 +27,7 @@ public class WaterColorTests
 	{
 		Session s = Steps.ToHub();
 		before?.Invoke();
-		Assert.True(Steps.Open("WaterColor"));
+		Steps.Open("WaterColor");
 		CloseTips(1.5f);
 		return s;
 	}
@@ -65,7 +65,7 @@ public class WaterColorTests
 		Tap("Canvas/MainBar/Notepad", 1.2f);
 		s.Do("key Escape");
 		Tap("Canvas/ExitPopUp(Clone)/Yes");
-		Assert.True(Steps.Until("Hub", 10));
+		Steps.Until("Hub", 10);
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -81,7 +81,7 @@ public class WaterColorTests
 		Tap(Grid + "2/Grid/Raven1");
 		Tap("Canvas/GeneralPopUp(Clone)/Yes");
 		Assert.Equal("ArtPack", PersistantInfo.IapType);
-		Assert.True(Steps.Until("Store", 30));
+		Steps.Until("Store", 30);
 		Assert.Equal("Store", MySceneManager.Instance.GetCurrentlyLoadingLevel());
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -170,7 +170,7 @@ public class WaterColorTests
 	public void TipsShowOnceOnThePad() => Play.Run(() =>
 	{
 		Steps.ToHub();
-		Assert.True(Steps.Open("WaterColor"));
+		Steps.Open("WaterColor");
 		Tap("Canvas/MainBar/Notepad", 3);
 		Assert.False(Active("Canvas/PopUp(Clone)"));
 		Tap(Grid + "1/Grid/Apple1", 2.5f);
