@@ -200,7 +200,9 @@ public class BiosTests
 		Assert.Empty(Engine.Exceptions);
 	}, serverUp: false);
 
-	// The scrapbook's Videos button opens the character's own page of the videos.
+	// The scrapbook's Videos button (ScrapBookTransitions.OnClickCharacterVideos) takes the character's record from
+	// CharacterData.JSON and opens her own page of the videos: Apple's videos (the list's first five) on one page, no arrows,
+	// no tips. The back key returns to the Bios without asking, and the next visit from the Hub shows every category again.
 	[Fact]
 	public void ScrapbookOpensTheCharactersVideoPage() => Play.Run(() =>
 	{
@@ -208,8 +210,19 @@ public class BiosTests
 		Open("YearOne/Royal", 0);
 		Tap(Scrap + "Videos");
 		Steps.Until("WatchVideo", 30);
-		Engine.Run(2);
-		Assert.Equal(new[] { "APPLE WHITE" }, GameObject.Find("Canvas/PanelMain/Category/ScrollRect/Content/Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text));
+		Engine.Run(3);
+		Assert.Equal(new[] { "APPLE WHITE" }, VideoTests.Pages());
+		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three", "Server Short One", "Server Bio One" }, VideoTests.Titles("Apple White"));
+		Assert.False(Active(VideoTests.Content + "Header/Left") || Active("PopUp(Clone)"));
+		Key();
+		Assert.False(Active("ExitPopUp(Clone)"));
+		Steps.Until("CharacterBios", 10);
+		Tap("Canvas/YearOne/Logo");
+		Tap("Canvas/ExitPopUp(Clone)/Yes");
+		Steps.Until("Hub", 10);
+		Steps.Open("WatchVideo");
+		CloseTips(1.5f);
+		Assert.Equal(3, VideoTests.Pages().Length);
 		Assert.Empty(Engine.Exceptions);
 	});
 }

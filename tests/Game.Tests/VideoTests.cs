@@ -9,16 +9,16 @@ using static Steps;
 
 public class VideoTests
 {
-	const string Content = "Canvas/PanelMain/Category/ScrollRect/Content/";
+	internal const string Content = "Canvas/PanelMain/Category/ScrollRect/Content/";
 	const string Faved = "SpritesArt/WatchVidoesNew/avatar_0008_Layer-7";
 
 	static CategoryHandler Category => GameObject.Find("Canvas/PanelMain/Category").GetComponent<CategoryHandler>();
-	static string[] Pages() => GameObject.Find(Content + "Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+	internal static string[] Pages() => GameObject.Find(Content + "Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 	static float X(string category) => GameObject.Find(Content + "Header/Mask/Header_" + category).transform.localPosition.x;
 	static GameObject Fav(VideoItem tile) => tile.transform.FindChild("Favourite").gameObject;
 	static Sprite Thumb(VideoItem tile) => tile.transform.FindChild("ThumbNail").GetComponent<Image>().sprite;
 	static string Title(VideoItem tile) => tile.transform.FindChild("Title").GetComponent<Text>().text;
-	static string[] Titles(string category) => Tiles(category).Select(Title).ToArray();
+	internal static string[] Titles(string category) => Tiles(category).Select(Title).ToArray();
 
 	/// <summary>A category's tiles: its header, then its first set row.</summary>
 	static VideoItem[] Tiles(string category) => new[] { "Header/Mask/Header_", "VideoSet_1/Mask/Set_" }
@@ -76,31 +76,6 @@ public class VideoTests
 		Assert.Equal("No internet connection. Try again later.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Assert.True(Category.ScrollLock);
 	}, serverUp: false);
-
-	// The Bios' join (ScrapBookTransitions.OnClickCharacterVideos) takes the character's record from CharacterData.JSON and
-	// opens its page: Apple's videos (the list's first five) on one page, no arrows, no tips. The back key returns to the
-	// scene it came from without asking, and the next visit shows every category again.
-	[Fact]
-	public void ACharactersPageFromTheBios() => Play.Run(() =>
-	{
-		Session s = Steps.ToHub();
-		ScrapBookTransitions.CurrentCharacterData = new NewBiosData { CharacterName = "Apple" };
-		GameObject scrapBook = new GameObject("ScrapMain");
-		scrapBook.SetActive(false);
-		scrapBook.AddComponent<ScrapBookTransitions>().OnClickCharacterVideos();
-		Steps.Until("WatchVideo", 30);
-		Engine.Run(3);
-		Assert.Equal(new[] { "APPLE WHITE" }, Pages());
-		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three", "Server Short One", "Server Bio One" }, Titles("Apple White"));
-		Assert.Null(GameObject.Find(Content + "Header/Left"));
-		Assert.Null(GameObject.Find("PopUp(Clone)"));
-		s.Do("key Escape");
-		Assert.Null(GameObject.Find("ExitPopUp(Clone)"));
-		Steps.Until("Hub", 10);
-		Enter();
-		Assert.Equal(3, Pages().Length);
-		Assert.Empty(Engine.Exceptions);
-	});
 
 	// Favouriting fills the Favorites page (three in its header, then its set row) and VideoData.JSON; unfavouriting (here
 	// on the Favorites page) takes it out, moves the set row's first up into the header and clears the tile it came from.
