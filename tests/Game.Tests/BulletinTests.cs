@@ -16,7 +16,7 @@ public class BulletinTests
 	// Where the cards stand and which dot is lit.
 	static (float, string) Page() => (GameObject.Find(Board + "/BoardPanel").transform.localPosition.x,
 		GameObject.Find(Board + "/DotPanel").transform.Cast<Transform>().Single(d => d.GetComponent<Image>().sprite.name == "Bulletin/DotOn").name);
-	static void Swipe(float dx) { InputState.MouseDown(new Vector3(1024, 700, 0)); Engine.Step(); InputState.MouseUp(new Vector3(1024 + dx, 700, 0)); Engine.Run(1); }
+	static void Swipe(float dx) => Steps.Swipe(1024, 700, 1024 + dx, 700);
 
 	// At the first start the board opens on its own once the welcome is closed: one card per entry of the downloaded feed,
 	// on its layout's board, with its texts. Swipes and dots page it; Escape (not asking to leave) and a card's Close shut it,

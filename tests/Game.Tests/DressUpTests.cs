@@ -71,12 +71,6 @@ public class DressUpTests
 	}
 
 	static float ScrollX => GameObject.Find("DressUpPanel/HorizontalScroll").transform.localPosition.x;
-	static void Swipe(Session s, int x0, int y0, int x1, int y1)
-	{
-		s.Do($"mouse down {x0} {y0}");
-		s.Do($"mouse up {x1} {y1}");
-		Engine.Run(0.6f);
-	}
 
 	// The dolls show their lock state; a free doll walks to the mirror and the dressing room opens with her own defaults.
 	// A locked doll asks to go to the Store; "Yes" turns the page to the Store, its character pack glowing.
@@ -109,7 +103,7 @@ public class DressUpTests
 	[Fact]
 	public void DressTheDoll() => Play.Run(() =>
 	{
-		Session s = Enter();
+		Enter();
 		Dress();
 		foreach (var (item, layer, sprite) in new[] { ("Row/13", "Cape_Back", "cape1_b"), ("Row/7/Image", "Leggin", "leggin1"), ("Row/8", "Hat", "hat1_0"),
 			("Row/9", "Neck", "neck1"), ("Row/10", "Bag", "bag1"), ("Cushion1/71", "Shoe", "shoe1_0") })
@@ -134,12 +128,12 @@ public class DressUpTests
 		Tap("Row/1");
 		Assert.Equal(("dress7_b", null), (Layer("Dress_Back"), Layer("Top_Back")));
 
-		Swipe(s, 1600, 700, 400, 700);
+		Swipe(1600, 700, 400, 700, 0.6f);
 		Assert.True(ScrollX == -2048 && Active("LeftScroll/2/On") && !Active("LeftScroll/1/On"));
 		Tap("RightScroll/5");
 		Engine.Run(0.6f);
 		Assert.Equal(-8192, ScrollX);
-		Swipe(s, 400, 700, 1600, 700);
+		Swipe(400, 700, 1600, 700, 0.6f);
 		Assert.Equal(-6144, ScrollX);
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -223,9 +217,9 @@ public class DressUpTests
 
 		Tap("ResetPopUp/Bg/Continue");
 		Transform curtains = GameObject.Find("CurtainScroll").transform;
-		Swipe(s, 1024, 300, 1024, 1300);
+		Swipe(1024, 300, 1024, 1300, 0.6f);
 		Assert.True(curtains.localPosition.y == 5252 && Active("CurtainScroll/Curtain3") && !Active("CurtainScroll/Curtain2"));
-		Swipe(s, 1024, 1300, 1024, 300);
+		Swipe(1024, 1300, 1024, 300, 0.6f);
 		Assert.Equal(2626, curtains.localPosition.y);
 		Tap("PhotoShoot/Camera");
 		Engine.Run(1.2f);

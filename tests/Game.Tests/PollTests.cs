@@ -37,13 +37,7 @@ public class PollTests
 		Engine.Run(1.5f);
 	}
 
-	static void Swipe()
-	{
-		InputState.MouseDown(new Vector3(1500, 700, 0));
-		Engine.Step();
-		InputState.MouseUp(new Vector3(500, 700, 0));
-		Engine.Run(1);
-	}
+	static void Swipe() => Steps.Swipe(1500, 700, 500, 700);
 
 	static void Leave()
 	{

@@ -80,6 +80,15 @@ public static class Steps
 		Engine.Run(seconds);
 	}
 
+	/// <summary>A finger pressed at (x0, y0) for a frame and lifted at (x1, y1), then seconds of game time.</summary>
+	public static void Swipe(float x0, float y0, float x1, float y1, float seconds = 1)
+	{
+		InputState.MouseDown(new Vector3(x0, y0, 0));
+		Engine.Step();
+		InputState.MouseUp(new Vector3(x1, y1, 0));
+		Engine.Run(seconds);
+	}
+
 	/// <summary>Lets the Hub's page turn end (the logo waits for it), then closes the first visit's welcome (h_05) and the
 	/// videos hint (h_01) the camera looks at. The bulletin board, which the welcome's close opens 0.2 s later, stays open
 	/// when board is true, else the back key shuts it.</summary>

@@ -31,13 +31,6 @@ public class VideoTests
 		CloseTips(1.5f);
 	}
 
-	static void Swipe(Session s, int dx)
-	{
-		s.Do("mouse down 1024 700");
-		s.Do("mouse up " + (1024 + dx) + " 700");
-		Engine.Run(1);
-	}
-
 	static JsonArray Saved() => JsonNode.Parse(File.ReadAllText(Application.persistentDataPath + "/VideoData.JSON"))["VideoArray"].AsArray();
 
 	// The categories come in CategoryOrder (the bio category left out), then Favorites; each page holds its videos with
@@ -46,16 +39,16 @@ public class VideoTests
 	[Fact]
 	public void CategoriesInOrderAndSwipesBetweenPages() => Play.Run(() =>
 	{
-		Session s = Steps.ToHub();
+		Steps.ToHub();
 		Enter();
 		Assert.Equal(new[] { "SERVER PICKS", "SERVER SHORTS", "FAVORITES" }, Pages());
 		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three" }, Titles("Server Picks"));
 		Assert.Equal(new[] { "Server Short One" }, Titles("Server Shorts"));
 		Assert.All(Tiles("Server Picks"), t => Assert.Equal(225, Thumb(t).rect.width));
-		Swipe(s, -1000);
+		Swipe(1024, 700, 24, 700);
 		Assert.Equal((0f, -1587f), (X("Server Shorts"), X("Server Picks")));
-		Swipe(s, 1000);
-		Swipe(s, 1000);
+		Swipe(1024, 700, 2024, 700);
+		Swipe(1024, 700, 2024, 700);
 		Assert.Equal((0f, 1587f), (X("Favorites"), X("Server Picks")));
 		Assert.Empty(Engine.Exceptions);
 	});
