@@ -18,8 +18,5 @@ namespace UnityEngine
 		public void Play() => from = Engine.time;
 		public void Stop() => from = double.NaN;
 		public void Pause() => Stop();
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 	}
-
-	public class AudioListener : Behaviour { }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 768;
 		public static Camera main
 		{
 			get
@@ -15,18 +14,9 @@ namespace UnityEngine
 				return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
 			}
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 p)
-		{
-			float k = orthographicSize / 768;
-			var c = transform.position;
-			return new Vector3((p.x - 1024) * k + c.x, (p.y - 768) * k + c.y, p.z + c.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			float k = orthographicSize / 768;
-			var c = transform.position;
-			return new Vector3((p.x - c.x) / k + 1024, (p.y - c.y) / k + 768, p.z - c.z);
-		}
+		// World space is screen pixels, centred on the camera.
+		public Vector3 ScreenToWorldPoint(Vector3 p) => p + transform.position - new Vector3(1024, 768);
+		public Vector3 WorldToScreenPoint(Vector3 p) => p - transform.position + new Vector3(1024, 768);
 		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
 	}
 

@@ -62,11 +62,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-		public T GetComponentInParent<T>()
-		{
-			for (var t = transform; t != null; t = t.parent) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
-			return default;
-		}
 		internal IEnumerable<GameObject> Tree(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) yield break;
@@ -75,15 +70,12 @@ namespace UnityEngine
 				foreach (var g in ch.go.Tree(includeInactive)) yield return g;
 		}
 
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Send(new[] { this }, method, value, options);
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Send(Tree(false), method, value, options);
-		static void Send(IEnumerable<GameObject> gos, string method, object value, SendMessageOptions options)
+		public void SendMessage(string method, object value = null)
 		{
 			bool any = false;
-			foreach (var g in gos.ToArray())
-				foreach (var c in g.GetComponents<MonoBehaviour>())
-					any |= Engine.CallByName(c, method, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
+			foreach (var c in GetComponents<MonoBehaviour>())
+				any |= Engine.CallByName(c, method, value);
+			if (!any) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)

@@ -18,9 +18,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Transform transform => collider?.transform;
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -44,7 +41,7 @@ namespace UnityEngine
 				if (near <= far && near >= 0 && near <= maxDistance && near < best)
 				{
 					best = near;
-					hitInfo = new RaycastHit { collider = box, point = origin + direction * near, distance = near };
+					hitInfo = new RaycastHit { collider = box };
 				}
 			}
 			return hitInfo.collider != null;

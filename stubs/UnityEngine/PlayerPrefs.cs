@@ -1,6 +1,5 @@
 // Stands in for the Unity engine API: PlayerPrefs, written through to GAME_HOME/PlayerPrefs.json.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 using StandIn;
@@ -17,18 +16,14 @@ namespace UnityEngine
 			if (!File.Exists(FilePath)) return d;
 			using var doc = JsonDocument.Parse(File.ReadAllText(FilePath));
 			foreach (var p in doc.RootElement.EnumerateObject())
-			{
-				var raw = p.Value.GetRawText();
-				d[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString()
-					: raw.IndexOfAny(new[] { '.', 'e', 'E' }) >= 0 ? p.Value.GetSingle() : (object)p.Value.GetInt32();
-			}
+				d[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : (object)p.Value.GetInt32();
 			return d;
 		}
 
 		static void Write(string key, object value)
 		{
 			var d = Read();
-			if (value == null) d.Remove(key); else d[key] = value;
+			d[key] = value;
 			Directory.CreateDirectory(Settings.Home);
 			using var s = File.Create(FilePath);
 			using var w = new Utf8JsonWriter(s, new JsonWriterOptions { Indented = true });
@@ -37,7 +32,6 @@ namespace UnityEngine
 			{
 				w.WritePropertyName(p.Key);
 				if (p.Value is string str) w.WriteStringValue(str);
-				else if (p.Value is float f) { var t = f.ToString("R", CultureInfo.InvariantCulture); w.WriteRawValue(t.IndexOfAny(new[] { '.', 'E' }) >= 0 ? t : t + ".0"); }
 				else w.WriteNumberValue((int)p.Value);
 			}
 			w.WriteEndObject();
@@ -45,14 +39,10 @@ namespace UnityEngine
 
 		static T Get<T>(string key, T fallback) => Read().TryGetValue(key, out var v) && v is T t ? t : fallback;
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static void SetInt(string key, int value) => Write(key, value);
-		public static void SetFloat(string key, float value) => Write(key, value);
 		public static void SetString(string key, string value) => Write(key, value ?? "");
 		public static bool HasKey(string key) => Read().ContainsKey(key);
-		public static void DeleteKey(string key) => Write(key, null);
-		public static void DeleteAll() => File.Delete(FilePath);
 		public static void Save() { }
 	}
 }

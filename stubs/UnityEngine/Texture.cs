@@ -1,4 +1,4 @@
-// Stands in for the Unity engine API: Texture2D (real pixels, PNG encode/decode), Sprite, Material, Shader, Font.
+// Stands in for the Unity engine API: Texture2D (real pixels, PNG encode/decode), Sprite, Material, Font.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture : Object
 	{

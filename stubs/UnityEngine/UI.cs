@@ -21,24 +21,20 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public Material material;
 		public RectTransform rectTransform => (RectTransform)transform;
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public Sprite sprite, overrideSprite;
+		public Sprite sprite;
 		public Type type;
 		public float fillAmount = 1;
-		public bool preserveAspect;
 		public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
 		public Font font;
@@ -49,7 +45,6 @@ namespace UnityEngine.UI
 	{
 		public bool interactable = true;
 		public Graphic targetGraphic;
-		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
 		public bool IsInteractable()
 		{
 			for (var t = transform; t != null; t = t.parent)

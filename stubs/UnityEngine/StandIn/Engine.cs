@@ -18,7 +18,6 @@ namespace StandIn
 		public static bool QuitRequested;
 
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -33,15 +32,14 @@ namespace StandIn
 		static string nextScene;
 		static AsyncOperation nextOp;
 		internal static string level = "";
-		internal static double time, realTime, levelTime;
+		internal static double time, levelTime;
 		internal static int frame;
 		static readonly object sync = new object();
 
 		static Engine() => WebRedirect.Register();
 
-		public static void RegisterScene(string name, Action build) { if (!scenes.ContainsKey(name)) sceneOrder.Add(name); scenes[name] = build; }
+		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; prefabs.Remove(path); }
-		public static bool HasScene(string name) => scenes.ContainsKey(name);
 		public static IDictionary<string, object> Prefs() => PlayerPrefs.Read();
 		public static IEnumerable<GameObject> RootObjects() => Roots();
 		internal static GameObject[] Roots() => roots.Where(g => !g.destroyed).ToArray();
@@ -49,16 +47,15 @@ namespace StandIn
 		public static void Run(float seconds) { for (int n = Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-3)); n > 0; n--) Step(); }
 		public static bool RunUntil(Func<bool> done, float maxSeconds)
 		{
-			for (double end = realTime + maxSeconds; !done(); Step())
-				if (realTime >= end - 1e-6) return false;
+			for (double end = time + maxSeconds; !done(); Step())
+				if (time >= end - 1e-6) return false;
 			return true;
 		}
 
 		public static void Step()
 		{
 			frame++;
-			time += FrameStep * Time.timeScale;
-			realTime += FrameStep;
+			time += FrameStep;
 			InputState.Begin();
 			Press();
 			for (bool any = true; any;)
@@ -74,8 +71,8 @@ namespace StandIn
 			foreach (var t in timers.Where(t => !t.dead && t.due <= time + 1e-6).OrderBy(t => t.due).ToArray())
 			{
 				if (t.dead) continue;
-				if (t.owner == null) { t.dead = true; continue; }
-				if (t.repeat > 0) t.due += t.repeat; else t.dead = true;
+				t.dead = true;
+				if (t.owner == null) continue;
 				try { t.act(); } catch (Exception e) { Report(e); }
 			}
 			timers.RemoveAll(t => t.dead);
@@ -192,10 +189,10 @@ namespace StandIn
 		}
 
 		// Coroutines and timers
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (!mb.go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!"); return null; }
-			var c = new Coroutine { owner = mb, name = name, root = routine };
+			var c = new Coroutine { owner = mb };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Advance(c);
@@ -240,18 +237,11 @@ namespace StandIn
 		internal sealed class Timer
 		{
 			public Object owner;
-			public string name;
 			public double due;
-			public float repeat;
 			public Action act;
 			public bool dead;
 		}
-		internal static void After(Object owner, float seconds, Action act, string name = null, float repeat = 0) =>
-			timers.Add(new Timer { owner = owner, name = name, due = time + seconds, repeat = repeat, act = act });
-		internal static void Cancel(Object owner, string name)
-		{
-			foreach (var t in timers) if (t.owner == owner && (name == null ? t.name != null : t.name == name)) t.dead = true;
-		}
+		internal static void After(Object owner, float seconds, Action act) => timers.Add(new Timer { owner = owner, due = time + seconds, act = act });
 
 		// Calls by name
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -275,7 +265,7 @@ namespace StandIn
 		{
 			var m = Method(c.GetType(), name, args.Length);
 			if (m == null && args.Length > 0 && (m = Method(c.GetType(), name, 0)) != null) args = new object[0];	// a message may omit its parameter
-			if (m != null && Call(c, m, args) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, null);
+			if (m != null && Call(c, m, args) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
 		}
 		internal static object Invoke(Object target, string name, object arg, out bool found)
 		{
@@ -288,7 +278,7 @@ namespace StandIn
 		}
 		internal static bool CallByName(Object target, string name, object arg)
 		{
-			if (Invoke(target, name, arg, out bool found) is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
+			if (Invoke(target, name, arg, out bool found) is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
 			return found;
 		}
 
@@ -357,10 +347,9 @@ namespace StandIn
 
 		public static void Pause(bool paused)
 		{
-			foreach (var c in comps.ToArray())
-				if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) Message(mb, "OnApplicationPause", paused);
-			foreach (var c in comps.ToArray())
-				if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) Message(mb, "OnApplicationFocus", !paused);
+			foreach (var (name, arg) in new[] { ("OnApplicationPause", paused), ("OnApplicationFocus", !paused) })
+				foreach (var c in comps.ToArray())
+					if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) Message(mb, name, arg);
 		}
 
 		public static void Set(object target, string field, object value)
