@@ -28,12 +28,6 @@ public class Session
 		return new Session();
 	}
 
-	/// <summary>Runs frames until the named scene is loaded (false after maxSeconds of game time).</summary>
-	public bool WaitForScene(string scene, float maxSeconds = 60)
-	{
-		return Engine.RunUntil(() => Application.loadedLevelName == scene, maxSeconds);
-	}
-
 	public string Do(string line)
 	{
 		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);

@@ -18,8 +18,7 @@ static class CharacterBiosScene
 		Build.Go<ParticleSystem>("PageFlip", canvas);
 
 		Transform one = Page(canvas, "YearOne", true), two = Page(canvas, "YearTwo", false);
-		Button logo = Build.Button("Logo", one);
-		logo.onClick.AddListener(logo.gameObject.Add<BacktoHub>().BackToHub);
+		Common.Back(one);
 		Build.Button("Next", one, flip.YearOne2YearTwo);
 		Build.Button("Logo", two, flip.YearTwo2YearOne);
 

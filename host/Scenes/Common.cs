@@ -106,6 +106,13 @@ public static class Common
 		return top.gameObject;
 	}
 
+	/// <summary>The scene's back button: its own BacktoHub asks through the exit pop-up, whose "Yes" turns the page back to the Hub.</summary>
+	public static void Back(Transform parent, float x = 0, float y = 0)
+	{
+		Button back = Build.Button("Logo", parent, null, x, y);
+		back.onClick.AddListener(back.gameObject.Add<BacktoHub>().BackToHub);
+	}
+
 	/// <summary>canvas/CommonPanel with the charms HUD (CommonPanel/Charms-TopLayer/CharmsText).</summary>
 	public static void CommonPanel(Transform canvas) => Charms(Build.Go("CommonPanel", canvas).transform);
 }

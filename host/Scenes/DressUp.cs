@@ -36,7 +36,7 @@ static class DressUpScene
 		}
 		Build.Animator(Build.Go("Ripple", mirrorPanel));
 		Build.Go("Disappear", mirrorPanel, 0, 0, false);
-		Logo(mirrorPanel);
+		Common.Back(mirrorPanel, -950, 650);
 		Common.Charms(mirrorPanel);
 
 		// The dressing room.
@@ -70,7 +70,7 @@ static class DressUpScene
 		Build.Set(scroll, "LeftSelectionScroll", left);
 
 		PhotoShoot photo = Booth(room);
-		Logo(room);
+		Common.Back(room, -950, 650);
 		Common.Charms(room);
 		Build.Go("Fade", room, 0, 0, false);
 		Image frame = Build.Image("Frame", room);
@@ -91,12 +91,6 @@ static class DressUpScene
 
 		Build.Set(mirror, "m_ptrMirrorPanel", mirrorPanel.gameObject);
 		Build.Set(mirror, "m_ptrDressupPanel", room.gameObject);
-	}
-
-	static void Logo(Transform panel)
-	{
-		Button logo = Build.Button("Logo", panel, null, -950, 650);
-		logo.onClick.AddListener(logo.gameObject.Add<BacktoHub>().BackToHub);
 	}
 
 	// Avatar's layers (back to front) and the sprites PlaceItem and the defaults look up by name: two-layer items <name>_b/_f,

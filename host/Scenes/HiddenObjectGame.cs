@@ -34,8 +34,7 @@ public static class HiddenObjectScene
 			Build.Image("IceBlast", tile.transform, null, 0, 0, false);
 			Build.Text("White", Build.Go("Number", tile.transform).transform, i.ToString());
 		}
-		Button logo = Build.Button("Logo", sel, null, -900, 650);
-		logo.onClick.AddListener(logo.gameObject.Add<BacktoHub>().BackToHub);
+		Common.Back(sel, -900, 650);
 		Build.Button("Button", sel, hop.PlayBlast, 900, -600);
 		Build.Image("Blocker", sel, null, 0, 0, false);
 		Build.Go("FinalBlast", sel, 0, 0, false);

@@ -50,8 +50,7 @@ static class MakeAScene
 		Build.Button("Items", tabs.transform, scroll, "OnClickSticker", "ITEMS");
 		Build.Button("Characters", tabs.transform, scroll, "OnClickSticker", "CHARACTERS");
 
-		Image logo = Build.Image("Logo", canvas, null, 0, 650);
-		logo.gameObject.AddComponent<Button>().onClick.AddListener(logo.gameObject.Add<BacktoHub>().BackToHub);
+		Common.Back(canvas, 0, 650);
 		Common.Charms(canvas);
 		GameObject confirm = Build.Go("Confirmation", canvas, 0, 0, false);
 		Build.Button("Yes", confirm.transform);

@@ -14,8 +14,7 @@ static class PollScene
 		Common.CommonPanel(canvas);
 		GameObject panel = Build.Go("Poll", canvas);
 		Build.Animator(Build.Go("SwipeTutorial", panel.transform));
-		Button logo = Build.Button("Logo", panel.transform, null, 0, 650);
-		logo.onClick.AddListener(logo.gameObject.Add<BacktoHub>().BackToHub);
+		Common.Back(panel.transform, 0, 650);
 
 		Transform content = Build.Go("Content", panel.transform).transform, bgPanel = Build.Go("BGPanel", content).transform;
 		Transform bgs = Build.Go("BGs", bgPanel).transform;

@@ -19,8 +19,7 @@ static class PuzzleSelectionScene
 		PuzzleGrid grid = panel.gameObject.Add<PuzzleGrid>("m_ptrLocker", locker, "m_ptrContent", content.gameObject);
 		Button store = Build.Button("PuzzleStore", Build.Go("Packs", content).transform, () => grid.OpenStore("Puzzles"));
 		Build.Text("Price", store.transform);
-		Button logo = Build.Button("Logo", panel, null, -950, 650);
-		logo.onClick.AddListener(logo.gameObject.Add<BacktoHub>().BackToHub);
+		Common.Back(panel, -950, 650);
 
 		// The difficulty picker: OptionPanelNew (PuzzleOptionHandler) shows or hides all its children.
 		Transform options = Build.Go("OptionPanelNew", panel).transform;

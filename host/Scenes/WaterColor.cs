@@ -98,8 +98,7 @@ public static class WaterColorScene
 		// The board's bar (shown while the board is down: the logo leaves for the Hub, the arrow scrolls the drawings) and the
 		// pad's bar (the notepad brings the board down).
 		GameObject bar = Build.Go("Bar", canvas, 0, 650, false);
-		Button logo = Build.Button("Logo", bar.transform, null, -900);
-		logo.onClick.AddListener(logo.gameObject.Add<BacktoHub>().BackToHub);
+		Common.Back(bar.transform, -900);
 		Button arrow = Build.Button("Arrow", bar.transform, null, 900, 0, false);
 		arrow.onClick.AddListener(arrow.gameObject.Add<WaterColorArrow>("ScrollSpeed", 2f).OnClickArrow);
 		GameObject mainBar = Build.Go("MainBar", canvas, 0, 650);
