@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
-		static WWW() => WebRedirect.Register();
 
 		public string url { get; }
 		public byte[] bytes { get; private set; } = new byte[0];
@@ -58,16 +57,11 @@ namespace StandIn
 #pragma warning disable SYSLIB0014
 	sealed class WebRedirect : IWebRequestCreate
 	{
-		static bool done;
+		// .NET's own requests (the Loader's downloads) go through Rewrite too; a prefix already registered stays as it is.
 		internal static void Register()
 		{
-			lock (typeof(WebRedirect))
-			{
-				if (done) return;
-				done = true;
-				WebRequest.RegisterPrefix("http://", new WebRedirect());
-				WebRequest.RegisterPrefix("https://", new WebRedirect());
-			}
+			WebRequest.RegisterPrefix("http://", new WebRedirect());
+			WebRequest.RegisterPrefix("https://", new WebRedirect());
 		}
 		public WebRequest Create(Uri uri) => WebRequest.CreateDefault(Rewrite(uri));
 		internal static Uri Rewrite(Uri uri)
