@@ -1,3 +1,4 @@
+// Character bios tests: the yearbook, a character's scrapbook (card, About Me, gallery, movie ticket, videos), tips and the back key.
 using System;
 using System.IO;
 using System.Linq;

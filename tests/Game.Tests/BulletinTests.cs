@@ -1,3 +1,4 @@
+// Bulletin board tests: the board at start-up, its pages and cards, the wall board, no connection, thumbnails and downloads.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,3 +1,4 @@
+// Dress-up tests: choosing a doll, dressing her, paying for items, keeping the outfit, the photo booth, tips and the pack offer.
 using System.IO;
 using System.Linq;
 using StandIn;

@@ -1,3 +1,4 @@
+// Hidden-object tests: the level map, playing a level, its controls, Medium levels and the celebrations.
 using System.IO;
 using System.Linq;
 using StandIn;

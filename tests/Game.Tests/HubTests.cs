@@ -1,3 +1,4 @@
+// Hub tests: the hotspots and the way back, the menu and settings, resets, the daily bonus, charms, tips and the device language.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,3 +1,4 @@
+// Make a Scene tests: the backgrounds, the winter pack, stickers, the photo, tips and the rebuilt catalogue.
 using System.IO;
 using System.Linq;
 using StandIn;

@@ -1,3 +1,4 @@
+// Poll tests: a poll's pages, voting and its results, vote limits, the next poll, cached votes and no connection.
 using System;
 using System.IO;
 using System.Linq;

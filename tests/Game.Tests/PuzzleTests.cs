@@ -1,3 +1,4 @@
+// Puzzle tests: choosing a puzzle and its difficulty, charm unlocks, solving, hints and pause, tips, Hard and the pack offer.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

@@ -1,3 +1,4 @@
+// Spring tests: the HTML mini-game from the Hub, its pause prompt and back key, level rewards; the menu's Privacy and EULA pages.
 using System.IO;
 using System.Linq;
 using StandIn;

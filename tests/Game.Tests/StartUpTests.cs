@@ -1,3 +1,4 @@
+// Start-up tests: the first start's data copy and feeds, the second start's merge, and a start with the server down.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -1,3 +1,4 @@
+// Store tests: pack prices and ticks, buying through the parental gate (unpaid and paid), the art pack, the shop tab, restores, the gate in the Hub.
 using System;
 using System.IO;
 using System.Linq;

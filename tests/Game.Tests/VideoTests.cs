@@ -1,3 +1,4 @@
+// Video tests: categories and swipes, offline placeholders, favourites, playing for charms, leaving, tips.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -1,3 +1,4 @@
+// Art Club tests: choosing a drawing, locked drawings, colouring, the art pack (half price, buying) and the pad's tips.
 using System;
 using System.Linq;
 using Prime31;
