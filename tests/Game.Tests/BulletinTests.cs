@@ -123,15 +123,6 @@ public class BulletinTests
 		Assert.Equal(("Loading", EActivityType.EPoll), (Steps.Visited[3], HotSpots.ActivityType));
 	});
 
-	// A device language the game lacks still shows the downloaded (English) feed.
-	[Fact]
-	public void ALanguageTheGameLacksShowsTheDownloadedFeed() => Play.Run(() =>
-	{
-		Steps.ToHub();
-		Welcome(board: true);
-		Assert.Equal("Server bulletin: vote now", Texts(0)[0]);
-	}, language: "Japanese");
-
 	// Thumbnails come from the server into BulletinImages/ and, at the next start, from there. The Loader's download queue
 	// takes the first request at once, then the high queue, then the rest by priority; FileDownloadStatus.JSON keeps what is
 	// done across starts, and a tag's files can be flushed.

@@ -208,7 +208,8 @@ public class HubTests
 		}, home);
 	}
 
-	// Texts follow the device language (French feeds and tips); a language the game lacks falls back to English.
+	// Texts follow the device language (French feeds and tips); a language the game lacks falls back to English, and its
+	// bulletin board shows the downloaded (English) feed.
 	[Fact]
 	public void TextsFollowTheDeviceLanguage()
 	{
@@ -224,6 +225,8 @@ public class HubTests
 			Steps.ToHub();
 			Assert.Equal("En", LocalizationManager.Instance.GetCurrentLanguage());
 			Assert.Equal("Welcome to school! Swipe left or right, tap to explore.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText"));
+			Welcome(board: true);
+			Assert.Equal("Server bulletin: vote now", Label("Canvas/Bulletin/Panel/BoardPanel/Board1(Clone)/Title"));
 		}, language: "Japanese");
 	}
 }
