@@ -270,7 +270,7 @@ public class DressUpTests
 		Transform offer = GameObject.Find("PurchasePopUp").transform;
 		Assert.Equal(new[] { "$4.99", "$4.99", "$1.99" }, new[] { "Characters", "Fashions", "Winter" }.Select(p => offer.Find(p + "/Image/Price").GetComponent<Text>().text));
 		Tap("PurchasePopUp/Characters/Buy");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Contains("[Log] GoogleIAB.purchaseProduct com.calvirel.eah.character: not paid", Steps.Log);
 		Assert.True(Active("PurchasePopUp/Characters") && Active("CEDAR/Lock"));
 		s.Do("key Escape");

@@ -190,7 +190,7 @@ public class MakeASceneTests
 		Assert.True(MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
 		Assert.Equal("$1.99", Label("Canvas/PurchasePopUp/IAPBundle/Image/Price"));
 		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Buy");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Contains(Steps.Log, l => l.EndsWith(".winterpack: not paid"));
 		Assert.Equal(0, SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD) & 32);
 		Assert.True(Active(Pictures + "Content/SUGAR/Lock") && MakeScenePurchaseDialogue.g_bMASPurchaseOpen);
@@ -208,7 +208,7 @@ public class MakeASceneTests
 		GoogleIAB.TestMarkPaid("winterpack");
 		s.Do("tap " + Items + "Mask/Content/SUGAR_ob_1/Store");
 		s.Do("tap Canvas/PurchasePopUp/IAPBundle/Buy");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.False(MakeScenePurchaseDialogue.g_bMASPurchaseOpen || Active(Pictures + "Content/SUGAR/Lock"));
 		Assert.True(GameObject.Find("Canvas/Camera").GetComponent<Button>().enabled);
 		Arrow(s, "Right", 2);

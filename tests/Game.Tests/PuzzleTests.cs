@@ -291,14 +291,14 @@ public class PuzzleTests
 		Assert.Equal("$4.99", Label(Offer + "puzzle/Image/Price"));
 		Assert.Equal("Get more puzzles!", Label(Offer + "Bubble/Text"));
 		Tap(Offer + "puzzle");
-		Steps.Gate(session);
+		Steps.Gate();
 		Assert.Contains("[Log] GoogleIAB.purchaseProduct com.calvirel.eah.puzzle: not paid", Steps.Log);
 		Assert.True(Active(Box(5) + "/CartLock") && Active(Offer + "puzzle"));
 		Assert.Equal(2, Saved(5).LockFlag);
 
 		Prime31.GoogleIAB.TestMarkPaid("puzzle");
 		Tap(Offer + "puzzle");
-		Steps.Gate(session);
+		Steps.Gate();
 		Assert.Equal(new[] { 7 }, Boxes().Where(b => Active(b + "/CartLock")).Select(Id));
 		Assert.Equal(4, Saved(6).LockFlag);
 		Assert.False(Active(Offer + "puzzle") || PuzzlePurchaseDialogue.g_bPurchaseDialogOpen);

@@ -80,9 +80,9 @@ public class SpringTests
 			Assert.Equal(1, Loads(page));
 			Assert.Contains(link, File.ReadAllText(Saved(page)));
 			s.Do("message Canvas/WebView " + link);
-			Steps.Gate(s, false);
+			Steps.Gate(false);
 			Assert.DoesNotContain("[Log] Application.OpenURL: " + link, Steps.Log);
-			Steps.Gate(s);
+			Steps.Gate();
 			Assert.Contains("[Log] Application.OpenURL: " + link, Steps.Log);
 		}
 		Assert.Empty(Engine.Exceptions);

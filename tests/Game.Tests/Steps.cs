@@ -115,7 +115,7 @@ public static class Steps
 
 	/// <summary>Answers the open parental gate: types its spelled-out number on the keypad (wrong in the first digit when right
 	/// is false) and submits.</summary>
-	public static void Gate(Session s, bool right = true)
+	public static void Gate(bool right = true)
 	{
 		const string gate = "Canvas/ParentGate(Clone)";
 		int[] digits = Label(gate + "/MachineText").Split(new[] { ", ", " & " }, System.StringSplitOptions.None)
@@ -123,7 +123,7 @@ public static class Steps
 		if (!right)
 			digits[0] = digits[0] % 9 + 1;
 		foreach (int d in digits)
-			s.Do("tap " + gate + "/Keypad/" + d);
-		s.Do("tap " + gate + "/Submit");
+			Tap(gate + "/Keypad/" + d);
+		Tap(gate + "/Submit");
 	}
 }

@@ -59,7 +59,7 @@ public class StoreTests
 	{
 		Session s = ToStore();
 		s.Do("tap " + Tiles + "Puzzles/Parent");
-		Steps.Gate(s, false);
+		Steps.Gate(false);
 		Assert.Equal("", Label(Gate + "/UserText"));
 		s.Do("tap " + Gate + "/Close");
 		Engine.Step();
@@ -71,7 +71,7 @@ public class StoreTests
 		Assert.Equal("Store", Application.loadedLevelName);
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("purchaseProduct"));
 		s.Do("tap " + Tiles + "Puzzles/Parent");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Contains(Steps.Log, l => l.EndsWith(".puzzle: not paid"));
 		Assert.False(Active(Gate));
 		Assert.Equal(0, Mask());
@@ -89,10 +89,10 @@ public class StoreTests
 		GoogleIAB.TestMarkPaid("storybook2");
 		GoogleIAB.TestMarkPaid("winterpack");
 		s.Do("tap " + Tiles + "StoryBook/Parent");
-		Steps.Gate(s);
+		Steps.Gate();
 		s.Do("tap " + Tiles + "WinterPack/Title");
 		s.Do("tap PurchasePopUp/Winter/Buy");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.True(Bought("storybook2") && Bought("winterpack"));
 		Assert.Equal(8 | 16 | 32, Mask());
 		Assert.All(Saved("PuzzlePacks_2.JSON")["Puzzles"].AsArray(), p => Assert.Equal(4, (int)p["LockFlag"]));
@@ -126,11 +126,11 @@ public class StoreTests
 		Assert.Equal("$3.99", Label("PurchasePopUp/ArtPack/Image/Price"));
 		Assert.False(Active("PurchasePopUp/ArtPack/Discount"));
 		s.Do("tap PurchasePopUp/ArtPack/Buy");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Contains(Steps.Log, l => l.EndsWith(".art: not paid"));
 		GoogleIAB.TestMarkPaid("art");
 		s.Do("tap " + Tiles + "ArtPack/Parent");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.True(Bought("art"));
 		Assert.Equal(16, Mask());
 		Assert.True(Active(Tiles + "ArtPack/Parent/Tick"));
@@ -149,13 +149,13 @@ public class StoreTests
 		s.Do("tap Canvas/Panel/Shop");
 		Assert.False(Active(Content));
 		Assert.Contains("Shop sprite=SpritesArt/Store/On", Session.Show("Canvas/Panel"));
-		Steps.Gate(s, false);
+		Steps.Gate(false);
 		s.Do("tap " + Gate + "/Close");
 		Assert.True(Active(Content));
 		Assert.Contains("Book sprite=SpritesArt/Store/On", Session.Show("Canvas/Panel"));
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("OpenURL"));
 		s.Do("tap Canvas/Panel/Shop");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Contains(Steps.Log, l => l.StartsWith("[Log] Application.OpenURL: http"));
 		Assert.True(Active(Content));
 		Assert.False(Active(Gate));
@@ -200,7 +200,7 @@ public class StoreTests
 		Assert.Contains("Shop [button]", Session.Show("Canvas/Shop"));
 		EventHandler.TriggerEvent(EEventID.EVENT_SHOW_PARENT_GATE, info);
 		Engine.Step();
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Contains("[Log] gate passed", Steps.Log);
 		s.Do("key Escape");
 		Assert.True(Active("GeneralPopUp(Clone)"));

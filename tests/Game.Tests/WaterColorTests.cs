@@ -143,17 +143,17 @@ public class WaterColorTests
 	[Fact]
 	public void BuyingTheArtPackUnlocksItsDrawings() => Play.Run(() =>
 	{
-		Session s = Enter();
+		Enter();
 		Tap("Canvas/Panel/ArtPack");
 		Assert.Equal("$3.99", Label(Panel + "/Price"));
 		Assert.False(Active(Panel + "/Discount") || Active("Canvas/WaterColorPanel/ColorBox"));
 		Tap(Panel + "/PurchaseDP");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Contains(Steps.Log, l => l.EndsWith(".art: not paid"));
 		Assert.True(Active(Panel + "/Price") && !GameObject.Find(Panel + "/Tick").GetComponent<Image>().enabled);
 		GoogleIAB.TestMarkPaid("art");
 		Tap(Panel + "/PurchaseDP");
-		Steps.Gate(s);
+		Steps.Gate();
 		Assert.Equal(16, SecurePlayerPrefs.GetInt("PurchaseMask", Constant.PLAYERPREFPASSWORD));
 		Assert.False(Active(Panel + "/Price") || GameObject.Find(Panel + "/PurchaseDP").GetComponent<Button>().enabled);
 		Assert.True(GameObject.Find(Panel + "/Tick").GetComponent<Image>().enabled);
