@@ -4,11 +4,9 @@ using System.Threading;
 
 static class Program
 {
-	static void Main(string[] args)
+	static void Main()
 	{
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
-		int i = Array.IndexOf(args, "--port");
-		if (i >= 0 && i + 1 < args.Length) port = args[i + 1];
 		using (StandInServer server = StandInServer.Start(string.IsNullOrEmpty(port) ? 5080 : int.Parse(port)))
 		{
 			Console.WriteLine("Stand-in server listening on " + server.Url);
