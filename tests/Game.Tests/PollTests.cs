@@ -77,7 +77,8 @@ public class PollTests
 		Tap("Canvas/Poll/Content/BGPanel/HeaderBG/QuestionPanel/LeftButton");
 		Engine.Run(1);
 		Assert.Equal(0, page2.localPosition.x);
-		Assert.True(Engine.RunUntil(() => Find(Option(1, 0) + "/Image").GetComponent<Image>().sprite?.texture?.width == 320, 30));
+		// The download runs on a thread: frames until it is done, in real time.
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => { Engine.Step(); return Find(Option(1, 0) + "/Image").GetComponent<Image>().sprite?.texture?.width == 320; }, 10000));
 		Assert.Empty(Engine.Exceptions);
 	});
 
