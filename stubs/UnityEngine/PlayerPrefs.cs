@@ -10,9 +10,15 @@ namespace UnityEngine
 	{
 		static string FilePath => Path.Combine(Settings.Home, "PlayerPrefs.json");
 
+		static string readPath;
+		static Dictionary<string, object> read;
+
+		// The file is read once per GAME_HOME; every Set writes it through.
 		internal static Dictionary<string, object> Read()
 		{
-			var d = new Dictionary<string, object>();
+			if (readPath == FilePath) return read;
+			var d = read = new Dictionary<string, object>();
+			readPath = FilePath;
 			if (!File.Exists(FilePath)) return d;
 			using var doc = JsonDocument.Parse(File.ReadAllText(FilePath));
 			foreach (var p in doc.RootElement.EnumerateObject())
