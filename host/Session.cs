@@ -33,18 +33,21 @@ public class Session
 		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0)
 			return "";
+		// tap and show take the rest of the line as the PATH, drag the words before its two numbers.
+		string rest = line.Trim().Substring(w[0].Length).Trim();
+		string path = w[0] == "tap" ? rest : w[0] == "drag" ? string.Join(" ", w.Skip(1).Take(w.Length - 3)) : w.Length > 1 ? w[1] : "";
 		switch (w[0])
 		{
 			case "tap":
 			case "drag":
 			case "message":
-				GameObject go = GameObject.Find(w.Length > 1 ? w[1] : "");
+				GameObject go = GameObject.Find(path);
 				if (go == null)
-					return "no active object at " + (w.Length > 1 ? w[1] : "") + "\n";
+					return "no active object at " + path + "\n";
 				if (w[0] == "tap")
 					Engine.Tap(go);
 				else if (w[0] == "drag")
-					Engine.Drag(go, new Vector2(F(w[2]), F(w[3])));
+					Engine.Drag(go, new Vector2(F(w[w.Length - 2]), F(w[w.Length - 1])));
 				else
 					go.GetComponent<UniWebView>().ReceiveMessage(string.Join(" ", w.Skip(2)));
 				break;
@@ -69,7 +72,7 @@ public class Session
 				Engine.Pause(w[0] == "pause");
 				break;
 			case "show":
-				return Show(w.Length > 1 ? w[1] : null);
+				return Show(w.Length > 1 ? rest : null);
 			case "prefs":
 				return string.Concat(Engine.Prefs().Select(kv => kv.Key + " = " + kv.Value + "\n"));
 			default:

@@ -36,7 +36,7 @@ namespace UnityEngine
 			{
 				o = type == typeof(Sprite) ? Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f))
 					: type == typeof(Texture) ? new Texture2D(64, 64) : (Object)Activator.CreateInstance(type);
-				o.name = path;
+				o.name = Path.GetFileName(path);
 				art[(path, type)] = o;
 			}
 			return o;

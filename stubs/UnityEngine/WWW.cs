@@ -66,7 +66,8 @@ namespace StandIn
 		public WebRequest Create(Uri uri) => WebRequest.CreateDefault(Rewrite(uri));
 		internal static Uri Rewrite(Uri uri)
 		{
-			var server = Settings.Get("GAME_SERVER", null) ?? throw new WebException("GAME_SERVER is not set: no request leaves this machine");
+			// Unset: port 0 of this machine, where nothing can listen, so a request fails when it is sent, as offline.
+			var server = Settings.Get("GAME_SERVER", null) ?? "http://127.0.0.1:0";
 			return new Uri(server.TrimEnd('/') + "/" + uri.Host + uri.PathAndQuery);
 		}
 	}

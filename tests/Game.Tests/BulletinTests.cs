@@ -16,7 +16,7 @@ public class BulletinTests
 	static string[] Texts(int i) => new[] { "Title", "SubTitle", "Content" }.Select(c => Card(i).Find(c).GetComponent<Text>().text).ToArray();
 	// Where the cards stand and which dot is lit.
 	static (float, string) Page() => (GameObject.Find(Board + "/BoardPanel").transform.localPosition.x,
-		GameObject.Find(Board + "/DotPanel").transform.Cast<Transform>().Single(d => d.GetComponent<Image>().sprite.name == "Bulletin/DotOn").name);
+		GameObject.Find(Board + "/DotPanel").transform.Cast<Transform>().Single(d => d.GetComponent<Image>().sprite.name == "DotOn").name);
 	static void Swipe(float dx) => Steps.Swipe(1024, 700, 1024 + dx, 700);
 
 	// At the first start the board opens on its own once the welcome is closed: one card per entry of the downloaded feed,

@@ -85,7 +85,7 @@ public class DressUpTests
 			Assert.All(new[] { "BRIAR", "CEDAR", "MADDIE", "CERSIE", "CUPID", "BLONDIE" }, d => Assert.True(!GameObject.Find("Characters/" + d).GetComponent<Button>().interactable && Active(d + "/Lock")));
 			Dress("RAVEN");
 			Assert.False(Active("Canvas/MirrorPanel"));
-			Assert.Equal(("SpritesArt/MirrorMirror/DressUp_Mannequin/Raven_Mannequin", "hair14_f", "dress16_f"), (Layer("Doll"), Layer("Hair_Front"), Layer("Dress_Front")));
+			Assert.Equal(("Raven_Mannequin", "hair14_f", "dress16_f"), (Layer("Doll"), Layer("Hair_Front"), Layer("Dress_Front")));
 			Assert.Empty(Engine.Exceptions);
 		});
 		Play.Run(() =>

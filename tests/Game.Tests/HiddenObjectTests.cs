@@ -91,8 +91,8 @@ public class HiddenObjectTests
 		ToMap();
 		Tap(Tile("CafeteriaEasy/Button"));
 		HiddenItem[] items = Panel.AvailableItems.ToArray();
-		Assert.Equal("HiddenObject_Levels/Cafeteria/Easy/item1", items[0].ThumbSprite.name);
-		Assert.Equal(items.Select(i => "HiddenObject_Levels/Cafeteria/Thumbs/" + i.ThumbSprite.name), Tray.Select(t => t.transform.Find("Thumb").GetComponent<Image>().sprite.name));
+		Assert.Equal("item1", items[0].ThumbSprite.name);
+		Assert.Equal(items.Select(i => Resources.Load<Sprite>("HiddenObject_Levels/Cafeteria/Thumbs/" + i.ThumbSprite.name)), Tray.Select(t => t.transform.Find("Thumb").GetComponent<Image>().sprite));
 
 		Tap("Canvas/GamePanel/Hint");
 		GameObject glow = items[0].transform.Find("glow").gameObject;
@@ -174,9 +174,9 @@ public class HiddenObjectTests
 		Tap(Tile("CafeteriaMedium/Button"));
 		Assert.Equal(Level_Difficulty.Medium, HiddenObjectPanel.ECurrentLevelDifficulty);
 		HiddenItem masked = Panel.AvailableItems[2];
-		Assert.Equal(("HiddenObject_Levels/Cafeteria/Mask/item3", "HiddenObject_Levels/Cafeteria/Medium/item3"), (masked.ThumbSprite.name, masked._MaskImage.sprite.name));
+		Assert.Equal((Resources.Load<Sprite>("HiddenObject_Levels/Cafeteria/Mask/item3"), Resources.Load<Sprite>("HiddenObject_Levels/Cafeteria/Medium/item3")), (masked.ThumbSprite, masked._MaskImage.sprite));
 		Assert.Null(Panel.AvailableItems[0].GetComponent<Mask>());
-		Assert.All(Tray, t => Assert.Equal("Materials/FlatColorMaterial", t.transform.Find("Thumb").GetComponent<Image>().material.name));
+		Assert.All(Tray, t => Assert.Equal("FlatColorMaterial", t.transform.Find("Thumb").GetComponent<Image>().material.name));
 
 		Button hint = GameObject.Find("Canvas/GamePanel/Hint").GetComponent<Button>();
 		Tap("Canvas/GamePanel/Hint");

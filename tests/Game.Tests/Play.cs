@@ -27,7 +27,7 @@ public static class Play
 	{
 		server ??= StandInServer.Start();
 		Environment.SetEnvironmentVariable("GAME_HOME", home ?? NewHome());
-		Environment.SetEnvironmentVariable("GAME_SERVER", serverUp ? server.Url : "http://127.0.0.1:9");
+		Environment.SetEnvironmentVariable("GAME_SERVER", serverUp ? server.Url : null);
 		Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
 		string dir = AppContext.BaseDirectory;
 		AssemblyLoadContext alc = new GameContext(dir);

@@ -31,7 +31,7 @@ public class PuzzleTests
 				if (box.gameObject.activeSelf)
 					yield return "Canvas/Panel/Scroll/Content/Locker/" + shelf.name + "/Boxes/" + box.name;
 	}
-	static int Id(string box) => int.Parse(GameObject.Find(box + "/Thumbnail").GetComponent<Image>().sprite.name.Split("/puzzle").Last());
+	static int Id(string box) => int.Parse(GameObject.Find(box + "/Thumbnail").GetComponent<Image>().sprite.name.Split("puzzle").Last());
 	static string Box(int id) => Boxes().First(b => Id(b) == id);
 
 	// The puzzle as saved in the pack files.

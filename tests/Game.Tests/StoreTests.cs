@@ -148,11 +148,11 @@ public class StoreTests
 		Session s = ToStore();
 		s.Do("tap Canvas/Panel/Shop");
 		Assert.False(Active(Content));
-		Assert.Contains("Shop sprite=SpritesArt/Store/On", Session.Show("Canvas/Panel"));
+		Assert.Contains("Shop sprite=On", Session.Show("Canvas/Panel"));
 		Steps.Gate(false);
 		s.Do("tap " + Gate + "/Close");
 		Assert.True(Active(Content));
-		Assert.Contains("Book sprite=SpritesArt/Store/On", Session.Show("Canvas/Panel"));
+		Assert.Contains("Book sprite=On", Session.Show("Canvas/Panel"));
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("OpenURL"));
 		s.Do("tap Canvas/Panel/Shop");
 		Steps.Gate();

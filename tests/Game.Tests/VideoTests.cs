@@ -11,7 +11,7 @@ using static Steps;
 public class VideoTests
 {
 	internal const string Content = "Canvas/PanelMain/Category/ScrollRect/Content/";
-	const string Faved = "SpritesArt/WatchVidoesNew/avatar_0008_Layer-7";
+	const string Faved = "avatar_0008_Layer-7";
 
 	static CategoryHandler Category => GameObject.Find("Canvas/PanelMain/Category").GetComponent<CategoryHandler>();
 	internal static string[] Pages() => GameObject.Find(Content + "Header/CategoryTitle/Mask").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
@@ -65,7 +65,7 @@ public class VideoTests
 		VideoItem[] tiles = Tiles("Chapter 1");
 		Assert.Equal(4, tiles.Length);
 		Assert.NotNull(GameObject.Find(Content + "VideoSet_1/Mask/Set_Chapter 1"));
-		Assert.All(tiles, t => Assert.Equal(("SpritesArt/WatchVidoesNew/NoVids", "", false), (Thumb(t).name, Title(t), Fav(t).GetComponent<Button>().interactable)));
+		Assert.All(tiles, t => Assert.Equal(("NoVids", "", false), (Thumb(t).name, Title(t), Fav(t).GetComponent<Button>().interactable)));
 		Tap(tiles[0].gameObject);
 		Assert.Equal("No internet connection. Try again later.", Label("Canvas/GeneralPopUp(Clone)/Cloud/Text"));
 		Assert.True(Category.ScrollLock);
