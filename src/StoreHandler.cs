@@ -72,8 +72,7 @@ public class StoreHandler : MonoBehaviour
 			Hashtable table = new Hashtable ();
 			table = (Hashtable)data;
 			m_sPurchaseID = (string)table ["Pack"];
-			// Tells PGSuccess to buy by the raw id string. The flag is reset only on success, so
-			// after a failed gate the next OnItemPurchase would still buy by the stored id.
+			// Tells PGSuccess to buy by the raw id string; OnItemPurchase clears it for its own pack.
 			m_bBuyWithID = true;
 			ParentGateInfo gateInfo;
 			gateInfo = new ParentGateInfo ();
@@ -98,6 +97,7 @@ public class StoreHandler : MonoBehaviour
 				Hashtable table = new Hashtable ();
 				table = (Hashtable)data;
 				pData = (PurchaseData)table ["Pack"];
+				m_bBuyWithID = false;
 
 				ParentGateInfo gateInfo;
 				gateInfo = new ParentGateInfo ();

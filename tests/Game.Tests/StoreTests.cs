@@ -106,6 +106,18 @@ public class StoreTests
 		Assert.Empty(Engine.Exceptions);
 	});
 
+	// Job 2: after the art pack's gate is closed unanswered, buying another pack asks billing for that pack.
+	[Fact]
+	public void AClosedGateLeavesNoEarlierPackBehind() => Play.Run(() =>
+	{
+		Session s = ToStore();
+		s.Do("tap " + Tiles + "ArtPack/Parent");
+		s.Do("tap " + Gate + "/Close");
+		s.Do("tap " + Tiles + "Puzzles/Parent");
+		Steps.Gate();
+		Assert.Equal(new[] { "GoogleIAB.purchaseProduct com.calvirel.eah.puzzle: not paid" }, Steps.Log.Where(l => l.Contains("purchaseProduct")).Select(l => l.Substring(l.IndexOf("Google"))));
+	});
+
 	// Job 2: without a connection the buy button tells the player so and opens no gate.
 	[Fact]
 	public void WithoutAConnectionNoGateOpens() => Play.Run(() =>
