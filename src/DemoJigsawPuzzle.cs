@@ -52,6 +52,11 @@ public class DemoJigsawPuzzle : JigsawPuzzle {
          EventHandler.AddListener(EEventID.PUZZLE_HINT_REQUEST, OnHint);
          EventHandler.AddListener(EEventID.EVENT_GAME_PAUSE, OnPause);
 
+        // The chosen puzzle's picture, from the folder PuzzleWinImageBlend loads it from; the grid grows with the
+        // difficulty (3x3 Easy, 4x4 Medium, 5x5 Hard). The pieces are cut on the first Update.
+        image = Resources.Load<Texture>("SpritesArt/Puzzle/puzzle pieces textures/" + PersistantInfo.g_ptrPuzzleData.Key.PuzzleTexture) as Texture2D;
+        columns = rows = 3 + (int)PersistantInfo.g_ptrPuzzleData.Value;
+
         // Hard mode hides the picture and tints the board grey (146/255 ≈ 0.57 per channel).
         if (PersistantInfo.g_ptrPuzzleData.Value == EPuzzleDifficuilty.Hard)
         {

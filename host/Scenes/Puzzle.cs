@@ -9,14 +9,10 @@ static class PuzzleScene
 	static void Make()
 	{
 		Build.Camera();
-		// The chosen picture; the grid grows with the difficulty (3x3 Easy, 4x4 Medium, 5x5 Hard). Loose pieces lie in the strip
-		// below the board.
-		var chosen = PersistantInfo.g_ptrPuzzleData;
-		int size = 3 + (int)chosen.Value;
+		// The kit's default grid; loose pieces lie in the strip below the board.
 		GameObject board = Build.Go("EAH PUzzle");
 		board.AddComponent<Renderer>();
-		DemoJigsawPuzzle jigsaw = board.Add<DemoJigsawPuzzle>("image", Resources.Load<Texture>(Picture + chosen.Key.PuzzleTexture), "columns", size,
-			"rows", size, "boxRect", new Rect(0, 0, Screen.width, 300));
+		DemoJigsawPuzzle jigsaw = board.Add<DemoJigsawPuzzle>("columns", 3, "rows", 3, "boxRect", new Rect(0, 0, Screen.width, 300));
 		Build.Go("ScatterCanvas");
 
 		Transform hud = Build.Canvas("Canvas HUD");
@@ -69,8 +65,6 @@ static class PuzzleScene
 		foreach (string t in new[] { "t_Purple", "t_Blue", "t_Pink", "t_PerfectNoHints", "t_FastestNoHints", "t_Skip" })
 			clips.AddEvent(t, 2f, "OnFullAnimationsDone");
 	}
-
-	const string Picture = "SpritesArt/Puzzle/puzzle pieces textures/";
 
 	[Prefab("ParticleEffects/PiecePlaced1")]
 	static GameObject PiecePlaced()

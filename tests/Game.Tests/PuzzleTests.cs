@@ -128,6 +128,7 @@ public class PuzzleTests
 		Start(8, "Easy");
 		float? solved = null;
 		EventHandler.AddListener(EEventID.PUZZLE_SOLVED, t => solved = (float)t);
+		Assert.Equal(Saved(8).PuzzleTexture, GameObject.Find("EAH PUzzle").GetComponent<Renderer>().material.mainTexture.name);
 		Assert.Equal(9, GameObject.Find("piecesContainer").transform.childCount);
 		Transform piece = Piece("piece_0_0");
 		Move(piece.position, Vector3.zero);
