@@ -62,12 +62,12 @@ public class BiosTests
 	public void ScrapbookCardFlipsAndAboutMeOpens() => Play.Run(() =>
 	{
 		ToBios();
-		Assert.Equal(new[] { "Ada Bramble (server)", "Wren Thistle (server)", "Juniper Vale (server)" }, Names("YearOne/Royal"));
+		Assert.Equal(new[] { "Briar", "Raven", "Dexter" }, Names("YearOne/Royal"));
 		Open("YearOne/Royal", 1);
 		Tap(Scrap + "TradingCard_Front", 0.7f);
 		Assert.True(Active("Canvas/CardPanel") && !Active(Scrap + "TradingCard_Front") && !Enabled(Scrap + "Photos"));
 		string back = "Canvas/CardPanel/Card/Card_back_fg/";
-		Assert.Equal(new[] { "Wren Thistle (server)", "Server banner", "June 21", "Gemini", "Quick wit", "Honey toast", "Rules are for rewriting." },
+		Assert.Equal(new[] { "Raven", "Server banner", "June 21", "Gemini", "Quick wit", "Honey toast", "Rules are for rewriting." },
 			new[] { "Name", "Banner/BannerText", "Birthday", "Sign", "Personality", "Food", "Quote" }.Select(t => Label(back + t)));
 		Tap("Canvas/CardPanel/Card", 1.1f);
 		Transform front = GameObject.Find("Canvas/CardPanel/Card/Card_front").transform;
@@ -79,7 +79,7 @@ public class BiosTests
 		Tap(Scrap + "AboutMe", 0.7f);
 		Assert.True(Active("Canvas/AboutMePanel") && !Enabled(Scrap + "Photos"));
 		string lines = "Canvas/AboutMePanel/Scroll/Content/Line";
-		Assert.Equal(new[] { "Rebel of the server stories", "Ada Bramble", "Art", "Ada" },
+		Assert.Equal(new[] { "Rebel of the server stories", "Briar", "Art", "Briar" },
 			new[] { "0/Description", "1/RoomMate_txt", "6/FavSubject_txt", "8/BestFriend_txt" }.Select(t => Label(lines + t)));
 		Tap("Canvas/AboutMePanel/Close", 0.7f);
 		Assert.True(!Active("Canvas/AboutMePanel") && Enabled(Scrap + "Photos"));
@@ -97,7 +97,7 @@ public class BiosTests
 		Assert.DoesNotContain(Steps.Log, l => l.Contains("playing video"));
 		Tap(Scrap + "Photos", 1.5f);
 		Transform[] photos = Children("Canvas/PhotoGallery/Grid-Left");
-		Assert.Equal(new[] { "L_srvada0", "L_srvada1" }, photos.Select(p => p.name));
+		Assert.Equal(new[] { "L_srvbriar0", "L_srvbriar1" }, photos.Select(p => p.name));
 		Assert.True(Wait(() => photos.All(p => Downloaded(p, "Mask/Image"))));
 		Tap(photos[1].gameObject, 0.7f);
 		Assert.True(Active("Canvas/PhotoGallery/Overlay"));
@@ -202,19 +202,22 @@ public class BiosTests
 	}, serverUp: false);
 
 	// The scrapbook's Videos button (ScrapBookTransitions.OnClickCharacterVideos) takes the character's record from
-	// CharacterData.JSON and opens her own page of the videos: Apple's videos (the list's first five) on one page, no arrows,
-	// no tips. The back key returns to the Bios without asking, and the next visit from the Hub shows every category again.
+	// CharacterData.JSON and opens her own page of the videos: Raven's videos (the list's sixth to tenth) on one page, no arrows,
+	// no tips; a tap plays one. The back key returns to the Bios without asking, and the next visit from the Hub shows every
+	// category again.
 	[Fact]
 	public void ScrapbookOpensTheCharactersVideoPage() => Play.Run(() =>
 	{
-		ToBios(bundled: true);
-		Open("YearOne/Royal", 0);
+		ToBios();
+		Open("YearOne/Royal", 1);
 		Tap(Scrap + "Videos");
 		Steps.Until("WatchVideo", 30);
 		Engine.Run(3);
-		Assert.Equal(new[] { "APPLE WHITE" }, VideoTests.Pages());
-		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three", "Server Short One", "Server Bio One" }, VideoTests.Titles("Apple White"));
+		Assert.Equal(new[] { "RAVEN QUEEN" }, VideoTests.Pages());
+		Assert.Equal(Enumerable.Range(2, 5).Select(i => "Server Short " + i), VideoTests.Titles("Raven Queen"));
 		Assert.False(Active(VideoTests.Content + "Header/Left") || Active("PopUp(Clone)"));
+		Tap(VideoTests.Tiles("Raven Queen")[0].gameObject);
+		Assert.Contains("[Log] UnityYoutubeBinding playing video srv-short-2", Steps.Log);
 		Key();
 		Assert.False(Active("ExitPopUp(Clone)"));
 		Steps.Until("CharacterBios", 10);

@@ -22,7 +22,7 @@ public class VideoTests
 	internal static string[] Titles(string category) => Tiles(category).Select(Title).ToArray();
 
 	/// <summary>A category's tiles: its header, then its first set row.</summary>
-	static VideoItem[] Tiles(string category) => new[] { "Header/Mask/Header_", "VideoSet_1/Mask/Set_" }
+	internal static VideoItem[] Tiles(string category) => new[] { "Header/Mask/Header_", "VideoSet_1/Mask/Set_" }
 		.Select(p => GameObject.Find(Content + p + category)).Where(g => g != null).SelectMany(g => g.GetComponentsInChildren<VideoItem>()).ToArray();
 
 	/// <summary>From the Hub to the videos; closes the first-time tips if they show.</summary>
@@ -44,7 +44,7 @@ public class VideoTests
 		Enter();
 		Assert.Equal(new[] { "SERVER PICKS", "SERVER SHORTS", "FAVORITES" }, Pages());
 		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three" }, Titles("Server Picks"));
-		Assert.Equal(new[] { "Server Short One" }, Titles("Server Shorts"));
+		Assert.Equal(new[] { "Server Short One", "Server Short 2", "Server Short 3" }, Titles("Server Shorts").Take(3));
 		Assert.All(Tiles("Server Picks"), t => Assert.Equal(225, Thumb(t).rect.width));
 		Swipe(1024, 700, 24, 700);
 		Assert.Equal((0f, -1587f), (X("Server Shorts"), X("Server Picks")));
@@ -103,7 +103,7 @@ public class VideoTests
 			Enter();
 			Assert.Equal(new[] { "Server Video Two", "Server Video Three", "Server Short One" }, Titles("Favorites"));
 			Assert.Equal(Faved, Fav(Tiles("Server Picks")[0]).GetComponent<Image>().sprite.name);
-			Assert.Equal(4, Saved().Count);
+			Assert.Equal(26, Saved().Count);
 		}, home);
 	}
 
