@@ -44,7 +44,7 @@ public class VideoTests
 		Enter();
 		Assert.Equal(new[] { "SERVER PICKS", "SERVER SHORTS", "FAVORITES" }, Pages());
 		Assert.Equal(new[] { "Server Video One", "Server Video Two", "Server Video Three" }, Titles("Server Picks"));
-		Assert.Equal(new[] { "Server Short One", "Server Short 2", "Server Short 3" }, Titles("Server Shorts").Take(3));
+		Assert.Equal(Enumerable.Range(2, 11).Select(i => "Server Short " + i).Prepend("Server Short One"), Titles("Server Shorts"));
 		Assert.All(Tiles("Server Picks"), t => Assert.Equal(225, Thumb(t).rect.width));
 		Swipe(1024, 700, 24, 700);
 		Assert.Equal((0f, -1587f), (X("Server Shorts"), X("Server Picks")));
