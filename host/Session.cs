@@ -1,9 +1,11 @@
 // The host's commands (DESIGN.md): the player's input as typed lines, and what the host shows back.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,7 +43,7 @@ public class Session
 			case "tap":
 			case "drag":
 			case "message":
-				GameObject go = GameObject.Find(path);
+				GameObject go = Find(path);
 				if (go == null)
 					return "no active object at " + path + "\n";
 				if (w[0] == "tap")
@@ -93,12 +95,46 @@ public class Session
 		}
 		else
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			if (go == null)
 				return "no active object at " + path + "\n";
 			Show(go.transform, 0, sb);
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>GameObject.Find, where a part of the path may end in [N]: the N-th (from 1) active object of that name, in the order show lists them.</summary>
+	static GameObject Find(string path)
+	{
+		int at = path.IndexOf('[');
+		if (at < 0)
+			return GameObject.Find(path);
+		int slash = path.LastIndexOf('/', at);
+		GameObject parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
+		if (slash >= 0 && parent == null)
+			return null;
+		IEnumerable<Transform> among = parent == null ? Engine.RootObjects().SelectMany(g => Tree(g.transform)) : Children(parent.transform);
+		Transform found = null;
+		foreach (string part in path.Substring(slash + 1).Split('/'))
+		{
+			Match m = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+			string name = m.Success ? m.Groups[1].Value : part;
+			found = among.Where(c => c.name == name).Skip(m.Success ? int.Parse(m.Groups[2].Value) - 1 : 0).FirstOrDefault();
+			if (found == null)
+				return null;
+			among = Children(found);
+		}
+		return found.gameObject;
+	}
+
+	static IEnumerable<Transform> Children(Transform t)
+	{
+		return Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy);
+	}
+
+	static IEnumerable<Transform> Tree(Transform t)
+	{
+		return t.gameObject.activeInHierarchy ? new[] { t }.Concat(Children(t).SelectMany(Tree)) : Enumerable.Empty<Transform>();
 	}
 
 	static void Show(Transform t, int depth, StringBuilder sb)
