@@ -113,7 +113,7 @@ public class Session
 		GameObject parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
 		if (slash >= 0 && parent == null)
 			return null;
-		IEnumerable<Transform> among = parent == null ? Engine.RootObjects().SelectMany(g => Tree(g.transform)) : Children(parent.transform);
+		IEnumerable<Transform> among = parent == null ? Engine.RootObjects().SelectMany(g => g.GetComponentsInChildren<Transform>()) : Children(parent.transform);
 		Transform found = null;
 		foreach (string part in path.Substring(slash + 1).Split('/'))
 		{
@@ -130,11 +130,6 @@ public class Session
 	static IEnumerable<Transform> Children(Transform t)
 	{
 		return Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy);
-	}
-
-	static IEnumerable<Transform> Tree(Transform t)
-	{
-		return t.gameObject.activeInHierarchy ? new[] { t }.Concat(Children(t).SelectMany(Tree)) : Enumerable.Empty<Transform>();
 	}
 
 	static void Show(Transform t, int depth, StringBuilder sb)
