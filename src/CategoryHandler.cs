@@ -136,9 +136,9 @@ public class CategoryHandler : MonoBehaviour
         {
             m_ptrVideoCollection.LoadFromFile(Application.persistentDataPath + "/VideoData.JSON");
 
-            // Reconciliation runs only when the counts differ, so a catalogue that swaps one id
-            // for another keeps the saved list unchanged.
-            if (m_ptrVideoCollection.m_pszVideoData.Count != m_pszVanilaList.Count)
+            // Reconciliation runs when the counts differ or a catalogue id has no saved entry, so a
+            // catalogue that swaps one id for another is reconciled too.
+            if (m_ptrVideoCollection.m_pszVideoData.Count != m_pszVanilaList.Count || m_pszVanilaList.Exists(info => !m_ptrVideoCollection.m_pszVideoData.Exists(data => data.m_sVideoId == info.m_sVideoID)))
             {
                 Debug.Log("Server list count : " + m_pszVanilaList.Count);
                 Debug.Log("Client list count : " + m_ptrVideoCollection.m_pszVideoData.Count);
@@ -1181,13 +1181,18 @@ public class CategoryHandler : MonoBehaviour
 					ptrNewSet.transform.FindChild("Mask").localPosition = new Vector3(0, 18.2f, 0);
 					
 						GameObject ptrNewVideoSetCategory = Instantiate(cached_VideoSetCategory) as GameObject;
-					ptrNewVideoSetCategory.transform.SetParent(ptrNewSet.transform, false);
+					ptrNewVideoSetCategory.transform.SetParent(ptrNewSet.transform.FindChild("Mask"), false);
 					ptrNewVideoSetCategory.transform.localPosition = new Vector3((m_pszCategoryList.Count - 1) * 1583, 0, 0);
 					ptrNewVideoSetCategory.name = "Set_" + CategoryID;
 					
 					GameObject ptrNewVideoItem = Instantiate(cached_VideoItem) as GameObject;
 					ptrNewVideoItem.transform.SetParent(ptrNewVideoSetCategory.transform);
 					ptrNewVideoItem.transform.localScale = Vector3.one;
+					ptrNewVideoItem.GetComponent<VideoItem>().Initialize();
+					ptrNewVideoItem.GetComponent<VideoItem>().VideoInfo = info;
+					StartCoroutine(ptrNewVideoItem.GetComponent<VideoItem>().LoadVideoInfo());
+					ptrNewVideoItem.GetComponent<VideoItem>().Favourited = true;
+					ptrNewVideoItem.GetComponent<VideoItem>().Locked = false;
 					}
 				}
 			}

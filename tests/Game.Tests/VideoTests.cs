@@ -104,8 +104,42 @@ public class VideoTests
 			Assert.Equal(new[] { "Server Video Two", "Server Video Three", "Server Short One" }, Titles("Favorites"));
 			Assert.Equal(Faved, Fav(Tiles("Server Picks")[0]).GetComponent<Image>().sprite.name);
 			Assert.Equal(26, Saved().Count);
+
+			// A list that swaps one id for another (same count) is reconciled too: the old id goes, taking its favourite
+			// with it, and the new video has its own saved entry, so favouriting it is saved.
+			Tap("Canvas/Bar/Logo");
+			Tap("Canvas/ExitPopUp(Clone)/Yes");
+			Steps.Until("Hub", 10);
+			File.WriteAllText(path, File.ReadAllText(path).Replace("srv-video-2", "srv-video-new"));
+			Enter();
+			Assert.Equal(new[] { "Server Video Three", "Server Short One" }, Titles("Favorites"));
+			Tap(Fav(Tiles("Server Picks")[0]));
+			Assert.Equal(new[] { "srv-video-3", "srv-short-1", "srv-video-new" }, Saved().Where(v => (bool)v["Favourite"]).Select(v => (string)v["VideoId"]));
+			Assert.Empty(Engine.Exceptions);
 		}, home);
 	}
+
+	// With no category past its first set row, a favourite beyond the header (3) and the first row (9) opens a new row of
+	// its own: the tile shows its video and slides with the Favorites page.
+	[Fact]
+	public void AFavouritePastTheFirstRowOpensANewRow() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		string path = Application.persistentDataPath + "/Videos.JSON";
+		JsonNode list = JsonNode.Parse(File.ReadAllText(path));
+		foreach (JsonNode v in list["Videos"].AsArray().Where(v => (string)v["categories"] == "Server Shorts").Skip(12).ToArray())
+			list["Videos"].AsArray().Remove(v);
+		File.WriteAllText(path, list.ToJsonString());
+		Enter();
+		foreach (VideoItem tile in Tiles("Server Picks").Concat(Tiles("Server Shorts")).Take(13))
+			Tap(Fav(tile));
+		Engine.Run(1);
+		VideoItem added = GameObject.Find(Content + "VideoSet(Clone)/Mask/Set_Favorites").GetComponentInChildren<VideoItem>();
+		Assert.Equal("Server Short 10", Title(added));
+		Swipe(1024, 700, 2024, 700);
+		Assert.Equal((0f, 0f), (X("Favorites"), added.transform.parent.localPosition.x));
+		Assert.Empty(Engine.Exceptions);
+	});
 
 	// A tap plays the video through the player (the back logo is off meanwhile); at its normal end the Loader gives 7
 	// charms and the next video can play. A locked video's lock asks to buy it instead, and it cannot be favourited.
