@@ -79,6 +79,7 @@ public class CharacterInfo : MonoBehaviour {
 				yield return webImage;
 			
 			Texture2D TextureFromWeb		= webImage.texture;
+			webImage.Dispose();
 			// The sprite spans the whole texture with its pivot at the bottom-left.
 			Sprite cachedThumbNail			= Sprite.Create(TextureFromWeb, new Rect(0, 0, TextureFromWeb.width,TextureFromWeb.height), new Vector2(0, 0));
 			CharacterThumbnail.sprite		= cachedThumbNail;

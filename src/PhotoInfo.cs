@@ -75,6 +75,7 @@ public class PhotoInfo : MonoBehaviour
 			}
 			
 			Texture2D TextureFromWeb = webImage.texture;
+			webImage.Dispose();
 			// Pivot (0,0) places the sprite origin at its bottom-left corner.
 			Sprite cachedThumbNail = Sprite.Create(TextureFromWeb, new Rect(0, 0, TextureFromWeb.width, TextureFromWeb.height), new Vector2(0, 0));
 			transform.FindChild("Mask/Image").GetComponent<Image>().sprite = cachedThumbNail;

@@ -113,7 +113,10 @@ public class VideoItem : MonoBehaviour {
 		EventHandler.RemoveListener (EEventID.EVENT_VIDEO_PURCHASE_SUCCESS, new Callback (OnPurchaseSuccess));
 		EventHandler.RemoveListener (EEventID.EVENT_VIDEO_UNFAVOURITED, new Callback (OnUnFavourite));
 
-		// Release thumbnail
+		// Release thumbnail: the sprite made from the downloaded texture, then the texture
+		if (TextureFromWeb != null && cachedThumbNail != null && cachedThumbNail.texture == TextureFromWeb)
+			Destroy(cachedThumbNail);
+		Destroy(TextureFromWeb);
 		TextureFromWeb = null;
 		m_ptrThumbNail.sprite = null;
 	}
