@@ -40,12 +40,13 @@ public class PhotoTransitions : MonoBehaviour {
 	{
 		rightGrid = transform.FindChild("Grid-Right");
 		leftGrid = transform.FindChild("Grid-Left");
-        // Listeners are added each time the page is enabled and never removed, so repeated enables
-        // stack handlers; canClickFrame keeps only one preview running.
+        // Listeners are replaced each time the page is enabled, so repeated enables do not stack
+        // handlers.
         for (int p = 0; p < rightGrid.childCount; p++)
         {
             rightGrid.GetChild(p).gameObject.SetActive(true);
 			string name = rightGrid.GetChild(p).gameObject.name;
+			rightGrid.GetChild(p).GetComponent<Button>().onClick.RemoveAllListeners();
 			rightGrid.GetChild(p).GetComponent<Button>().onClick.AddListener(()=>ShowPhotoPreview(name));
 
         }
@@ -53,6 +54,7 @@ public class PhotoTransitions : MonoBehaviour {
         {
             leftGrid.GetChild(p).gameObject.SetActive(true);
 			string name = leftGrid.GetChild(p).gameObject.name;
+            leftGrid.GetChild(p).GetComponent<Button>().onClick.RemoveAllListeners();
             leftGrid.GetChild(p).GetComponent<Button>().onClick.AddListener(()=>ShowPhotoPreview(name));
         }
 	}
@@ -112,9 +114,8 @@ public class PhotoTransitions : MonoBehaviour {
 
 			for (int i = 0; i < clickedPhotoParent.childCount; i++)
 			{
-				// Contains matches substrings, so a suffix like "1" also matches "10"; every match
-				// starts its own fade.
-				if(clickedPhotoParent.GetChild(i).name.Contains(splitName[1]))
+				// Only the tapped photo itself matches, so photo 1 does not also pick photo 10.
+				if(clickedPhotoParent.GetChild(i).name == name)
 				{
 					selectedPhoto = clickedPhotoParent.GetChild(i);
 					HandleCornerPins(false);

@@ -280,6 +280,7 @@ public class ScrapBookTransitions : MonoBehaviour {
 				// FcardReverseRotation reads this flag after flipping back and calls this method
 				// again, now with the front shown. CardCloseAnimation clears the flag.
 				isClosedWhenFlipped = true;									// it was closed in the backside
+				isRotating = true;											// Mark the card as rotating, as FlipCard does
 				StartCoroutine ("BcardReverseRotation");					// Flip it back to Front side first
 			}
 		}
@@ -531,6 +532,8 @@ public class ScrapBookTransitions : MonoBehaviour {
 			// animation still running, the particle run and the chained line fade-ins, so none of
 			// them keep moving or fading things during the close.
 			StopAllCoroutines ();													// For botton close button support, while transition is going on;
+			// A stopped open animation can no longer clear the transition flag, so it is cleared here.
+			isTransitionHappening = false;
 			FadeOutAboutMeContent();												// Fadeout whatever is there
 			// The preview is hidden first, so only the paper itself animates back.
 			AboutMePreview.gameObject.SetActive (false);							// Disable the Preview so that it doesnt glitch while closing

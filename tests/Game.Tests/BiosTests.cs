@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Threading;
 using StandIn;
 using UnityEngine;
@@ -83,6 +84,10 @@ public class BiosTests
 			new[] { "0/Description", "1/RoomMate_txt", "6/FavSubject_txt", "8/BestFriend_txt" }.Select(t => Label(lines + t)));
 		Tap("Canvas/AboutMePanel/Close", 0.7f);
 		Assert.True(!Active("Canvas/AboutMePanel") && Enabled(Scrap + "Photos"));
+		// Closed before its lines faded in, About Me leaves the back key working.
+		CloseTips(0);
+		Key(1.5f);
+		Assert.True(Active("Canvas/YearOne"));
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -108,6 +113,26 @@ public class BiosTests
 		Tap("Canvas/PhotoGallery/Logo", 1.5f);
 		Tap(Scrap + "Logo", 1.5f);
 		Assert.True(Active("Canvas/YearOne") && photos.All(p => p == null));
+		Assert.Empty(Engine.Exceptions);
+	});
+
+	// Of many photos, a tapped photo alone comes forward, though another's name holds its number (photo 4 and photo 40).
+	[Fact]
+	public void GalleryZoomsOnlyTheTappedPhotoOfMany() => Play.Run(() =>
+	{
+		Steps.ToHub();
+		string path = Application.persistentDataPath + "/Bios_En.JSON";
+		JsonNode list = JsonNode.Parse(File.ReadAllText(path));
+		list["CharactersList"][0]["PhotoGallery"] = new JsonArray(Enumerable.Range(0, 41).Select(i => (JsonNode)"/characters/srvbriar/photo1.png").ToArray());
+		File.WriteAllText(path, list.ToJsonString());
+		Steps.Open("CharacterBios");
+		Engine.Run(1.5f);
+		Open("YearOne/Royal", 0);
+		Tap(Scrap + "Photos", 1.5f);
+		Transform[] photos = Children("Canvas/PhotoGallery/Grid-Right");
+		Assert.Equal(("R_srvbriar4", "R_srvbriar40"), (photos[0].name, photos[36].name));
+		Tap(photos[0].gameObject, 0.7f);
+		Assert.Equal(("PhotoGallery", "Grid-Right", 1f), (photos[0].parent.name, photos[36].parent.name, photos[36].localScale.x));
 		Assert.Empty(Engine.Exceptions);
 	});
 
