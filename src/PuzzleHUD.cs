@@ -289,8 +289,8 @@ public class PuzzleHUD : MonoBehaviour {
             PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value] = (int)((float)data);
         }
 
-        // Solving without a hint earns bit 0x02 and upgrades the award to its _NOHINTS form. It
-        // also overwrites the stored time even when this run was slower.
+        // Solving without a hint earns bit 0x02 and upgrades the award to its _NOHINTS form. The
+        // stored time is replaced only by a faster one, so a slower run keeps the best time.
         if (!m_bHintUsed){
             if (PersistantInfo.gLastAchievement == Achievements.PERFECT)
                 PersistantInfo.gLastAchievement = Achievements.PERFECT_NOHINTS;
@@ -300,7 +300,8 @@ public class PuzzleHUD : MonoBehaviour {
                 PersistantInfo.gLastAchievement = Achievements.NOHINTS;
 
             PersistantInfo.g_ptrPuzzleData.Key.Ratings[(int)PersistantInfo.g_ptrPuzzleData.Value] |= 0x02;
-            PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value] = (int)((float)data);
+            if ((int)((float)data) < PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value])
+                PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value] = (int)((float)data);
         }
 
         // A slower run that used a hint would earn nothing; it is still shown as PERFECT.

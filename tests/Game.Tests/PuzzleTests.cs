@@ -120,7 +120,8 @@ public class PuzzleTests
 
 	// Job 2: the chosen puzzle loads at its difficulty; pieces are dragged, turned by a tap on the board and snap into place only
 	// upright; the last one solves it: the win screen shows the first-finish and no-hints hearts, the fairy dust gives 5 charms, the
-	// ratings and time are recorded and, back in the selection, saved, the new badge cleared and the hearts shown.
+	// ratings and time are recorded; a slower replay keeps the best time; back in the selection they are saved, the new badge
+	// cleared and the hearts shown.
 	[Fact]
 	public void SolveAPuzzle() => Play.Run(() =>
 	{
@@ -148,12 +149,18 @@ public class PuzzleTests
 		Assert.True(Active("Canvas/PuzzleWinScreen/WinRating"));
 		Assert.True(Sparkles(1) && Sparkles(2) && !Sparkles(3));
 		Assert.Equal(205, Charms);
+		int first = (int)solved;
+		Tap("Canvas/PuzzleWinScreen/Replay");
+		Engine.Run(first + 5);
+		Solve(3);
+		Assert.True((int)solved > first);
+		Engine.Run(10);
 
 		Tap("Canvas/PuzzleWinScreen/Exit");
 		Steps.Until("PuzzleSelection", 30);
 		PuzzleData data = Saved(8);
 		Assert.Equal(new[] { 3, 0, 0 }, data.Ratings);
-		Assert.Equal(new[] { (int)solved, 0, 0 }, data.FinishTime);
+		Assert.Equal(new[] { first, 0, 0 }, data.FinishTime);
 		Assert.Equal(3, data.StateFlag);
 		CloseTips(1);
 		Assert.False(Active(Box(8) + "/Sticker_New"));
