@@ -68,6 +68,7 @@ public class DemoJigsawPuzzle : JigsawPuzzle {
     private void OnDestroy()
     {
         EventHandler.RemoveListener(EEventID.PUZZLE_HINT_REQUEST, OnHint);
+        EventHandler.RemoveListener(EEventID.EVENT_GAME_PAUSE, OnPause);
     }
 
     void Update () {
