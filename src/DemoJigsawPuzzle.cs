@@ -176,8 +176,9 @@ public class DemoJigsawPuzzle : JigsawPuzzle {
             float pieceRotation = piece.transform.localRotation.eulerAngles.z;
 
             // Angles within 10° of zero snap to exactly zero, so float drift from repeated turns
-            // does not block a match.
-            if ( ( pieceRotation > 0 && pieceRotation < 10 ) || ( pieceRotation < 0 && pieceRotation > -10 ) )
+            // does not block a match. Euler z runs from 0 to 360, so drift below a full turn reads
+            // just under 360.
+            if ( ( pieceRotation > 0 && pieceRotation < 10 ) || pieceRotation > 350 )
             {
                 piece.transform.localRotation = Quaternion.Euler(Vector3.zero);
             }
