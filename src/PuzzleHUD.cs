@@ -234,15 +234,15 @@ public class PuzzleHUD : MonoBehaviour {
 
     /// <summary>
     /// Formats seconds as MM:SS, rounding up to whole seconds. Example: 125.2 gives 126, so the
-    /// result is "02:06". At 60 or less the minutes are always "00", so 59.5 gives "00:60" and 60.0
-    /// gives "00:60".
+    /// result is "02:06". Anything that rounds up to 60 or more has minutes, so 59.5 and 60.0 both
+    /// give "01:00".
     /// </summary>
     public string ConvertTimeToText(float TimeInSeconds){
         int Minutes=0;
         int Seconds=0;
         string FinalText=string.Empty;
 
-        if (TimeInSeconds > 60.0f){
+        if (TimeInSeconds > 59.0f){
             Minutes = Mathf.CeilToInt(TimeInSeconds) / 60;
             if (Minutes < 10)
                 FinalText = "0";
