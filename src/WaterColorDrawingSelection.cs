@@ -64,14 +64,14 @@ public class WaterColorDrawingSelection : MonoBehaviour {
 			panelNewSticker.SetActive (false);
 		} else {
 			panelNewSticker = transform.FindChild ("NewDrawingSelection/Scroll/Content/Section_1/Grid/Apple_dragon_1/Sticker_New").gameObject;
-			panelNewSticker.SetActive (false);
+			panelNewSticker.SetActive (true);
 		}
 		if (PlayerPrefs.HasKey ("Apple_dragon_2")) {
 			panelNewSticker = transform.FindChild ("NewDrawingSelection/Scroll/Content/Section_1/Grid/Apple_dragon_2/Sticker_New").gameObject;
 			panelNewSticker.SetActive (false);
 		} else {
 			panelNewSticker = transform.FindChild ("NewDrawingSelection/Scroll/Content/Section_1/Grid/Apple_dragon_2/Sticker_New").gameObject;
-			panelNewSticker.SetActive (false);
+			panelNewSticker.SetActive (true);
 		}
 
 		if (PlayerPrefs.HasKey ("Dragon_1")) {
@@ -79,7 +79,7 @@ public class WaterColorDrawingSelection : MonoBehaviour {
 			panelNewSticker.SetActive (false);
 		} else {
 			panelNewSticker = transform.FindChild ("NewDrawingSelection/Scroll/Content/Section_1/Grid/Dragon_1/Sticker_New").gameObject;
-			panelNewSticker.SetActive (false);
+			panelNewSticker.SetActive (true);
 		}
 	}
 
