@@ -38,9 +38,9 @@ public class LayeredPainting : MonoBehaviour
 		{
 			Vector3 pos = LineDrawings.transform.InverseTransformPoint( Camera.main.ScreenToWorldPoint( Input.mousePosition ) );
 
-			// Offsets the point by half the image size, moving the origin from the centre to a
-			// corner.
-			Vector3 localPos = new Vector3(pos.x - LineDrawings.rectTransform.sizeDelta.x / 2, pos.y - LineDrawings.rectTransform.sizeDelta.y / 2,0);
+			// Offsets the point by half the image size, moving the origin from the centre to the
+			// bottom-left corner, where the texture's pixels start.
+			Vector3 localPos = new Vector3(pos.x + LineDrawings.rectTransform.sizeDelta.x / 2, pos.y + LineDrawings.rectTransform.sizeDelta.y / 2,0);
 		}
 
 	}
