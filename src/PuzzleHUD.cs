@@ -234,15 +234,15 @@ public class PuzzleHUD : MonoBehaviour {
 
     /// <summary>
     /// Formats seconds as MM:SS, rounding up to whole seconds. Example: 125.2 gives 126, so the
-    /// result is "02:06". At 60 or less the minutes are always "00", so 59.5 gives "00:60" and 60.0
-    /// gives "00:60".
+    /// result is "02:06". Anything that rounds up to 60 or more has minutes, so 59.5 and 60.0 both
+    /// give "01:00".
     /// </summary>
     public string ConvertTimeToText(float TimeInSeconds){
         int Minutes=0;
         int Seconds=0;
         string FinalText=string.Empty;
 
-        if (TimeInSeconds > 60.0f){
+        if (TimeInSeconds > 59.0f){
             Minutes = Mathf.CeilToInt(TimeInSeconds) / 60;
             if (Minutes < 10)
                 FinalText = "0";
@@ -289,8 +289,8 @@ public class PuzzleHUD : MonoBehaviour {
             PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value] = (int)((float)data);
         }
 
-        // Solving without a hint earns bit 0x02 and upgrades the award to its _NOHINTS form. It
-        // also overwrites the stored time even when this run was slower.
+        // Solving without a hint earns bit 0x02 and upgrades the award to its _NOHINTS form. The
+        // stored time is replaced only by a faster one, so a slower run keeps the best time.
         if (!m_bHintUsed){
             if (PersistantInfo.gLastAchievement == Achievements.PERFECT)
                 PersistantInfo.gLastAchievement = Achievements.PERFECT_NOHINTS;
@@ -300,7 +300,8 @@ public class PuzzleHUD : MonoBehaviour {
                 PersistantInfo.gLastAchievement = Achievements.NOHINTS;
 
             PersistantInfo.g_ptrPuzzleData.Key.Ratings[(int)PersistantInfo.g_ptrPuzzleData.Value] |= 0x02;
-            PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value] = (int)((float)data);
+            if ((int)((float)data) < PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value])
+                PersistantInfo.g_ptrPuzzleData.Key.FinishTime[(int)PersistantInfo.g_ptrPuzzleData.Value] = (int)((float)data);
         }
 
         // A slower run that used a hint would earn nothing; it is still shown as PERFECT.
