@@ -48,6 +48,8 @@ public class MapFactory : MonoBehaviour
 				LevelContainer.GetChild(i).FindChild("Glow").gameObject.SetActive(false);
 				LevelContainer.GetChild(i).FindChild("Color").gameObject.SetActive(true);
 			}
+			// The map then scrolls to the last level.
+			levelName = LevelContainer.GetChild(LevelContainer.childCount - 1).name;
 		}
 
 		SetScrollPosition(LevelContainer.childCount - LevelContainer.FindChild(levelName).GetSiblingIndex());
@@ -93,6 +95,8 @@ public class MapFactory : MonoBehaviour
 				LevelContainer.GetChild(i).FindChild("Glow").gameObject.SetActive(false);
 				LevelContainer.GetChild(i).FindChild("Color").gameObject.SetActive(true);
 			}
+			// The last level was completed; the map stays on it.
+			NextLevel = LevelContainer.GetChild(LevelContainer.childCount - 1).name;
 		}
 
 		SetScrollPosition(LevelContainer.childCount - LevelContainer.FindChild(NextLevel).GetSiblingIndex());

@@ -13,6 +13,7 @@ public class HiddenObjectTests
 	static string Timer => Label("Canvas/GamePanel/Timer");
 	static string Tile(string name) => "Canvas/SelectionPanel/LevelsNew/Content/" + name;
 	static string Level(string file) => File.ReadAllText(Application.persistentDataPath + "/" + file + ".Json");
+	static float MapScroll => GameObject.Find("Canvas/SelectionPanel/LevelsNew").GetComponent<ScrollRect>().verticalNormalizedPosition;
 	static TrayItem[] Tray => GameObject.Find("Canvas/GamePanel/ItemTray/Content").GetComponentsInChildren<TrayItem>();
 
 	// Hub -> hidden-object hotspot, with the first `done` level files completed and one optional edit (file, from, to)
@@ -197,7 +198,8 @@ public class HiddenObjectTests
 	});
 
 	// The sixth completion shows the Easy-done pop-up (Escape closes it, no leaving); the twelfth plays the final blast and
-	// the completion pop-up once (a replay shows neither); the crystal button replays the blast for 3.5 s.
+	// the completion pop-up once (a replay shows neither); the crystal button replays the blast for 3.5 s. With every level
+	// done, the map stays scrolled to the last level, after its completion and at the next start.
 	[Fact]
 	public void CelebrationsAfterSixAndAfterAllLevels()
 	{
@@ -215,6 +217,7 @@ public class HiddenObjectTests
 			ToMap(11);
 			Skip("CindrellaMedium");
 			Assert.True(Active("Canvas/SelectionPanel/FinalBlast") && Active("Canvas/SelectionPanel/CompletionPopUp") && !Active("Canvas/SelectionPanel/EasyCompleted"));
+			Assert.Equal(0f, MapScroll);
 			Tap("Canvas/SelectionPanel/CompletionPopUp/Close");
 			Assert.False(Active("Canvas/SelectionPanel/CompletionPopUp") || Active(Tile("CindrellaMedium/Glow")));
 			Tap("Canvas/SelectionPanel/Button");
@@ -223,6 +226,12 @@ public class HiddenObjectTests
 			Assert.False(Active("Canvas/SelectionPanel/FinalBlast"));
 			Skip("CindrellaMedium");
 			Assert.False(Active("Canvas/SelectionPanel/FinalBlast") || Active("Canvas/SelectionPanel/CompletionPopUp"));
+			Assert.Empty(Engine.Exceptions);
+		});
+		Play.Run(() =>
+		{
+			ToMap(12);
+			Assert.Equal(0f, MapScroll);
 			Assert.Empty(Engine.Exceptions);
 		});
 	}
