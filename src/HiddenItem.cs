@@ -70,11 +70,12 @@ public class HiddenItem : MonoBehaviour
 
     void OnEnable()
     {
-		// Registers with the panel on every enable, so re-enabling the same item adds it to
-		// AvailableItems again.
+		// Registers with the panel on its first enable; re-enabling the same item does not add it
+		// to AvailableItems again.
 		_itemImage = GetComponent<Image>();
         _manager = GameObject.Find("Canvas").GetComponent<HiddenObjectPanel>();
-        _manager.AvailableItems.Add(this);
+        if (!_manager.AvailableItems.Contains(this))
+            _manager.AvailableItems.Add(this);
         Scroll = _manager.transform.FindChild("GamePanel/Scroll");
         Content = Scroll.FindChild("PlayArea");
         GlowAnimator = GetComponent<Animator>();
