@@ -21,11 +21,10 @@ public class HiddenObjTimer : MonoBehaviour
 
 		timerVar += Time.deltaTime;
 
-		// Counts whole seconds; the leftover fraction is dropped, so each displayed second runs a
-		// little long.
+		// Counts whole seconds; the leftover fraction is carried into the next second.
 		if (timerVar > 1f)
 		{
-			timerVar = 0.0f;
+			timerVar -= 1f;
 			timeCounter++;
 			string mins = (timeCounter / 60).ToString ("00");
 			string secs = (timeCounter % 60).ToString ("00");
