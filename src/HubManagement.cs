@@ -84,7 +84,7 @@ public class HubManagement : MonoBehaviour {
 
 	/// <summary>
 	/// Saves scroll state on pause and reapplies it on resume. The resume branch reads the table
-	/// filled by the last pause.
+	/// filled by the last pause, and does nothing while no table has been stored.
 	/// </summary>
 	void OnApplicationPause(bool isPause)
 	{
@@ -104,7 +104,7 @@ public class HubManagement : MonoBehaviour {
 			}
 
 			PersistantInfo.g_hubPositions = returnHash;
-		} else {
+		} else if (PersistantInfo.g_hubPositions != null) {
 			Hashtable returnHas = PersistantInfo.g_hubPositions;
 			
 			transform.localPosition = (Vector3)returnHas ["contentPos"];
@@ -113,8 +113,8 @@ public class HubManagement : MonoBehaviour {
 			transform.FindChild ("HubBg_03").localPosition = (Vector3)returnHas ["bgThree"];
 			m_iImageNumber = (int)returnHas ["imageNumber"];
 			m_ChangePos = (Vector3)returnHas ["changePos"];
-			// Adds to the list without clearing it, so entries from before the pause stay in front
-			// of these three.
+			// The list is emptied before being refilled, as in Start, so it holds these three alone.
+			m_pszHubBg.Clear ();
 			m_pszHubBg.Add (transform.FindChild ((string)returnHas ["listPos0"]).gameObject);
 			m_pszHubBg.Add (transform.FindChild ((string)returnHas ["listPos1"]).gameObject);
 			m_pszHubBg.Add (transform.FindChild ((string)returnHas ["listPos2"]).gameObject);

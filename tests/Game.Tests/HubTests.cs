@@ -174,7 +174,8 @@ public class HubTests
 	});
 
 	// First visit: the welcome (h_05), then the hint of the hotspot in view (h_01); scrolling brings the next hotspot and its
-	// hint (h_02), and the panels wrap both ways. Next start: only the day's greeting (h_08), no hint seen before.
+	// hint (h_02), and the panels wrap both ways; a resume before any pause changes nothing, a pause and resume keep the
+	// three panels. Next start: only the day's greeting (h_08), no hint seen before.
 	[Fact]
 	public void HubTipsShowOnceWhileScrolling()
 	{
@@ -182,6 +183,7 @@ public class HubTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
+			Engine.Pause(false);
 			Assert.Equal("Welcome to school! Swipe left or right, tap to explore.", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText"));
 			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
 			Assert.Equal("Watch videos here!", Label("Canvas/PopUp(Clone)/text_Body"));
@@ -197,6 +199,10 @@ public class HubTests
 			Engine.Step();
 			Assert.Equal(-5833, GameObject.Find("HubBg_01").transform.localPosition.x);
 			Assert.False(Active("PopUp(Clone)"));
+			Engine.Pause(true);
+			Engine.Pause(false);
+			Assert.Equal(3, HubManagement.m_pszHubBg.Count);
+			Assert.Empty(Engine.Exceptions);
 		}, home);
 		Play.Run(() =>
 		{
