@@ -58,10 +58,9 @@ public class HubTutorial : ITutorial {
 	}
 
 	public void Execute() {
-		// Make-scene is not part of this check, so once the others are seen its hotspot no longer
-		// triggers even if unseen.
+		// Runs while any hub dialog, make-scene's included, is still unseen.
 		if(!m_OneTime.m_bShown || !m_storeData.m_bShown || !m_settingsData.m_bShown || !m_DailyData.m_bShown || 
-			!m_movieData.m_bShown || !m_biosData.m_bShown || !m_dressupData.m_bShown || !m_puzzleData.m_bShown  || !m_ArtClubData.m_bShown) {
+			!m_movieData.m_bShown || !m_biosData.m_bShown || !m_dressupData.m_bShown || !m_puzzleData.m_bShown  || !m_ArtClubData.m_bShown || !m_MakeSceneData.m_bShown) {
 			CheckAndTrigger();
 			FireTutorialDialogue();
 		}
@@ -116,8 +115,7 @@ public class HubTutorial : ITutorial {
 				if(!movie.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_01").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_ptrCurrentTutorial = movie;
-					m_pszTutorialList.Add(m_ptrCurrentTutorial);
+					m_pszTutorialList.Add(movie);
 				}
 				break;
 			case "HotSpot_Mirror-Mirror":
@@ -125,8 +123,7 @@ public class HubTutorial : ITutorial {
 				if(!fashion.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_02").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_ptrCurrentTutorial = fashion;
-					m_pszTutorialList.Add(m_ptrCurrentTutorial);
+					m_pszTutorialList.Add(fashion);
 
 				}
 				break;
@@ -135,8 +132,7 @@ public class HubTutorial : ITutorial {
 				if(!biography.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_03").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_ptrCurrentTutorial = biography;
-					m_pszTutorialList.Add(m_ptrCurrentTutorial);
+					m_pszTutorialList.Add(biography);
 				}
 				break;
 			case "HotSpot_Lockers-Puzzle":
@@ -144,8 +140,7 @@ public class HubTutorial : ITutorial {
 				if(!puzzle.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_04").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_ptrCurrentTutorial = puzzle;
-					m_pszTutorialList.Add(m_ptrCurrentTutorial);
+					m_pszTutorialList.Add(puzzle);
 				}
 				break;
 			case "DoorandsmokeVer3":
@@ -153,8 +148,7 @@ public class HubTutorial : ITutorial {
 				if(!classroom.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_09").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_ptrCurrentTutorial = classroom;
-					m_pszTutorialList.Add(m_ptrCurrentTutorial);
+					m_pszTutorialList.Add(classroom);
 				}
 				break;
 			case "HotSpot_Tree_MakeScene":
@@ -162,8 +156,7 @@ public class HubTutorial : ITutorial {
 				if(!makeScene.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_10").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_ptrCurrentTutorial = makeScene;
-					m_pszTutorialList.Add(m_ptrCurrentTutorial);
+					m_pszTutorialList.Add(makeScene);
 				}
 				break;
 			}

@@ -175,7 +175,8 @@ public class HubTests
 
 	// First visit: the welcome (h_05), then the hint of the hotspot in view (h_01); scrolling brings the next hotspot and its
 	// hint (h_02), and the panels wrap both ways; a resume before any pause changes nothing, a pause and resume keep the
-	// three panels. Next start: only the day's greeting (h_08), no hint seen before.
+	// three panels. Next start: the day's greeting (h_08), then the hint of the hotspot scrolled to while it shows (h_09),
+	// no hint seen before.
 	[Fact]
 	public void HubTipsShowOnceWhileScrolling()
 	{
@@ -208,7 +209,11 @@ public class HubTests
 		{
 			Steps.ToHub();
 			Assert.Equal("Welcome to school!", Label("Canvas/PopUp(Clone)/Welcome/WelcomeText"));
+			Engine.Drag(GameObject.Find("Hub_Panel"), new Vector2(1500, 0));
+			Engine.Step();
 			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
+			Assert.Equal("Join the Art Club!", Label("Canvas/PopUp(Clone)/text_Body"));
+			Tap("Canvas/PopUp(Clone)/Close");
 			Engine.Run(1);
 			Assert.False(Active("PopUp(Clone)"));
 		}, home);
