@@ -99,11 +99,10 @@ public class TutorialCache {
 			m_pszTutorials = ((TutorialCache)json).m_pszTutorials;
 		}
 
-		// PopulateDefault adds 24 entries before PushNewUpdates runs, so a file saved from that
-		// step alone holds 24 and skips this. A list of 23 or fewer, including an empty one or a
-		// missing file, gets the update entries appended and saved, so the file grows by 7 each
-		// time this runs while the count stays at or below 23.
-		if (m_pszTutorials.Count <= 23) {
+		// A file saved by PopulateDefault holds 35 entries and skips this. A list of 23 or fewer,
+		// including an empty one or a missing file, gets the update entries appended and saved,
+		// once: a list that already holds them is left as it is.
+		if (m_pszTutorials.Count <= 23 && !m_pszTutorials.Exists(pData => pData.m_sID == "h_10")) {
 			PushNewUpdates();
 		}
 
@@ -182,7 +181,7 @@ public class TutorialCache {
 
 	/// <summary>
 	/// Clears the list and rebuilds it in a fixed order, then appends the update entries, so the
-	/// result always holds 24 + 7 = 31 entries and is saved.
+	/// result always holds 28 + 7 = 35 entries and is saved.
 	/// </summary>
 	public void PopulateDefault() {
 		// Override existing tutorials with new ones.
@@ -421,9 +420,6 @@ public class TutorialCache {
 		data_h_09.m_fFrequency		= 999;
 		data_h_09.m_sText			= "Ready to make your mark? Join the Art Club!";
 		data_h_09.m_fPosition		= EPosition.TOP;
-		// h_09 is added here, ahead of v_01, so the "25" marker further down adds it a second
-		// time.
-		m_pszTutorials.Add(data_h_09);
 
 		// 1
 		m_pszTutorials.Add (data_v_01);
