@@ -615,6 +615,9 @@ public class HubMenu : MonoBehaviour
         
         SoundManager.Instance.UnMute();
 
+        // The names of an earlier reset in this visit are dropped, so each file is queued once.
+        FilesToCopy.Clear();
+
         if(File.Exists(Application.persistentDataPath + "/DollDressSavingData.JSON"))
         {
             FilesToCopy.Add("DollDressSavingData.JSON");
