@@ -46,7 +46,7 @@ public class CharmsUpdater : MonoBehaviour
         if ((int)data == 1)
         {
             CharmParticle = Instantiate(Resources.Load("ParticleEffects/CharmAdd"), transform.position, transform.rotation) as GameObject;
-            Invoke("DestroyCharm", 2);
+            Destroy(CharmParticle, 2);
         }
         m_ptrCharmsText.text = GameEconomyManager.Instance.Charms.ToString();
     }
