@@ -345,27 +345,30 @@ class XThread
     {
         _IsDone = false;
         _IsError = false;
-        // An existing file at the target path counts as downloaded without any request, so a
-        // partial file left by an earlier failure is never fetched again.
+        // An existing file at the target path counts as downloaded without any request; a failed
+        // attempt deletes the partial file it wrote, so the retry fetches the file again.
         if (File.Exists(Path.Combine(fileInfo.FilePath, fileInfo.FileName)))
         {
             _IsDone = true;
             return;
         }
 
-        System.Uri uri = new System.Uri(fileInfo.URL);
-        System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(uri);
-        // Timeout covers getting the response, in milliseconds.
-        request.Timeout = 3000;
+        System.Net.HttpWebResponse response = null;
+        System.IO.Stream resStream = null;
+        System.IO.FileStream fileStream = null;
         try
         {
-            System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
+            System.Uri uri = new System.Uri(fileInfo.URL);
+            System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(uri);
+            // Timeout covers getting the response, in milliseconds.
+            request.Timeout = 3000;
+            response = (System.Net.HttpWebResponse)request.GetResponse();
             // Any status outside 200 to 298 is treated as an error and goes through the retry
             // path.
             if ((int)response.StatusCode < 299 && (int)response.StatusCode >= 200)
             {
-                System.IO.Stream resStream = response.GetResponseStream();
-                var fileStream = System.IO.File.Create(Path.Combine(fileInfo.FilePath, fileInfo.FileName));
+                resStream = response.GetResponseStream();
+                fileStream = System.IO.File.Create(Path.Combine(fileInfo.FilePath, fileInfo.FileName));
                 var buffer = new byte[2048];
                 Debug.Log("Downloading" + uri.ToString());
                 int i = resStream.Read(buffer, 0, buffer.Length);
@@ -396,7 +399,32 @@ class XThread
             _IsError = true;
             Debug.Log(e.Status);
         }
-        
+
+        // Any other failure (a bad URL, a missing folder, a read that times out) takes the same
+        // retry path, so the queue does not wait on a worker that died.
+        catch(System.Exception e)
+        {
+            _IsError = true;
+            Debug.Log(e.Message);
+        }
+
+        finally
+        {
+            // Whatever was opened is closed on every path, so a failed attempt leaves no handle open.
+            if (response != null)
+            {
+                if (fileStream != null)
+                {
+                    fileStream.Close();
+                    resStream.Close();
+                    if (_IsDone == false)
+                    {
+                        File.Delete(Path.Combine(fileInfo.FilePath, fileInfo.FileName));
+                    }
+                }
+                response.Close();
+            }
+        }
     }
 }
 

@@ -151,6 +151,12 @@ public class BulletinTests
 			Assert.True(System.Threading.SpinWait.SpinUntil(() => { Engine.Step(); return order.Count == 4; }, 10000));
 			Assert.Equal(new[] { "a.png", "d.png", "c.png", "b.png" }, order);
 			Assert.True(File.Exists(dir + "/c.png") && dm.VerifyFile("c.png") && !dm.VerifyFile("e.png"));
+			// A download into a folder not made yet fails, and is tried again once the folder is there.
+			dm.DownloadFile("http://hubapp.example/e.png", dir + "/Later", "e.png", QueuePriority.High, done);
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => { Engine.Step(); return Steps.Log.Contains("[Log] Error"); }, 10000));
+			Directory.CreateDirectory(dir + "/Later");
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => { Engine.Step(); return order.Count == 5; }, 10000));
+			Assert.True(File.Exists(dir + "/Later/e.png") && dm.VerifyFile("e.png"));
 		}, home);
 		Play.Run(() =>
 		{
