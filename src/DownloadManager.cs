@@ -98,13 +98,13 @@ public class DownloadManager : MonoBehaviour {
 
         foreach(var file in file_found)
         {
-             // Files already gone from disk keep their status entry, so VerifyFile can still
+             // Files already gone from disk lose their status entry too, so VerifyFile does not
              // report them as done.
              if(File.Exists(Path.Combine(file.FilePath, file.Name)))
             {
                 File.Delete(Path.Combine(file.FilePath, file.Name));
-                DownloadedFileStatusManager.RemoveFile(file);
             }           
+            DownloadedFileStatusManager.RemoveFile(file);
         }
     }
 
