@@ -67,7 +67,7 @@ public class Helper
     public static IEnumerator copyToPersisent( string pathTo, string fileName)
     {
         WWW loadFile = new WWW(new Uri (fileName).ToString());
-        yield return null;
+        yield return loadFile;
         FileInfo fileInfo = new FileInfo(pathTo);
         // An existing file at pathTo is never overwritten.
         if (!fileInfo.Exists)
