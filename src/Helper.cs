@@ -81,8 +81,12 @@ public class Helper
 
         WWW loadFile = new WWW(new Uri (fileName).ToString());
         FileInfo fileInfo = new FileInfo(fileName);
-        if (!fileInfo.Exists)
+        if (fileInfo.Exists)
         {
+            // The load runs apart from this call, so its text is read only once it is done.
+            while (!loadFile.isDone)
+            {
+            }
             content = loadFile.text;
         }
         else
