@@ -67,7 +67,7 @@ public class Helper
     public static IEnumerator copyToPersisent( string pathTo, string fileName)
     {
         WWW loadFile = new WWW(new Uri (fileName).ToString());
-        yield return null;
+        yield return loadFile;
         FileInfo fileInfo = new FileInfo(pathTo);
         // An existing file at pathTo is never overwritten.
         if (!fileInfo.Exists)
@@ -81,8 +81,12 @@ public class Helper
 
         WWW loadFile = new WWW(new Uri (fileName).ToString());
         FileInfo fileInfo = new FileInfo(fileName);
-        if (!fileInfo.Exists)
+        if (fileInfo.Exists)
         {
+            // The load runs apart from this call, so its text is read only once it is done.
+            while (!loadFile.isDone)
+            {
+            }
             content = loadFile.text;
         }
         else
