@@ -30,7 +30,7 @@ public class AccessWebView : MonoBehaviour {
 		m_bWebViewOpened = false;
 		m_sPrivacyURL = "file:///" + Application.persistentDataPath + "/Privacy.html";
 		m_sEulaURL = "file:///" + Application.persistentDataPath + "/Android_EULA.html";
-		m_sEulaNotUS = "file:///" + Application.persistentDataPath + "/Android_EULA.html";
+		m_sEulaNotUS = "file:///" + Application.persistentDataPath + "/EulaNotUS.html";
 		m_bIsGateOpen = false;
 		
 		webView = GetComponent<UniWebView>();

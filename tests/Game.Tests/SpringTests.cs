@@ -68,6 +68,7 @@ public class SpringTests
 
 	// The menu's Privacy and EULA entries show their pages from persistent storage; a link tapped inside asks the parental
 	// gate, and only the right answer opens it in the browser.
+	// A stored country other than the US shows the licence for other countries.
 	[Fact]
 	public void PrivacyAndEulaShowTheirPagesAndLinksPassTheGate() => Play.Run(() =>
 	{
@@ -85,6 +86,10 @@ public class SpringTests
 			Steps.Gate();
 			Assert.Contains("[Log] Application.OpenURL: " + link, Steps.Log);
 		}
+		PlayerPrefs.SetString("Country", "GB");
+		s.Do("tap Canvas/MenuPanel/Bg/Settings");
+		s.Do("tap Canvas/MenuPanel/WhiteBg/Settings/EULA");
+		Assert.Equal(1, Loads("EulaNotUS.html"));
 		Assert.Empty(Engine.Exceptions);
 	});
 }
