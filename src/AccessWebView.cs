@@ -244,6 +244,7 @@ public class AccessWebView : MonoBehaviour {
 		
 		Destroy(webView);
 		m_bWebViewOpened = false;
+		m_bWasInDisplay = false;
 		webView = null;
 		
 		// If a gate is already open, the link is dropped.
@@ -280,6 +281,8 @@ public class AccessWebView : MonoBehaviour {
 	private void PGSuccessPrivacyEULA()
 	{
 		// Uses the message saved in OnReceivedMessage, since the view that received it is gone.
+		// The page counts as shown again, so resume brings it back at m_sLastURL after the browser.
+		m_bWasInDisplay = true;
 		Application.OpenURL(Message.rawMessage);
 	}
 }

@@ -67,7 +67,7 @@ public class SpringTests
 	});
 
 	// The menu's Privacy and EULA entries show their pages from persistent storage; a link tapped inside asks the parental
-	// gate, and only the right answer opens it in the browser.
+	// gate, and only the right answer opens it in the browser; the page the link closed stays closed over a pause and resume.
 	// A stored country other than the US shows the licence for other countries.
 	[Fact]
 	public void PrivacyAndEulaShowTheirPagesAndLinksPassTheGate() => Play.Run(() =>
@@ -83,6 +83,9 @@ public class SpringTests
 			s.Do("message Canvas/WebView " + link);
 			Steps.Gate(false);
 			Assert.DoesNotContain("[Log] Application.OpenURL: " + link, Steps.Log);
+			s.Do("pause");
+			s.Do("resume");
+			Assert.Equal(1, Loads(page));
 			Steps.Gate();
 			Assert.Contains("[Log] Application.OpenURL: " + link, Steps.Log);
 		}
