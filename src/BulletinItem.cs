@@ -25,7 +25,7 @@ public class BulletinItem : MonoBehaviour
 
         // The thumbnail is only fetched when a URL is set and the device reports connectivity,
         // even if a cached copy exists on disk; otherwise the placeholder stays.
-        if (m_ptrInfo.m_sThumbnailUrl != null && Helper.CheckConnectivity()==true)
+        if (m_ptrInfo.m_sThumbnailUrl != null && m_ptrInfo.m_sThumbnailUrl != "null" && Helper.CheckConnectivity()==true)
         {
             StartCoroutine("LoadThumbnail");    
         }

@@ -123,7 +123,8 @@ public class BulletinTests
 		Assert.Equal(("Loading", EActivityType.EPoll), (Steps.Visited[3], HotSpots.ActivityType));
 	});
 
-	// Thumbnails come from the server into BulletinImages/ and, at the next start, from there. The Loader's download queue
+	// Thumbnails come from the server into BulletinImages/ and, at the next start, from there; a card whose saved feed marks no
+	// thumbnail ("null") fetches none. The Loader's download queue
 	// takes the first request at once, then the high queue, then the rest by priority; FileDownloadStatus.JSON keeps what is
 	// done across starts, and a tag's files can be flushed.
 	[Fact]
@@ -139,6 +140,8 @@ public class BulletinTests
 			Assert.True(picture.sprite.texture.width == 320 && picture.color == Color.white && !Active(Board + "/BoardPanel/Board1(Clone)/Frame/Mask/Picture/Text"));
 			Assert.Equal(new[] { "srv-news.png", "srv-poll.png", "srv-video.png" }, Directory.GetFiles(dir + "/BulletinImages").Select(Path.GetFileName).OrderBy(f => f));
 			File.WriteAllBytes(dir + "/BulletinImages/srv-poll.png", new Texture2D(4, 4).EncodeToPNG());
+			string feed = dir + "/BulletinInfoEn.JSON";
+			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"/bulletin/srv-video.png\"", "\"null\""));
 
 			DownloadManager dm = GameObject.Find("Loader").GetComponent<DownloadManager>();
 			List<string> order = new List<string>();
@@ -160,6 +163,7 @@ public class BulletinTests
 			Engine.Run(0.3f);
 			Assert.Equal(4, Card(0).Find("Frame/Mask/Picture").GetComponent<Image>().sprite.texture.width);
 			Assert.Contains("[Log] image exists, will not save", Steps.Log);
+			Assert.False(File.Exists(Application.persistentDataPath + "/BulletinImages/null"));
 			DownloadManager dm = GameObject.Find("Loader").GetComponent<DownloadManager>();
 			Assert.True(dm.VerifyFile("a.png") && dm.VerifyFile("b.png"));
 			dm.FlushFiles("photos");
