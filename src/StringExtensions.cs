@@ -13,7 +13,10 @@ public static class StringExtensions
         {
             int index = arrays[i].IndexOf(';');
             if (index < 0)
+            {
+                arrays[i] = "&#" + arrays[i];
                 continue;
+            }
             string part = arrays[i].Substring(0, index);
             try
             {
@@ -23,6 +26,7 @@ public static class StringExtensions
             }
             catch
             {
+                arrays[i] = "&#" + arrays[i];
             }
         }
 

@@ -124,7 +124,7 @@ public class BulletinTests
 	});
 
 	// Thumbnails come from the server into BulletinImages/ and, at the next start, from there; a card whose saved feed marks no
-	// thumbnail ("null") fetches none. The Loader's download queue
+	// thumbnail ("null") fetches none, and a title's reference that is no decimal number stays as sent. The Loader's download queue
 	// takes the first request at once, then the high queue, then the rest by priority; FileDownloadStatus.JSON keeps what is
 	// done across starts, and a tag's files can be flushed.
 	[Fact]
@@ -141,7 +141,7 @@ public class BulletinTests
 			Assert.Equal(new[] { "srv-news.png", "srv-poll.png", "srv-video.png" }, Directory.GetFiles(dir + "/BulletinImages").Select(Path.GetFileName).OrderBy(f => f));
 			File.WriteAllBytes(dir + "/BulletinImages/srv-poll.png", new Texture2D(4, 4).EncodeToPNG());
 			string feed = dir + "/BulletinInfoEn.JSON";
-			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"/bulletin/srv-video.png\"", "\"null\""));
+			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"/bulletin/srv-video.png\"", "\"null\"").Replace("Server bulletin: new video", "Rock &#x26; Roll"));
 
 			DownloadManager dm = GameObject.Find("Loader").GetComponent<DownloadManager>();
 			List<string> order = new List<string>();
@@ -164,6 +164,7 @@ public class BulletinTests
 			Assert.Equal(4, Card(0).Find("Frame/Mask/Picture").GetComponent<Image>().sprite.texture.width);
 			Assert.Contains("[Log] image exists, will not save", Steps.Log);
 			Assert.False(File.Exists(Application.persistentDataPath + "/BulletinImages/null"));
+			Assert.Equal("Rock &#x26; Roll", Texts(2)[0]);
 			DownloadManager dm = GameObject.Find("Loader").GetComponent<DownloadManager>();
 			Assert.True(dm.VerifyFile("a.png") && dm.VerifyFile("b.png"));
 			dm.FlushFiles("photos");
