@@ -385,7 +385,10 @@ public class BulletinManager : MonoBehaviour
         transform.GetChild(0).gameObject.SetActive(false);
         m_bIsBulletinShown = false;
 
-        // Closing always rewinds to the first card so the next open starts there.
+        // Closing always rewinds to the first card so the next open starts there; a scroll still
+        // running is stopped first, so it cannot move the panel back.
+        StopAllCoroutines();
+        m_bIsScrollingCompleted = true;
         m_ptrBoardPanel.transform.localPosition = Vector3.zero;
 
         m_iCurrentBoard = 1;
