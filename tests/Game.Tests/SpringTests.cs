@@ -67,7 +67,8 @@ public class SpringTests
 	});
 
 	// The menu's Privacy and EULA entries show their pages from persistent storage; a link tapped inside asks the parental
-	// gate, and only the right answer opens it in the browser.
+	// gate, and only the right answer opens it in the browser; the page the link closed stays closed over a pause and resume.
+	// A stored country other than the US shows the licence for other countries.
 	[Fact]
 	public void PrivacyAndEulaShowTheirPagesAndLinksPassTheGate() => Play.Run(() =>
 	{
@@ -82,9 +83,16 @@ public class SpringTests
 			s.Do("message Canvas/WebView " + link);
 			Steps.Gate(false);
 			Assert.DoesNotContain("[Log] Application.OpenURL: " + link, Steps.Log);
+			s.Do("pause");
+			s.Do("resume");
+			Assert.Equal(1, Loads(page));
 			Steps.Gate();
 			Assert.Contains("[Log] Application.OpenURL: " + link, Steps.Log);
 		}
+		PlayerPrefs.SetString("Country", "GB");
+		s.Do("tap Canvas/MenuPanel/Bg/Settings");
+		s.Do("tap Canvas/MenuPanel/WhiteBg/Settings/EULA");
+		Assert.Equal(1, Loads("EulaNotUS.html"));
 		Assert.Empty(Engine.Exceptions);
 	});
 }
