@@ -57,12 +57,11 @@ public class MySceneManager
 
     public void LoadLevelAsynchrounously(string level)
     {
-        isSceneLoading = true;
-
-        // A load requested while the same scene is still loaded is dropped, so the time event
-        // fires once per scene, yet isSceneLoading stays true.
-        if (previousLoadedLevel != Application.loadedLevelName)
+        // A load requested while the same scene is still loaded and its load is under way is
+        // dropped, so the time event fires once per scene.
+        if (!isSceneLoading || previousLoadedLevel != Application.loadedLevelName)
         {
+            isSceneLoading = true;
             previousLoadedLevel = Application.loadedLevelName;
 
             // The target is handed over in PersistantInfo for the "Loading" scene to pick up.

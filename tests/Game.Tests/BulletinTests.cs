@@ -123,6 +123,30 @@ public class BulletinTests
 		Assert.Equal(("Loading", EActivityType.EPoll), (Steps.Visited[3], HotSpots.ActivityType));
 	});
 
+	// A card whose scene is the Hub ("hub", in a saved feed) turns the page back to the Hub, whose hotspots still open.
+	[Fact]
+	public void AHubCardReloadsTheHub()
+	{
+		string home = Play.NewHome();
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			string feed = Application.persistentDataPath + "/BulletinInfoEn.JSON";
+			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"Scene\": \"poll\"", "\"Scene\": \"hub\""));
+		}, home);
+		Play.Run(() =>
+		{
+			Steps.ToHub();
+			Engine.Run(2);
+			Tap("Canvas/PopUp(Clone)/Welcome/WelcomeClose");
+			Engine.Run(0.3f);
+			Picture(0);
+			Steps.Until("Loading", 10);
+			Steps.Until("Hub", 30);
+			Steps.Open("PuzzleSelection");
+		}, home);
+	}
+
 	// Thumbnails come from the server into BulletinImages/ and, at the next start, from there. The Loader's download queue
 	// takes the first request at once, then the high queue, then the rest by priority; FileDownloadStatus.JSON keeps what is
 	// done across starts, and a tag's files can be flushed.
