@@ -61,7 +61,7 @@ public class JsonContentWriter : MonoBehaviour {
 			filesToMerge.Add("DollDressSavingData.JSON");
 		}
 
-		if(!File.Exists(Application.persistentDataPath + "/CharacterData.JSON")) {
+		if(File.Exists(Application.persistentDataPath + "/CharacterData.JSON")) {
 			File.Delete(Application.persistentDataPath + "/CharacterData.JSON");	
 			filesNamesToCopy.Add("CharacterData.JSON");
 		}

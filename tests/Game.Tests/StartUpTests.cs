@@ -29,7 +29,8 @@ public class StartUpTests
 		Assert.Equal("200", Label("Canvas/Charms-TopLayer/CharmsText"));
 	});
 
-	// A second start merges the shipped catalogue into the saved one (Temp_ files): new items come in, the player's changes stay.
+	// A second start merges the shipped catalogue into the saved one (Temp_ files): new items come in, the player's changes stay;
+	// the saved character list is replaced by the shipped one.
 	[Fact]
 	public void SecondStartMergesTheShippedDataIntoTheSavedData()
 	{
@@ -42,6 +43,7 @@ public class StartUpTests
 			items.Remove(items.Single(i => (int)i["ID"] == 219));
 			items.Single(i => (int)i["ID"] == 2)["CharmsCost"] = 0;
 			File.WriteAllText(Saved("DressUpData.JSON"), saved.ToJsonString());
+			File.WriteAllText(Saved("CharacterData.JSON"), "{\"CharacterArray\":[]}");
 		}, home);
 		Play.Run(() =>
 		{
@@ -51,6 +53,7 @@ public class StartUpTests
 			Assert.Single(items, i => (int)i["ID"] == 219);
 			Assert.Equal(0, (int)items.Single(i => (int)i["ID"] == 2)["CharmsCost"]);
 			Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "Temp_*"));
+			Assert.Equal(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "CharacterData.JSON")), File.ReadAllBytes(Saved("CharacterData.JSON")));
 		}, home);
 	}
 
