@@ -15,6 +15,7 @@ public class JsonContentWriter : MonoBehaviour {
 	private bool m_bMakeASceneOutDated;
 	private bool m_bDollDataOutDated;
 	private bool m_bDollDressSavingDataOutDated;
+	private Coroutine m_ptrMoveFilesForMerge;
 	#endregion
 
 	private void OnEnable() {
@@ -91,7 +92,7 @@ public class JsonContentWriter : MonoBehaviour {
 		}
 
 		CopyPlatformSpecificData();
-		StartCoroutine(MoveFilesForMerge(filesToMerge));
+		m_ptrMoveFilesForMerge = StartCoroutine(MoveFilesForMerge(filesToMerge));
 		StartCoroutine(StreamAllFiles());
 		PollAPI.Instance.Init();
 	}
@@ -159,6 +160,8 @@ public class JsonContentWriter : MonoBehaviour {
 			}
 			File.WriteAllBytes(toPath + fileName, wStream.bytes);
 		}
+		// The merges below read the Temp_ files that MoveFilesForMerge writes.
+		yield return m_ptrMoveFilesForMerge;
 		if(m_bUnzipArchive)
 			Helper.UnZipArchive(toPath + "release_dg.zip", toPath + "release_dg");
 		if(m_bDressupOutDated) {
