@@ -277,7 +277,8 @@ public class JsonContentWriter : MonoBehaviour {
             {
                 WWW NetStream = new WWW(jsonLink);
                 yield return NetStream;
-                File.WriteAllText(Application.persistentDataPath + "/Bios_" + switchString.Pascal() + ".JSON", NetStream.text);
+                if (string.IsNullOrEmpty(NetStream.error))
+                    File.WriteAllText(Application.persistentDataPath + "/Bios_" + switchString.Pascal() + ".JSON", NetStream.text);
             }
         }
         
@@ -428,7 +429,7 @@ public class JsonContentWriter : MonoBehaviour {
 			}
 			WWW NetStream = new WWW(jsonLink);
 			yield return NetStream;
-			if(NetStream.text != string.Empty){
+			if(string.IsNullOrEmpty(NetStream.error) && NetStream.text != string.Empty){
 				Debug.Log("Fetching online content...");
 				File.WriteAllText(Application.persistentDataPath + "/Videos.JSON", NetStream.text);
 			}
