@@ -49,7 +49,7 @@ public class LoaderScript : MonoBehaviour {
 			Debug.Log("user end");
 			if(recent != null) {
 				MyUpsightPlugin.FireUpsightEvent("video_quit", Constant.UPSIGHTUSER, "videos", "video_" + recent.m_iID, 0);
-				MyTreasureDataPlugin.FireTreasureDataEvent("video_quit", "videos", recent.m_iID.ToString());
+				MyTreasureDataPlugin.FireTreasureDataEvent("video_quit", "videos", recent.m_sVideoID.ToString());
 			}
 		}
 		recent = null;
