@@ -15,6 +15,7 @@ public class JsonContentWriter : MonoBehaviour {
 	private bool m_bMakeASceneOutDated;
 	private bool m_bDollDataOutDated;
 	private bool m_bDollDressSavingDataOutDated;
+	private Coroutine m_ptrMoveFilesForMerge;
 	#endregion
 
 	private void OnEnable() {
@@ -61,7 +62,7 @@ public class JsonContentWriter : MonoBehaviour {
 			filesToMerge.Add("DollDressSavingData.JSON");
 		}
 
-		if(!File.Exists(Application.persistentDataPath + "/CharacterData.JSON")) {
+		if(File.Exists(Application.persistentDataPath + "/CharacterData.JSON")) {
 			File.Delete(Application.persistentDataPath + "/CharacterData.JSON");	
 			filesNamesToCopy.Add("CharacterData.JSON");
 		}
@@ -91,7 +92,7 @@ public class JsonContentWriter : MonoBehaviour {
 		}
 
 		CopyPlatformSpecificData();
-		StartCoroutine(MoveFilesForMerge(filesToMerge));
+		m_ptrMoveFilesForMerge = StartCoroutine(MoveFilesForMerge(filesToMerge));
 		StartCoroutine(StreamAllFiles());
 		PollAPI.Instance.Init();
 	}
@@ -159,6 +160,8 @@ public class JsonContentWriter : MonoBehaviour {
 			}
 			File.WriteAllBytes(toPath + fileName, wStream.bytes);
 		}
+		// The merges below read the Temp_ files that MoveFilesForMerge writes.
+		yield return m_ptrMoveFilesForMerge;
 		if(m_bUnzipArchive)
 			Helper.UnZipArchive(toPath + "release_dg.zip", toPath + "release_dg");
 		if(m_bDressupOutDated) {
@@ -274,7 +277,8 @@ public class JsonContentWriter : MonoBehaviour {
             {
                 WWW NetStream = new WWW(jsonLink);
                 yield return NetStream;
-                File.WriteAllText(Application.persistentDataPath + "/Bios_" + switchString.Pascal() + ".JSON", NetStream.text);
+                if (string.IsNullOrEmpty(NetStream.error))
+                    File.WriteAllText(Application.persistentDataPath + "/Bios_" + switchString.Pascal() + ".JSON", NetStream.text);
             }
         }
         
@@ -425,7 +429,7 @@ public class JsonContentWriter : MonoBehaviour {
 			}
 			WWW NetStream = new WWW(jsonLink);
 			yield return NetStream;
-			if(NetStream.text != string.Empty){
+			if(string.IsNullOrEmpty(NetStream.error) && NetStream.text != string.Empty){
 				Debug.Log("Fetching online content...");
 				File.WriteAllText(Application.persistentDataPath + "/Videos.JSON", NetStream.text);
 			}
