@@ -576,12 +576,12 @@ public class PollAPI
 		if (webRequest.isDone && string.IsNullOrEmpty(webRequest.error))
 		{
 			List<UserChoice> posts = this.m_Cache.mChoices.FindAll((UserChoice pData) => {
-				return pData.Posted == false;
+				return pData.Posted == false && Array.IndexOf(Votes, pData) > -1;
 			});
 			
 			
-			// The pending list is gathered again after the response, so choices cached during the
-			// request are also marked posted even though they were not in the request body.
+			// Only the choices in the request body are marked posted; choices cached during the
+			// request stay pending for the next Commit.
 			foreach (UserChoice choice in posts)
 			{
 				choice.Posted = true;
