@@ -661,7 +661,7 @@ public class PollAPI
 		string hash = CreateToken( sClientID, "YOUR_HMAC_SECRET");
 		
 		long clientID;
-		// A leading zero is lost here, e.g. "0123" signs as "0123" but is posted as 123.
+		// A leading zero is lost here, e.g. "0123" gives 123, so the form body takes sClientID.
 		long.TryParse(sClientID, out clientID);
 
 		Debug.LogFormat("Calling API : {0}", contentURL );
@@ -677,7 +677,7 @@ public class PollAPI
 		StringBuilder builder = new StringBuilder();
 		builder.Append("clientId");
 		builder.Append("=");
-		builder.Append(clientID);
+		builder.Append(sClientID);
 
 
 		// This JSON body is serialized, but only the form-encoded builder text is sent.
