@@ -657,8 +657,9 @@ public class PollAPI
 		
 		string sClientID = GenerateClientID();
 		// The signature is an HMAC-SHA256 over the decimal client ID string; the server gets the
-		// same digits in the form body and can recompute it.
-		string hash = CreateToken( sClientID, "YOUR_HMAC_SECRET");
+		// same digits in the form body and can recompute it. Its key comes from the
+		// GAME_POLL_SECRET setting, so none is built into the client.
+		string hash = CreateToken( sClientID, Environment.GetEnvironmentVariable("GAME_POLL_SECRET"));
 		
 		long clientID;
 		// A leading zero is lost here, e.g. "0123" gives 123, so the form body takes sClientID.
