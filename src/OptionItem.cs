@@ -24,6 +24,7 @@ public class OptionItem : MonoBehaviour
     bool CanLoad;
     DownloadManager DM;
     GameObject Panel;
+    Sprite mLoadedSprite;
 
     /// <summary>
     /// Depends on scene objects named "Loader" and "Canvas".
@@ -189,6 +190,9 @@ public class OptionItem : MonoBehaviour
 
             tempWWW.LoadImageIntoTexture(TempText);
             Sprite newSprite = Sprite.Create(TempText, new Rect(0, 0, TempText.width, TempText.height), new Vector2(0.5f, 0.5f));
+            // The picture loaded before is destroyed with its texture, else both stay in memory.
+            ReleaseLoadedSprite();
+            mLoadedSprite = newSprite;
             mImage.sprite = newSprite;
             if (completionHandler != null)
             {
@@ -215,5 +219,15 @@ public class OptionItem : MonoBehaviour
     void OnDestroy()
     {
         mImage.sprite = null;
+        ReleaseLoadedSprite();
+    }
+
+    void ReleaseLoadedSprite()
+    {
+        if (mLoadedSprite != null)
+        {
+            Destroy(mLoadedSprite.texture);
+            Destroy(mLoadedSprite);
+        }
     }
 }

@@ -26,6 +26,7 @@ public class ResultItem : MonoBehaviour
     private string mFileName;
     private bool DownlaodStarted;
     private DownloadManager DM;
+    private Sprite mLoadedSprite;
 
     private void OnEnable()
     {
@@ -129,6 +130,9 @@ public class ResultItem : MonoBehaviour
             tempWWW.LoadImageIntoTexture(TempText);
             Sprite newSprite = Sprite.Create(TempText, new Rect(0, 0, TempText.width, TempText.height), new Vector2(0.5f, 0.5f));
 
+            // The picture loaded before is destroyed with its texture, else both stay in memory.
+            ReleaseLoadedSprite();
+            mLoadedSprite = newSprite;
             mImage.sprite = newSprite;
             // Result thumbnails are drawn at half alpha.
             mImage.color = new Color(1, 1, 1, 0.5f);
@@ -174,5 +178,19 @@ public class ResultItem : MonoBehaviour
         // listener is removed in OnDisable.
         Init();
         Debug.Log("trigger");
+    }
+
+    private void OnDestroy()
+    {
+        ReleaseLoadedSprite();
+    }
+
+    private void ReleaseLoadedSprite()
+    {
+        if (mLoadedSprite != null)
+        {
+            Destroy(mLoadedSprite.texture);
+            Destroy(mLoadedSprite);
+        }
     }
 }

@@ -18,6 +18,7 @@ public class WinnerItem : MonoBehaviour
     private bool CanLoad;
     private DownloadManager DM;
     private string FilePath;
+    private Sprite mLoadedSprite;
 
     public string WinnerThumb
     {
@@ -187,6 +188,9 @@ public class WinnerItem : MonoBehaviour
 
             tempWWW.LoadImageIntoTexture(TempText);
             Sprite newSprite = Sprite.Create(TempText, new Rect(0, 0, TempText.width, TempText.height), new Vector2(0.5f, 0.5f));
+            // The picture loaded before is destroyed with its texture, else both stay in memory.
+            ReleaseLoadedSprite();
+            mLoadedSprite = newSprite;
             // Unlike result items, the winner thumbnail keeps full opacity.
             mImage.sprite = newSprite;
 
@@ -206,7 +210,17 @@ public class WinnerItem : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Drops the sprite reference when this item is destroyed.
+        // Drops the sprite reference when this item is destroyed, and the loaded picture with its texture.
         mImage.sprite = null;  
+        ReleaseLoadedSprite();
+    }
+
+    private void ReleaseLoadedSprite()
+    {
+        if (mLoadedSprite != null)
+        {
+            Destroy(mLoadedSprite.texture);
+            Destroy(mLoadedSprite);
+        }
     }
 }

@@ -135,11 +135,15 @@ public class PollTests
 		Assert.Empty(Engine.Exceptions);
 	});
 
-	// Every question voted: the winner shows, and a swipe offers the next poll ("No" keeps browsing, "Yes" loads it).
+	// Every question voted: the winner shows, and a swipe offers the next poll ("No" keeps browsing, "Yes" loads it, and
+	// the first poll's tiles go with the pictures they loaded).
 	[Fact]
 	public void EveryQuestionVotedOffersTheNextPoll() => Play.Run(() =>
 	{
 		ToPoll();
+		Image image = Find(Option(1, 0) + "/Image").GetComponent<Image>();
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => { Engine.Step(); return image.sprite?.texture?.width == 320; }, 10000));
+		Texture picture = image.sprite.texture;
 		Vote(1, 1);
 		Swipe();
 		Vote(2, 2);
@@ -154,6 +158,7 @@ public class PollTests
 		Tap(Popup + "/Yes");
 		Engine.Run(1);
 		Assert.Equal(("Server Poll Two", "Which pet would you keep?"), (Label(Quiz + "Headers/HeaderTextPanel1/TitleText"), Label(Quiz + "Questions/QuestionTextPanel1")));
+		Assert.True(picture == null);
 		Assert.Empty(Engine.Exceptions);
 	});
 
