@@ -576,12 +576,12 @@ public class PollAPI
 		if (webRequest.isDone && string.IsNullOrEmpty(webRequest.error))
 		{
 			List<UserChoice> posts = this.m_Cache.mChoices.FindAll((UserChoice pData) => {
-				return pData.Posted == false;
+				return pData.Posted == false && Array.IndexOf(Votes, pData) > -1;
 			});
 			
 			
-			// The pending list is gathered again after the response, so choices cached during the
-			// request are also marked posted even though they were not in the request body.
+			// Only the choices in the request body are marked posted; choices cached during the
+			// request stay pending for the next Commit.
 			foreach (UserChoice choice in posts)
 			{
 				choice.Posted = true;
@@ -657,11 +657,12 @@ public class PollAPI
 		
 		string sClientID = GenerateClientID();
 		// The signature is an HMAC-SHA256 over the decimal client ID string; the server gets the
-		// same digits in the form body and can recompute it.
-		string hash = CreateToken( sClientID, "YOUR_HMAC_SECRET");
+		// same digits in the form body and can recompute it. Its key comes from the
+		// GAME_POLL_SECRET setting, so none is built into the client.
+		string hash = CreateToken( sClientID, Environment.GetEnvironmentVariable("GAME_POLL_SECRET"));
 		
 		long clientID;
-		// A leading zero is lost here, e.g. "0123" signs as "0123" but is posted as 123.
+		// A leading zero is lost here, e.g. "0123" gives 123, so the form body takes sClientID.
 		long.TryParse(sClientID, out clientID);
 
 		Debug.LogFormat("Calling API : {0}", contentURL );
@@ -677,7 +678,7 @@ public class PollAPI
 		StringBuilder builder = new StringBuilder();
 		builder.Append("clientId");
 		builder.Append("=");
-		builder.Append(clientID);
+		builder.Append(sClientID);
 
 
 		// This JSON body is serialized, but only the form-encoded builder text is sent.
