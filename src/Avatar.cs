@@ -167,7 +167,7 @@ public class Avatar : MonoBehaviour {
                 break;
 
             case "MADDIE":
-                m_ptrDoll.sprite = Resources.Load<Sprite>("SpritesArt/MirrorMirror/DressUp_Mannequin/Apple_Mannequin");
+                m_ptrDoll.sprite = Resources.Load<Sprite>("SpritesArt/MirrorMirror/DressUp_Mannequin/Maddie_Mannequin");
                 break;
 
             case "CERSIE":

@@ -275,6 +275,15 @@ public class DressUpTests
 		Assert.True(Active("PurchasePopUp/Characters") && Active("CEDAR/Lock"));
 		s.Do("key Escape");
 		Assert.False(Active("PurchasePopUp/Characters") || Active("ExitPopUp(Clone)"));
+
+		Prime31.GoogleIAB.TestMarkPaid("character");
+		Tap("Characters/MADDIE/Lock");
+		Tap("GeneralPopUp(Clone)/No");
+		Tap("PurchasePopUp/Characters/Buy");
+		Steps.Gate();
+		Assert.False(Active("MADDIE/Lock"));
+		Dress("MADDIE");
+		Assert.Equal(("Maddie_Mannequin", "hair9_f", "dress14_f"), (Layer("Doll"), Layer("Hair_Front"), Layer("Dress_Front")));
 		Assert.Empty(Engine.Exceptions);
 	});
 }
