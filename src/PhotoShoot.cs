@@ -195,6 +195,7 @@ public class PhotoShoot : MonoBehaviour
             else
             {
                 m_bScrollCompleted = true;
+                HorizontalScroll.m_bScrollCompleted = true;
                 ActivateCamera(m_bScrollCompleted);
                 m_iCurrentCurtain = 1;
             }
@@ -222,6 +223,7 @@ public class PhotoShoot : MonoBehaviour
             else
             {
                 m_bScrollCompleted = true;
+                HorizontalScroll.m_bScrollCompleted = true;
                 ActivateCamera(m_bScrollCompleted);
                 m_iCurrentCurtain = m_pszCurtainsList.Count;
             }

@@ -230,6 +230,18 @@ public class DressUpTests
 		Tap("ResetPopUp/Bg/Continue");
 		Photo();
 		Assert.Equal(206, GameEconomyManager.Instance.Charms);
+
+		// A swipe past the first or the last backdrop leaves the shelves free: a side swipe still turns to shelf 6.
+		Tap("ResetPopUp/Bg/Continue");
+		Swipe(1024, 1300, 1024, 300, 0.6f);
+		Swipe(1024, 1300, 1024, 300, 0.6f);
+		Swipe(400, 700, 1600, 700, 0.6f);
+		Assert.Equal(-10240, ScrollX);
+		ToBooth(false);
+		Swipe(1024, 300, 1024, 1300, 0.6f);
+		Swipe(1024, 300, 1024, 1300, 0.6f);
+		Swipe(400, 700, 1600, 700, 0.6f);
+		Assert.Equal(-10240, ScrollX);
 		Assert.Equal("DressUp", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	});
