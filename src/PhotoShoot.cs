@@ -435,6 +435,8 @@ public class PhotoShoot : MonoBehaviour
     {
         HorizontalScroll.m_bScrollCompleted = true;
         m_bScrollCompleted = true;
+        m_bPhotoCompleted = false;
+        ResetPopUp.SetActive(false);
         transform.parent.FindChild("Avatar").GetComponent<Avatar>().SaveAvatarFashion();
         ResetCurtains();
         EventHandler.TriggerEvent(EEventID.EVENT_CHARACTER_CHANGED, null);

@@ -200,6 +200,16 @@ public class DressUpTests
 		Tap("LockedCharacters/APPLE");
 		Assert.Contains("\"CapeBack\":\"NULL\",\"DressBack\":\"dress7_b\",\"TopBack\":\"NULL\",\"Leggin\":\"NULL\"", Record("APPLE"));
 		Assert.Equal((null, "dress7_f", "hair13_f"), (Layer("Cape_Front"), Layer("Dress_Front"), Layer("Hair_Front")));
+
+		// Changing the character from the reset pop-up closes it, and the new doll's photo is taken.
+		ToBooth(false);
+		Photo();
+		Tap("ResetPopUp/Bg/ChangeCharacter");
+		Tap("GeneralPopUp(Clone)/Yes");
+		Assert.False(Active("Canvas/ResetPopUp"));
+		Dress("RAVEN", false);
+		ToBooth(false);
+		Photo();
 		Assert.Empty(Engine.Exceptions);
 	});
 
