@@ -322,8 +322,19 @@ public class HorizontalScroll : MonoBehaviour
     public void ArrangeSelection(object data)
     {
         transform.localPosition = Vector3.zero;
+        m_ptrPhotoShoot.localPosition = m_pszShelves[m_pszShelves.Count - 1].transform.localPosition;
         m_iCurrentShelf = 1;
         m_bScrollCompleted = true;
+
+        // Set at once, not through HideSelectionPanel: the dressing room may be hidden right
+        // after, which would stop that coroutine.
+        if (isSelectionHidden)
+        {
+            isSelectionHidden = false;
+            ButtonSelectionPanel.localPosition = ButtonSelectionStartPos;
+            ButtonSelectionPanel.FindChild("RightButton").GetComponent<RectTransform>().sizeDelta = new Vector2(780, 100);
+            ButtonSelectionPanel.FindChild("LeftButton").GetComponent<RectTransform>().sizeDelta = new Vector2(780, 100);
+        }
 
         HandleSelectionGlow(m_iCurrentShelf);
     }

@@ -201,13 +201,15 @@ public class DressUpTests
 		Assert.Contains("\"CapeBack\":\"NULL\",\"DressBack\":\"dress7_b\",\"TopBack\":\"NULL\",\"Leggin\":\"NULL\"", Record("APPLE"));
 		Assert.Equal((null, "dress7_f", "hair13_f"), (Layer("Cape_Front"), Layer("Dress_Front"), Layer("Hair_Front")));
 
-		// Changing the character from the reset pop-up closes it, and the new doll's photo is taken.
+		// Changing the character from the reset pop-up closes it; the new doll starts on shelf 1 with the shelf buttons up,
+		// and her photo is taken.
 		ToBooth(false);
 		Photo();
 		Tap("ResetPopUp/Bg/ChangeCharacter");
 		Tap("GeneralPopUp(Clone)/Yes");
 		Assert.False(Active("Canvas/ResetPopUp"));
 		Dress("RAVEN", false);
+		Assert.Equal(0, GameObject.Find("DressUpPanel/ButtonSelection").transform.localPosition.y);
 		ToBooth(false);
 		Photo();
 		Assert.Empty(Engine.Exceptions);
