@@ -132,6 +132,15 @@ public class PhotoShoot : MonoBehaviour
         m_ptrScrollingCurtain.transform.localPosition = Vector3.zero;
         m_iCurrentCurtain = 1;
         m_iPreviousCurtain = 1;
+        // The curtain list is built in Start. On a later show, curtain 1 is the one shown again,
+        // and a scroll that the hide cut short no longer holds the scroll flags and the camera.
+        if (m_pszCurtainsList != null)
+        {
+            ResetCurtains();
+            m_bScrollCompleted = true;
+            HorizontalScroll.m_bScrollCompleted = true;
+            ActivateCamera(m_bScrollCompleted);
+        }
     }
 
     // Update is called once per frame
