@@ -43,11 +43,13 @@ public class DressUpItem : MonoBehaviour
 		// goes on the parent.
 		if (m_ptrData.EDressUpTypes != DressTypes.NECKS && m_ptrData.EDressUpTypes != DressTypes.HATS) 
 		{
-			// Each Data set adds one more listener, so an item whose data is set again fires
-			// OnClickItem more than once per click.
+			// Data is set again after a pack purchase, so the listener from the last set is
+			// removed first and one click fires OnClickItem once.
+			this.GetComponent<Button> ().onClick.RemoveListener (this.GetComponent<DressUpItem> ().OnClickItem);
 			this.GetComponent<Button> ().onClick.AddListener (this.GetComponent<DressUpItem> ().OnClickItem);
 		} else 
 		{
+			this.transform.parent.GetComponent<Button> ().onClick.RemoveListener (this.GetComponent<DressUpItem> ().OnClickItem);
 			this.transform.parent.GetComponent<Button> ().onClick.AddListener (this.GetComponent<DressUpItem> ().OnClickItem);
 		}
 	}
