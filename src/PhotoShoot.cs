@@ -132,6 +132,15 @@ public class PhotoShoot : MonoBehaviour
         m_ptrScrollingCurtain.transform.localPosition = Vector3.zero;
         m_iCurrentCurtain = 1;
         m_iPreviousCurtain = 1;
+        // The curtain list is built in Start. On a later show, curtain 1 is the one shown again,
+        // and a scroll that the hide cut short no longer holds the scroll flags and the camera.
+        if (m_pszCurtainsList != null)
+        {
+            ResetCurtains();
+            m_bScrollCompleted = true;
+            HorizontalScroll.m_bScrollCompleted = true;
+            ActivateCamera(m_bScrollCompleted);
+        }
     }
 
     // Update is called once per frame
@@ -195,6 +204,7 @@ public class PhotoShoot : MonoBehaviour
             else
             {
                 m_bScrollCompleted = true;
+                HorizontalScroll.m_bScrollCompleted = true;
                 ActivateCamera(m_bScrollCompleted);
                 m_iCurrentCurtain = 1;
             }
@@ -222,6 +232,7 @@ public class PhotoShoot : MonoBehaviour
             else
             {
                 m_bScrollCompleted = true;
+                HorizontalScroll.m_bScrollCompleted = true;
                 ActivateCamera(m_bScrollCompleted);
                 m_iCurrentCurtain = m_pszCurtainsList.Count;
             }
@@ -433,6 +444,8 @@ public class PhotoShoot : MonoBehaviour
     {
         HorizontalScroll.m_bScrollCompleted = true;
         m_bScrollCompleted = true;
+        m_bPhotoCompleted = false;
+        ResetPopUp.SetActive(false);
         transform.parent.FindChild("Avatar").GetComponent<Avatar>().SaveAvatarFashion();
         ResetCurtains();
         EventHandler.TriggerEvent(EEventID.EVENT_CHARACTER_CHANGED, null);

@@ -200,6 +200,18 @@ public class DressUpTests
 		Tap("LockedCharacters/APPLE");
 		Assert.Contains("\"CapeBack\":\"NULL\",\"DressBack\":\"dress7_b\",\"TopBack\":\"NULL\",\"Leggin\":\"NULL\"", Record("APPLE"));
 		Assert.Equal((null, "dress7_f", "hair13_f"), (Layer("Cape_Front"), Layer("Dress_Front"), Layer("Hair_Front")));
+
+		// Changing the character from the reset pop-up closes it; the new doll starts on shelf 1 with the shelf buttons up,
+		// and her photo is taken.
+		ToBooth(false);
+		Photo();
+		Tap("ResetPopUp/Bg/ChangeCharacter");
+		Tap("GeneralPopUp(Clone)/Yes");
+		Assert.False(Active("Canvas/ResetPopUp"));
+		Dress("RAVEN", false);
+		Assert.Equal(0, GameObject.Find("DressUpPanel/ButtonSelection").transform.localPosition.y);
+		ToBooth(false);
+		Photo();
 		Assert.Empty(Engine.Exceptions);
 	});
 
@@ -230,6 +242,18 @@ public class DressUpTests
 		Tap("ResetPopUp/Bg/Continue");
 		Photo();
 		Assert.Equal(206, GameEconomyManager.Instance.Charms);
+
+		// A swipe past the first or the last backdrop leaves the shelves free: a side swipe still turns to shelf 6.
+		Tap("ResetPopUp/Bg/Continue");
+		Swipe(1024, 1300, 1024, 300, 0.6f);
+		Swipe(1024, 1300, 1024, 300, 0.6f);
+		Swipe(400, 700, 1600, 700, 0.6f);
+		Assert.Equal(-10240, ScrollX);
+		ToBooth(false);
+		Swipe(1024, 300, 1024, 1300, 0.6f);
+		Swipe(1024, 300, 1024, 1300, 0.6f);
+		Swipe(400, 700, 1600, 700, 0.6f);
+		Assert.Equal(-10240, ScrollX);
 		Assert.Equal("DressUp", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	});
@@ -275,6 +299,15 @@ public class DressUpTests
 		Assert.True(Active("PurchasePopUp/Characters") && Active("CEDAR/Lock"));
 		s.Do("key Escape");
 		Assert.False(Active("PurchasePopUp/Characters") || Active("ExitPopUp(Clone)"));
+
+		Prime31.GoogleIAB.TestMarkPaid("character");
+		Tap("Characters/MADDIE/Lock");
+		Tap("GeneralPopUp(Clone)/No");
+		Tap("PurchasePopUp/Characters/Buy");
+		Steps.Gate();
+		Assert.False(Active("MADDIE/Lock"));
+		Dress("MADDIE");
+		Assert.Equal(("Maddie_Mannequin", "hair9_f", "dress14_f"), (Layer("Doll"), Layer("Hair_Front"), Layer("Dress_Front")));
 		Assert.Empty(Engine.Exceptions);
 	});
 }
