@@ -18,6 +18,12 @@ public class BulletinTests
 	static (float, string) Page() => (GameObject.Find(Board + "/BoardPanel").transform.localPosition.x,
 		GameObject.Find(Board + "/DotPanel").transform.Cast<Transform>().Single(d => d.GetComponent<Image>().sprite.name == "DotOn").name);
 	static void Swipe(float dx) => Steps.Swipe(1024, 700, 1024 + dx, 700);
+	// Replaces one piece of the saved feed (kept at the next start, same date) with another.
+	static void EditFeed(string from, string to)
+	{
+		string feed = Application.persistentDataPath + "/BulletinInfoEn.JSON";
+		File.WriteAllText(feed, File.ReadAllText(feed).Replace(from, to));
+	}
 
 	// At the first start the board opens on its own once the welcome is closed: one card per entry of the downloaded feed,
 	// on its layout's board, with its texts. Swipes and dots page it; Escape (not asking to leave) and a card's Close shut it,
@@ -62,8 +68,7 @@ public class BulletinTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			string feed = Application.persistentDataPath + "/BulletinInfoEn.JSON";
-			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"ShowBulletin\": \"1\"", "\"ShowBulletin\": \"0\""));
+			EditFeed("\"ShowBulletin\": \"1\"", "\"ShowBulletin\": \"0\"");
 		}, home);
 		Play.Run(() =>
 		{
@@ -131,8 +136,7 @@ public class BulletinTests
 		Play.Run(() =>
 		{
 			Steps.ToHub();
-			string feed = Application.persistentDataPath + "/BulletinInfoEn.JSON";
-			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"Scene\": \"poll\"", "\"Scene\": \"hub\""));
+			EditFeed("\"Scene\": \"poll\"", "\"Scene\": \"hub\"");
 		}, home);
 		Play.Run(() =>
 		{
@@ -164,8 +168,8 @@ public class BulletinTests
 			Assert.True(picture.sprite.texture.width == 320 && picture.color == Color.white && !Active(Board + "/BoardPanel/Board1(Clone)/Frame/Mask/Picture/Text"));
 			Assert.Equal(new[] { "srv-news.png", "srv-poll.png", "srv-video.png" }, Directory.GetFiles(dir + "/BulletinImages").Select(Path.GetFileName).OrderBy(f => f));
 			File.WriteAllBytes(dir + "/BulletinImages/srv-poll.png", new Texture2D(4, 4).EncodeToPNG());
-			string feed = dir + "/BulletinInfoEn.JSON";
-			File.WriteAllText(feed, File.ReadAllText(feed).Replace("\"/bulletin/srv-video.png\"", "\"null\"").Replace("Server bulletin: new video", "Rock &#x26; Roll"));
+			EditFeed("\"/bulletin/srv-video.png\"", "\"null\"");
+			EditFeed("Server bulletin: new video", "Rock &#x26; Roll");
 
 			DownloadManager dm = GameObject.Find("Loader").GetComponent<DownloadManager>();
 			List<string> order = new List<string>();
