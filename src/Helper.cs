@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 public class Helper
 {		
-	private static Helper mInsance;
+	private static Helper mInstance;
 	
 	public delegate void CheckInternetStateDelegate(bool state);
 
@@ -23,11 +23,11 @@ public class Helper
 	{
 		get
 		{
-			if (mInsance == null)
+			if (mInstance == null)
 			{
-				mInsance = new Helper();
+				mInstance = new Helper();
 			}
-			return mInsance;
+			return mInstance;
 		}		
 	}
 	
@@ -102,35 +102,35 @@ public class Helper
     /// </summary>
     public static EAspectRatio FindTheAspectRatio()
     {
-        float fFloat = (float)Screen.width / (float)Screen.height;
+        float fRatio = (float)Screen.width / Screen.height;
 
-        if (IsApproximately(fFloat, 1.777f, 0.05f))
+        if (IsApproximately(fRatio, 1.777f, 0.05f))
         {
             return EAspectRatio.IPhone5;
         }
 
-        if (IsApproximately(fFloat, 16f / 10f, 0.05f))
+        if (IsApproximately(fRatio, 16f / 10f, 0.05f))
         {
             return EAspectRatio.Android;
         }
 
-        if (IsApproximately(fFloat, 3f / 2f, 0.05f))
+        if (IsApproximately(fRatio, 3f / 2f, 0.05f))
         {
             return EAspectRatio.IPhone4;
         }
 
-        if (IsApproximately(fFloat, 1.333f, 0.05f))
+        if (IsApproximately(fRatio, 1.333f, 0.05f))
         {
             return EAspectRatio.IPad;
         }
 
         //some awkward
-        if (IsApproximately((float)Screen.width / (float)Screen.height, 1.66f, 0.05f))
+        if (IsApproximately(fRatio, 1.66f, 0.05f))
         {
             return EAspectRatio.IPhone5;
         }
 
-        if (IsApproximately((float)Screen.width / (float)Screen.height, 17f / 10f, 0.05f))
+        if (IsApproximately(fRatio, 17f / 10f, 0.05f))
         {
             return EAspectRatio.Android;
         }
@@ -287,10 +287,10 @@ public class Helper
     /// Removes every run of non-word characters, so letters and underscores remain: "12-34 ab"
     /// becomes "1234ab".
     /// </summary>
-    static Regex digitsOnly = new Regex(@"\W+");
+    static Regex nonWordChars = new Regex(@"\W+");
     public static string NumericalScrub(string inString)
     {
-        return digitsOnly.Replace(inString, "");
+        return nonWordChars.Replace(inString, "");
     }
 
 
