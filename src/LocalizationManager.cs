@@ -12,7 +12,7 @@ public class LocalizationManager
     private static LocalizationManager m_Instance;
 
     private Dictionary<string, string> m_LanguagePack;
-    private string m_eCurrentLanguage;
+    private string m_sCurrentLanguage;
 
     private List<ILocalizable> m_pszListeners;
 
@@ -31,7 +31,7 @@ public class LocalizationManager
     private LocalizationManager()
     {
         m_LanguagePack = new Dictionary<string, string>();
-        m_eCurrentLanguage = "None";
+        m_sCurrentLanguage = "None";
 
         m_pszListeners = new List<ILocalizable>();
 
@@ -44,7 +44,7 @@ public class LocalizationManager
     {
         // Asking again for the current language does nothing, so a missing file keeps the old name
         // and a later call retries.
-        if (m_eCurrentLanguage != newLanguage)
+        if (m_sCurrentLanguage != newLanguage)
         {
             // The pack is cleared before the file check, so if the file is absent every lookup
             // returns "-Null-" until a load works.
@@ -52,14 +52,14 @@ public class LocalizationManager
 
             if (File.Exists(Constant.LOCALIZATION_PATH + "/" + newLanguage + ".JSON"))
             {
-                var JSONHelper = (LanguageData)new WyrmTale.JSON { serialized = File.ReadAllText(Constant.LOCALIZATION_PATH + "/" + newLanguage + ".JSON") };
+                var languageData = (LanguageData)new WyrmTale.JSON { serialized = File.ReadAllText(Constant.LOCALIZATION_PATH + "/" + newLanguage + ".JSON") };
 
                 // KeyList and ValueList are parallel arrays; on a duplicate key the first value is
                 // kept.
-                for (int i = 0; i < JSONHelper.KeyList.Length; i++)
+                for (int i = 0; i < languageData.KeyList.Length; i++)
                 {
-                    if (!m_LanguagePack.ContainsKey(JSONHelper.KeyList[i]))
-                        m_LanguagePack.Add(JSONHelper.KeyList[i], JSONHelper.ValueList[i]);
+                    if (!m_LanguagePack.ContainsKey(languageData.KeyList[i]))
+                        m_LanguagePack.Add(languageData.KeyList[i], languageData.ValueList[i]);
                 }
 
                 foreach (ILocalizable pListener in m_pszListeners)
@@ -69,7 +69,7 @@ public class LocalizationManager
 
                 // Set after listeners refresh, so during Refresh GetCurrentLanguage still returns
                 // the previous language.
-                m_eCurrentLanguage = newLanguage;
+                m_sCurrentLanguage = newLanguage;
             }
         }
     }
@@ -134,7 +134,7 @@ public class LocalizationManager
 
     public string GetCurrentLanguage()
     {
-        return m_eCurrentLanguage;
+        return m_sCurrentLanguage;
     }
 
     public void Subscribe(ILocalizable listener)

@@ -102,8 +102,8 @@ public class PermissionHandler : MonoBehaviour
 	/// </summary>
 	private string GetLocalisedText(int textNum)
 	{
-		string prompt_en = string.Empty;
-		string prompt_en_01 = string.Empty;
+		string prompt = string.Empty;
+		string promptWithSettings = string.Empty;
 
 		string currentLocale = Application.systemLanguage.ToString ();
 		// Takes the first two letters of the language enum name, e.g. "French" gives "fr"; names
@@ -125,59 +125,59 @@ public class PermissionHandler : MonoBehaviour
 
 		switch (locale) {
 		case "en":
-			prompt_en = "Ever After High requires that you enable the Storage permission in order to save your in-game data.";
-			prompt_en_01 = "Ever After High requires that you enable the Storage permission in order to save your in-game data. To do this, please go to the Settings/Apps/Ever After High/Permissions.";
+			prompt = "Ever After High requires that you enable the Storage permission in order to save your in-game data.";
+			promptWithSettings = "Ever After High requires that you enable the Storage permission in order to save your in-game data. To do this, please go to the Settings/Apps/Ever After High/Permissions.";
 			break;
 		case "fr":
-			prompt_en = "Ever After High requiert que tu actives la permission de stockage afin de sauvegarder tes données de jeu.";
-			prompt_en_01 = "Ever After High requiert que tu actives la permission de stockage afin de sauvegarder tes données de jeu. Pour le faire, rends-toi dans Paramètres/Applications/Ever After High/Permissions.";
+			prompt = "Ever After High requiert que tu actives la permission de stockage afin de sauvegarder tes données de jeu.";
+			promptWithSettings = "Ever After High requiert que tu actives la permission de stockage afin de sauvegarder tes données de jeu. Pour le faire, rends-toi dans Paramètres/Applications/Ever After High/Permissions.";
 			break;
 		case "it":
-			prompt_en = "L'app Ever After High richiede l'autorizzazione all'archiviazione dei tuoi dati di gioco.";
-			prompt_en_01 = "L'app Ever After High richiede l'autorizzazione all'archiviazione dei tuoi dati di gioco. Per concederla vai su Impostazioni/App//Ever After High/Autorizzazioni.";
+			prompt = "L'app Ever After High richiede l'autorizzazione all'archiviazione dei tuoi dati di gioco.";
+			promptWithSettings = "L'app Ever After High richiede l'autorizzazione all'archiviazione dei tuoi dati di gioco. Per concederla vai su Impostazioni/App//Ever After High/Autorizzazioni.";
 			break;
 		case "de":
 		case "ge":
-			prompt_en = "Ever After High benötigt die Berechtigung für den Zugriff auf deinen Speicherplatz, um Spielfortschritte speichern zu können.";
-			prompt_en_01 = "Ever After High benötigt die Berechtigung für den Zugriff auf deinen Speicherplatz, um Spielfortschritte speichern zu können. Geh dazu bitte auf deinem Gerät in Einstellungen/Apps/Ever After High/Berechtigungen.";
+			prompt = "Ever After High benötigt die Berechtigung für den Zugriff auf deinen Speicherplatz, um Spielfortschritte speichern zu können.";
+			promptWithSettings = "Ever After High benötigt die Berechtigung für den Zugriff auf deinen Speicherplatz, um Spielfortschritte speichern zu können. Geh dazu bitte auf deinem Gerät in Einstellungen/Apps/Ever After High/Berechtigungen.";
 			break;
 		case "pt":
 		case "po":
-			prompt_en = "Ever After High requer que você habilite a permissão de armazenamento para salvar seus dados do jogo.";
-			prompt_en_01 = "Ever After High requer que você habilite a permissão de armazenamento para salvar seus dados do jogo. Para fazer isso, vá para Configurações/Apps/Ever After High/Permissões";
+			prompt = "Ever After High requer que você habilite a permissão de armazenamento para salvar seus dados do jogo.";
+			promptWithSettings = "Ever After High requer que você habilite a permissão de armazenamento para salvar seus dados do jogo. Para fazer isso, vá para Configurações/Apps/Ever After High/Permissões";
 			break;
 		case "ru":
 			// Russian swaps in a separate font for Cyrillic text; every other case uses
 			// NormalFont.
 			mPopUp.FindChild ("Cloud/Text").GetComponent<Text> ().font = RussianFont;
-			prompt_en = "Ever After High необходим доступ к Хранилищу для сохранения ваших игровых данных.";
-			prompt_en_01 = "Ever After High необходим доступ к Хранилищу для сохранения ваших игровых данных. Чтобы предоставить доступ, перейдите в раздел Настройки/Приложения/Ever After High/Разрешения.";
+			prompt = "Ever After High необходим доступ к Хранилищу для сохранения ваших игровых данных.";
+			promptWithSettings = "Ever After High необходим доступ к Хранилищу для сохранения ваших игровых данных. Чтобы предоставить доступ, перейдите в раздел Настройки/Приложения/Ever After High/Разрешения.";
 			break;
 		case "es":
 		case "sp":
-			prompt_en = "Ever After High requiere que habilite el permiso de almacenamiento para guardar los datos del juego.";
-			prompt_en_01 = "Ever After High requiere que habilite el permiso de almacenamiento para guardar los datos del juego. Para hacer esto, vaya a Settings/Apps/Ever After High/Permissions (Configuración/Aplicaciones/Ever After High/Permisos).";
+			prompt = "Ever After High requiere que habilite el permiso de almacenamiento para guardar los datos del juego.";
+			promptWithSettings = "Ever After High requiere que habilite el permiso de almacenamiento para guardar los datos del juego. Para hacer esto, vaya a Settings/Apps/Ever After High/Permissions (Configuración/Aplicaciones/Ever After High/Permisos).";
 			break;
 		case "tr":
 		case "tu":
-			prompt_en = "Ever After High, oyun içi verilerinin kaydedilmesi için Hafıza erişiminin etkinleştirilmesini gerektirmektedir.";
-			prompt_en_01 = "Ever After High, oyun içi verilerinin kaydedilmesi için Hafıza erişiminin etkinleştirilmesini gerektirmektedir. Bunun yapılabilmesi için lütfen Ayarlar/Uygulamalar/Ever After High/İzinler bölümüne git.";
+			prompt = "Ever After High, oyun içi verilerinin kaydedilmesi için Hafıza erişiminin etkinleştirilmesini gerektirmektedir.";
+			promptWithSettings = "Ever After High, oyun içi verilerinin kaydedilmesi için Hafıza erişiminin etkinleştirilmesini gerektirmektedir. Bunun yapılabilmesi için lütfen Ayarlar/Uygulamalar/Ever After High/İzinler bölümüne git.";
 			break;
 		case "pl":
-			prompt_en = "Ever After High wymaga uprawnień do korzystania z przestrzeni magazynowej w celu zapisywania danych gry.";
-			prompt_en_01 = "Ever After High wymaga uprawnień do korzystania z przestrzeni magazynowej w celu zapisywania danych gry. Aby udzielić wymaganych uprawnień, odwiedź menu Ustawienia/Aplikacje/Ever After High/Uprawnienia.";
+			prompt = "Ever After High wymaga uprawnień do korzystania z przestrzeni magazynowej w celu zapisywania danych gry.";
+			promptWithSettings = "Ever After High wymaga uprawnień do korzystania z przestrzeni magazynowej w celu zapisywania danych gry. Aby udzielić wymaganych uprawnień, odwiedź menu Ustawienia/Aplikacje/Ever After High/Uprawnienia.";
 			break;
 		// Any language without a case falls back to the English text.
 		default:
-			prompt_en = "Ever After High requires that you enable the Storage permission in order to save your in-game data.";
-			prompt_en_01 = "Ever After High requires that you enable the Storage permission in order to save your in-game data. To do this, please go to the Settings/Apps/Ever After High/Permissions.";
+			prompt = "Ever After High requires that you enable the Storage permission in order to save your in-game data.";
+			promptWithSettings = "Ever After High requires that you enable the Storage permission in order to save your in-game data. To do this, please go to the Settings/Apps/Ever After High/Permissions.";
 			break;
 		}
 
 		if (textNum == 1)
-			return prompt_en;
+			return prompt;
 		else
-			return prompt_en_01;
+			return promptWithSettings;
 	}
 
 	/// <summary>
