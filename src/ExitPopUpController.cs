@@ -17,7 +17,7 @@ public class ExitPopUpController:MonoBehaviour
     /// </summary>
     public static bool open = false;
     private bool m_bIsOpen;
-    string RecievedData;
+    string m_sExitingLevel;
     /// <summary>
     /// Records whether the photo-shoot camera animator was running when the prompt opened, so No
     /// only restarts it in that case.
@@ -54,7 +54,7 @@ public class ExitPopUpController:MonoBehaviour
         {
             SoundManager.Instance.PlayClip("Sound/Tap",1,false);
             // The event payload must be a string naming the activity; any other type throws here.
-            RecievedData=(string)data;
+            m_sExitingLevel=(string)data;
             m_bIsOpen = true;
             open = true;
             m_ptrPopUp = Instantiate(Resources.Load("Prefabs/ExitPopUp")) as GameObject;
@@ -111,8 +111,8 @@ public class ExitPopUpController:MonoBehaviour
         open = false;
         Resources.UnloadUnusedAssets();
         // Analytics events report the current scene name in lower case.
-        var foo = new System.Collections.Generic.Dictionary<string, System.Object>() {{"location",Application.loadedLevelName.ToLower()}};
-        NewUpsightPlugin.FireNewUpsiteEvent("exit", "navigation", foo);
+        var eventParams = new System.Collections.Generic.Dictionary<string, System.Object>() {{"location",Application.loadedLevelName.ToLower()}};
+        NewUpsightPlugin.FireNewUpsiteEvent("exit", "navigation", eventParams);
         MyTreasureDataPlugin.FireTreasureDataEvent("exit", "navigation", Application.loadedLevelName.ToLower());
     }
 
@@ -124,7 +124,7 @@ public class ExitPopUpController:MonoBehaviour
         HorizontalScroll.m_bScrollCompleted = true;
         PhotoShoot.m_bScrollCompleted = true;
         // Undoes the pause for the activity named when the prompt opened.
-        if(RecievedData=="DressUp")
+        if(m_sExitingLevel=="DressUp")
         {
             m_ptrPopUp.transform.root.FindChild("MirrorPanel/Characters").GetComponent<DollManager>().ArrangeDolls();
             if(isInAnimation)
@@ -132,15 +132,15 @@ public class ExitPopUpController:MonoBehaviour
                 m_ptrPopUp.transform.root.FindChild("DressUpPanel/PhotoShoot/Camera").GetComponent<Animator>().enabled = true;
             }
         }
-        if(RecievedData =="WatchVideo")
+        if(m_sExitingLevel =="WatchVideo")
         {
            m_ptrPopUp.transform.root.FindChild("PanelMain/Category").GetComponent<CategoryHandler>().ScrollLock = false;
         }
-        if(RecievedData== "WaterColor")
+        if(m_sExitingLevel== "WaterColor")
         {
             m_ptrPopUp.transform.root.FindChild("WaterColorPanel").GetComponent<WaterColorManager>().ShowGUI(true);
         }
-        if(RecievedData == "MakeAScene")
+        if(m_sExitingLevel == "MakeAScene")
         {
             m_ptrPopUp.transform.parent.GetComponent<PhotoCapture>().HandleParticles(true);
         }

@@ -30,24 +30,24 @@ public class LoadingSlideOut : MonoBehaviour
 
 			m_ptrLoadingPanel = Instantiate (Resources.Load ("Prefabs/PageTurn")) as GameObject;
 
-			GameObject ptrGameObject = Instantiate (Resources.Load ("Prefabs/PageOverlay")) as GameObject;
+			GameObject pageOverlay = Instantiate (Resources.Load ("Prefabs/PageOverlay")) as GameObject;
 
 			// The overlay's parent canvas differs by scene; in Spring it stays unparented.
 			if (Application.loadedLevelName == "Puzzle") 
 			{
-				ptrGameObject.transform.SetParent (GameObject.Find ("Canvas HUD").transform, false);
+				pageOverlay.transform.SetParent (GameObject.Find ("Canvas HUD").transform, false);
 			}
 			else if (Application.loadedLevelName == "DressUp") 
 			{
-				ptrGameObject.transform.SetParent (GameObject.Find ("Canvas2").transform, false);
+				pageOverlay.transform.SetParent (GameObject.Find ("Canvas2").transform, false);
 			}
 			else if(Application.loadedLevelName != "Spring")
 			{
-				ptrGameObject.transform.SetParent (GameObject.Find ("Canvas").transform, false);
+				pageOverlay.transform.SetParent (GameObject.Find ("Canvas").transform, false);
 			}
 				
 			// The overlay is removed after 1.5 seconds whether or not its animation has finished.
-			Destroy (ptrGameObject,1.5f);
+			Destroy (pageOverlay,1.5f);
 
 
 			m_ptrLoadingPanel.GetComponent<PageLoad>().PlayForward();
