@@ -7,14 +7,14 @@ using System.Collections;
 /// </summary>
 public class Coroutine<T> {
 	private T returnValue;
-	private System.Exception e;
+	private System.Exception exception;
 	public Coroutine coroutine;
 	
 	public T Result {
 		get {
 			// An exception from the wrapped routine is rethrown on read. With no T yielded, Result
 			// stays default(T).
-			if(e != null) throw e;
+			if(exception != null) throw exception;
 			return returnValue;
 		}
 	}
@@ -24,7 +24,7 @@ public class Coroutine<T> {
 			try {
 				if(!coroutine.MoveNext()) break;
 			} catch(System.Exception e) {
-				this.e = e;
+				this.exception = e;
 				break;
 			}
 			

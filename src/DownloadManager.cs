@@ -20,7 +20,7 @@ public class DownloadManager : MonoBehaviour {
     private FileDataCollectionManager DownloadedFileStatusManager;
 
     private float InternetCheckTime = 5;
-    private float IncreamentCheckTime = 1.0f;
+    private float CheckTimeMultiplier = 1.0f;
 
     private bool ShouldSort = false;
 
@@ -94,9 +94,9 @@ public class DownloadManager : MonoBehaviour {
 
     public void FlushFiles(string tag)
     {
-        var file_found = DownloadedFileStatusManager.FileDataList.FindAll(pdata => pdata.Tag == tag);
+        var taggedFiles = DownloadedFileStatusManager.FileDataList.FindAll(pdata => pdata.Tag == tag);
 
-        foreach(var file in file_found)
+        foreach(var file in taggedFiles)
         {
              // Files already gone from disk lose their status entry too, so VerifyFile does not
              // report them as done.
@@ -285,7 +285,7 @@ public class DownloadManager : MonoBehaviour {
 
         // A successful download resets the backoff multiplier, so the next error waits only the
         // base InternetCheckTime again.
-        IncreamentCheckTime = 1.0f;
+        CheckTimeMultiplier = 1.0f;
     }
 
     private void OnErrorEncounter()
@@ -295,7 +295,7 @@ public class DownloadManager : MonoBehaviour {
         // The retry delay grows with each consecutive failure: with InternetCheckTime 5 the waits
         // are 5, 10, 15 seconds and so on, because the multiplier is read before it is
         // incremented.
-        Invoke("ResumeThread", InternetCheckTime * IncreamentCheckTime++);
+        Invoke("ResumeThread", InternetCheckTime * CheckTimeMultiplier++);
     }
 
 }

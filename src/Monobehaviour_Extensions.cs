@@ -10,8 +10,8 @@ public static class Monobehaviour_Extensions
 	/// </summary>
 	public static Coroutine<T> StartCoroutine<T>(this MonoBehaviour obj, IEnumerator coroutine)
 	{
-		Coroutine<T> coroutine2 = new Coroutine<T>();
-		coroutine2.coroutine = obj.StartCoroutine(coroutine2.InternalRoutine(coroutine));
-		return coroutine2;
+		Coroutine<T> typedCoroutine = new Coroutine<T>();
+		typedCoroutine.coroutine = obj.StartCoroutine(typedCoroutine.InternalRoutine(coroutine));
+		return typedCoroutine;
 	}
 }
