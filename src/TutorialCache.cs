@@ -231,28 +231,28 @@ public class TutorialCache {
 
 		// MADDY (SOCIAL MEDIA)
 		// 6
-		TutorialData data_psyv_01 = new TutorialData();
-		data_psyv_01.m_sID			= "ps_01";
-		data_psyv_01.m_sDpCharacter	= "Madeline";
-		data_psyv_01.m_fFrequency	= 90;
-		data_psyv_01.m_sText		= "Ready to play? Choose any box.";
-		data_psyv_01.m_fPosition	= EPosition.TOP;
+		TutorialData data_ps_01 = new TutorialData();
+		data_ps_01.m_sID			= "ps_01";
+		data_ps_01.m_sDpCharacter	= "Madeline";
+		data_ps_01.m_fFrequency	= 90;
+		data_ps_01.m_sText		= "Ready to play? Choose any box.";
+		data_ps_01.m_fPosition	= EPosition.TOP;
 
 		// 7
-		TutorialData data_psyv_02 = new TutorialData();
-		data_psyv_02.m_sID			= "ps_02";
-		data_psyv_02.m_sDpCharacter	= "Madeline";
-		data_psyv_02.m_fFrequency	= 90;
-		data_psyv_02.m_sText		= "Choose your level of difficulty.";
-		data_psyv_02.m_fPosition	= EPosition.TOP;
+		TutorialData data_ps_02 = new TutorialData();
+		data_ps_02.m_sID			= "ps_02";
+		data_ps_02.m_sDpCharacter	= "Madeline";
+		data_ps_02.m_fFrequency	= 90;
+		data_ps_02.m_sText		= "Choose your level of difficulty.";
+		data_ps_02.m_fPosition	= EPosition.TOP;
 
 		// 8
-		TutorialData data_psyv_03 = new TutorialData();
-		data_psyv_03.m_sID			= "ps_03";
-		data_psyv_03.m_sDpCharacter	= "Madeline";
-		data_psyv_03.m_fFrequency	= 90;
-		data_psyv_03.m_sText		= "Win charms for every puzzle completed! Spend charms to unlock new puzzles or levels..";
-		data_psyv_03.m_fPosition	= EPosition.TOP;
+		TutorialData data_ps_03 = new TutorialData();
+		data_ps_03.m_sID			= "ps_03";
+		data_ps_03.m_sDpCharacter	= "Madeline";
+		data_ps_03.m_fFrequency	= 90;
+		data_ps_03.m_sText		= "Win charms for every puzzle completed! Spend charms to unlock new puzzles or levels..";
+		data_ps_03.m_fPosition	= EPosition.TOP;
 
 		// The "a_" entries are added as soon as they are built, so they come before the numbered
 		// entries in the final list order.
@@ -434,11 +434,11 @@ public class TutorialCache {
 		m_pszTutorials.Add (data_b_02);
 		
 		// 6
-		m_pszTutorials.Add (data_psyv_01);
+		m_pszTutorials.Add (data_ps_01);
 		// 7
-		m_pszTutorials.Add (data_psyv_02);
+		m_pszTutorials.Add (data_ps_02);
 		// 8
-		m_pszTutorials.Add (data_psyv_03);
+		m_pszTutorials.Add (data_ps_03);
 
 		// 10
 		m_pszTutorials.Add (data_d_01);

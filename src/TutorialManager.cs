@@ -143,12 +143,12 @@ public class TutorialManager:MonoBehaviour
 	/// </summary>
 	public void Reset ()
 	{
-		foreach (TutorialData m_pszTutorial in m_ptrCache.m_pszTutorials) {
+		foreach (TutorialData tutorial in m_ptrCache.m_pszTutorials) {
 			// These two IDs keep their shown state across a reset.
-			if (m_pszTutorial.m_sID == "h_05" || m_pszTutorial.m_sID == "h_08")
+			if (tutorial.m_sID == "h_05" || tutorial.m_sID == "h_08")
 				continue;
 			else
-				m_pszTutorial.m_bShown = false;
+				tutorial.m_bShown = false;
 		}
 
 		m_ptrCache.Save ();
