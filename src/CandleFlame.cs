@@ -14,7 +14,7 @@ public class CandleFlame : MonoBehaviour {
 	void Start () 
 	{
 		// Delay in seconds, from 0 to 1, before this candle starts animating.
-		float ifRandomizer = UnityEngine.Random.Range (0f, 1f);
+		float fStartDelay = UnityEngine.Random.Range (0f, 1f);
 		
 		mPtrIFlameAnimator = transform.FindChild("Flame").GetComponent<Animator>();
 		mPtrIHaloAnimator = transform.FindChild("Halo").GetComponent<Animator>();
@@ -24,7 +24,7 @@ public class CandleFlame : MonoBehaviour {
 		mPtrIFlameAnimator.speed = 0; 
 		mPtrIHaloAnimator.speed = 0; 
 
-		Invoke ("StartFlicker", ifRandomizer);
+		Invoke ("StartFlicker", fStartDelay);
 	}
 
 	private void StartFlicker()

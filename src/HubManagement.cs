@@ -89,35 +89,35 @@ public class HubManagement : MonoBehaviour {
 	void OnApplicationPause(bool isPause)
 	{
 		if (isPause) {
-			Hashtable returnHash = new Hashtable ();
+			Hashtable hubPosition = new Hashtable ();
 
-			returnHash ["contentPos"] = transform.localPosition;
-			returnHash ["bgOne"] = transform.FindChild ("HubBg_01").localPosition;
-			returnHash ["bgTwo"] = transform.FindChild ("HubBg_02").localPosition;
-			returnHash ["bgThree"] = transform.FindChild ("HubBg_03").localPosition;
-			returnHash ["imageNumber"] = m_iImageNumber;
-			returnHash ["changePos"] = m_ChangePos;
+			hubPosition ["contentPos"] = transform.localPosition;
+			hubPosition ["bgOne"] = transform.FindChild ("HubBg_01").localPosition;
+			hubPosition ["bgTwo"] = transform.FindChild ("HubBg_02").localPosition;
+			hubPosition ["bgThree"] = transform.FindChild ("HubBg_03").localPosition;
+			hubPosition ["imageNumber"] = m_iImageNumber;
+			hubPosition ["changePos"] = m_ChangePos;
 			// Saves the panel names in list order so a resume can rebuild the same front-to-back
 			// queue.
-			for (int _Loo = 0; _Loo < m_pszHubBg.Count; _Loo++) {
-				returnHash ["listPos" + _Loo] = m_pszHubBg [_Loo].name;
+			for (int i = 0; i < m_pszHubBg.Count; i++) {
+				hubPosition ["listPos" + i] = m_pszHubBg [i].name;
 			}
 
-			PersistantInfo.g_hubPositions = returnHash;
+			PersistantInfo.g_hubPositions = hubPosition;
 		} else if (PersistantInfo.g_hubPositions != null) {
-			Hashtable returnHas = PersistantInfo.g_hubPositions;
+			Hashtable hubPosition = PersistantInfo.g_hubPositions;
 			
-			transform.localPosition = (Vector3)returnHas ["contentPos"];
-			transform.FindChild ("HubBg_01").localPosition = (Vector3)returnHas ["bgOne"];
-			transform.FindChild ("HubBg_02").localPosition = (Vector3)returnHas ["bgTwo"];
-			transform.FindChild ("HubBg_03").localPosition = (Vector3)returnHas ["bgThree"];
-			m_iImageNumber = (int)returnHas ["imageNumber"];
-			m_ChangePos = (Vector3)returnHas ["changePos"];
+			transform.localPosition = (Vector3)hubPosition ["contentPos"];
+			transform.FindChild ("HubBg_01").localPosition = (Vector3)hubPosition ["bgOne"];
+			transform.FindChild ("HubBg_02").localPosition = (Vector3)hubPosition ["bgTwo"];
+			transform.FindChild ("HubBg_03").localPosition = (Vector3)hubPosition ["bgThree"];
+			m_iImageNumber = (int)hubPosition ["imageNumber"];
+			m_ChangePos = (Vector3)hubPosition ["changePos"];
 			// The list is emptied before being refilled, as in Start, so it holds these three alone.
 			m_pszHubBg.Clear ();
-			m_pszHubBg.Add (transform.FindChild ((string)returnHas ["listPos0"]).gameObject);
-			m_pszHubBg.Add (transform.FindChild ((string)returnHas ["listPos1"]).gameObject);
-			m_pszHubBg.Add (transform.FindChild ((string)returnHas ["listPos2"]).gameObject);
+			m_pszHubBg.Add (transform.FindChild ((string)hubPosition ["listPos0"]).gameObject);
+			m_pszHubBg.Add (transform.FindChild ((string)hubPosition ["listPos1"]).gameObject);
+			m_pszHubBg.Add (transform.FindChild ((string)hubPosition ["listPos2"]).gameObject);
 		}
 	}
 

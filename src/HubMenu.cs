@@ -53,11 +53,11 @@ public class HubMenu : MonoBehaviour
             {
                 // On first run the stored level starts at 0, so every completed level is rewarded.
                 PlayerPrefs.SetInt("MiniGameLevel", 0);
-                int iTemp = PlayerPrefs.GetInt("MiniGameLevel");
+                int iRewardedLevel = PlayerPrefs.GetInt("MiniGameLevel");
                 
-                if(PersistantInfo.HTMLGameCompletedLevel - iTemp != 0 && PersistantInfo.HTMLGameCompletedLevel - iTemp > 0)
+                if(PersistantInfo.HTMLGameCompletedLevel - iRewardedLevel != 0 && PersistantInfo.HTMLGameCompletedLevel - iRewardedLevel > 0)
                 {
-                    GameEconomyManager.Instance.AddCharms((PersistantInfo.HTMLGameCompletedLevel - iTemp) * 15, "mini_game", "mini_game");
+                    GameEconomyManager.Instance.AddCharms((PersistantInfo.HTMLGameCompletedLevel - iRewardedLevel) * 15, "mini_game", "mini_game");
                     PlayerPrefs.SetInt("MiniGameLevel", PersistantInfo.HTMLGameCompletedLevel);
                     
                     // The completed level is cleared only after a payout, so returning to the hub
@@ -67,11 +67,11 @@ public class HubMenu : MonoBehaviour
             }
             else
             {
-                int iTemp = PlayerPrefs.GetInt("MiniGameLevel");
+                int iRewardedLevel = PlayerPrefs.GetInt("MiniGameLevel");
                 
-                if(PersistantInfo.HTMLGameCompletedLevel - iTemp != 0 && PersistantInfo.HTMLGameCompletedLevel - iTemp > 0)
+                if(PersistantInfo.HTMLGameCompletedLevel - iRewardedLevel != 0 && PersistantInfo.HTMLGameCompletedLevel - iRewardedLevel > 0)
                 {
-                    GameEconomyManager.Instance.AddCharms((PersistantInfo.HTMLGameCompletedLevel - iTemp) * 15, "mini_game", "mini_game");
+                    GameEconomyManager.Instance.AddCharms((PersistantInfo.HTMLGameCompletedLevel - iRewardedLevel) * 15, "mini_game", "mini_game");
                     PlayerPrefs.SetInt("MiniGameLevel", PersistantInfo.HTMLGameCompletedLevel);
                     
                     PersistantInfo.HTMLGameCompletedLevel = 0;                                                         
@@ -85,7 +85,7 @@ public class HubMenu : MonoBehaviour
         {
             GameObject objHubBG = GameObject.Find("HubBg_02");                  
             
-            ((Animator) objHubBG.transform.FindChild("DoorandsmokeVer3").GetComponent<Animator>()).enabled = true;
+            objHubBG.transform.FindChild("DoorandsmokeVer3").GetComponent<Animator>().enabled = true;
         }
         else
         {           
