@@ -49,7 +49,7 @@ public class GameEconomyManager
     public void ResetCharms()
     {
         PlayerPrefs.SetInt("Charms", 0);
-        (this).m_iCharms = 0;
+        m_iCharms = 0;
     }
 
     public void UpdateCharms()
@@ -61,9 +61,9 @@ public class GameEconomyManager
     /// Every gain is saved at once, sent to both analytics services and raised with +1 as a
     /// direction, not the amount.
     /// </summary>
-    public void AddCharms(int Charms,string sceneName,string itemName)
+    public void AddCharms(int amount,string sceneName,string itemName)
     {
-        m_iCharms += Charms;
+        m_iCharms += amount;
         UpdateCharms();
 
         Dictionary<string, object> attributes = new Dictionary<string, object>();
@@ -79,12 +79,12 @@ public class GameEconomyManager
     }
 
     /// <summary>
-    /// Adds Charms to the balance, so a spend is recorded only when the caller passes a negative
+    /// Adds amount to the balance, so a spend is recorded only when the caller passes a negative
     /// amount.
     /// </summary>
-    public void RemoveCharms(int Charms, string sceneName, string itemName)
+    public void RemoveCharms(int amount, string sceneName, string itemName)
     {
-        m_iCharms += Charms;
+        m_iCharms += amount;
         UpdateCharms();
 
         Dictionary<string, object> attributes = new Dictionary<string, object>();
