@@ -16,14 +16,10 @@ public class BulletinInfo {
 	
 	public string m_sUrl;
 	
-	/// <summary>
-	/// Despite its name, filePath is passed straight to Parse, so it must hold the JSON text itself
-	/// rather than a path.
-	/// </summary>
-	public static List<BulletinInfo>  GetAllBulletinInfoFromServer(string filePath){
+	public static List<BulletinInfo>  GetAllBulletinInfoFromServer(string jsonText){
 
 		List<BulletinInfo> allBulletinInfo 	= new List<BulletinInfo>();
-		JSONNode rootNode 	= JSONNode.Parse(filePath);
+		JSONNode rootNode 	= JSONNode.Parse(jsonText);
 		if (rootNode != null){
 			if (rootNode["ShowBulletin"] != null) {
 				// Only the exact string "1" turns bulletins on; a missing key or any other value

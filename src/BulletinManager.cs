@@ -12,7 +12,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BulletinManager : MonoBehaviour
 {
-    private List<BulletinInfo> m_pszVanilaList;
+    private List<BulletinInfo> m_pszBulletinInfoList;
     private List<GameObject> m_pszBoardList;
     private List<GameObject> m_pszDotList;
 
@@ -56,8 +56,8 @@ public class BulletinManager : MonoBehaviour
     {
         // The list is rebuilt on every enable, but cards are only created in Start, so a re-enable
         // does not add new cards.
-        m_pszVanilaList = new List<BulletinInfo>();
-        m_pszVanilaList.Clear();
+        m_pszBulletinInfoList = new List<BulletinInfo>();
+        m_pszBulletinInfoList.Clear();
         ReadfromJSON(); // read bulletin info from JSON
 
         m_bIsBulletinShown = false;
@@ -264,23 +264,23 @@ public class BulletinManager : MonoBehaviour
         m_pszBoardList = new List<GameObject>();
         m_pszDotList = new List<GameObject>();
 
-        for (int i = 0; i < m_pszVanilaList.Count; i++)
+        for (int i = 0; i < m_pszBulletinInfoList.Count; i++)
         {
-            string[] str = m_pszVanilaList[i].m_sLayout.Split('_');
+            string[] layoutParts = m_pszBulletinInfoList[i].m_sLayout.Split('_');
 
             // The layout string must contain an underscore; the part after the first one picks the
             // prefab, e.g. "layout_2" loads Board2.
-            GameObject Board = Instantiate(Resources.Load("Prefabs/Bulletins/Board" + str[1])) as GameObject;
+            GameObject Board = Instantiate(Resources.Load("Prefabs/Bulletins/Board" + layoutParts[1])) as GameObject;
             Board.transform.SetParent(m_ptrBoardPanel.transform, false);
             m_pszBoardList.Add(Board);
 
             GameObject Dot = Instantiate(Resources.Load("Prefabs/Bulletins/Dot")) as GameObject;
             Dot.transform.SetParent(m_ptrDotPanel.transform, false);
-            Dot.name = "Dot" + m_pszVanilaList[i].m_sID;
+            Dot.name = "Dot" + m_pszBulletinInfoList[i].m_sID;
 
             // Bulletin IDs must be integers and are used as one-based dot numbers, so they must
             // run 1..N in list order for dots to match cards.
-            int dotNum = int.Parse(m_pszVanilaList[i].m_sID);
+            int dotNum = int.Parse(m_pszBulletinInfoList[i].m_sID);
             Dot.GetComponent<Button>().onClick.AddListener(()=> { OnClickDot(dotNum); });
             m_pszDotList.Add(Dot);
         }
@@ -318,12 +318,12 @@ public class BulletinManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/" + "BulletinInfo" + LocalizationManager.Instance.GetCurrentLanguage() + ".JSON"))
         {
             string json = File.ReadAllText(Application.persistentDataPath + "/" + "BulletinInfo" + LocalizationManager.Instance.GetCurrentLanguage() + ".JSON");
-            m_pszVanilaList = BulletinInfo.GetAllBulletinInfoFromServer(json);
+            m_pszBulletinInfoList = BulletinInfo.GetAllBulletinInfoFromServer(json);
         }
         else
         {
             string jsonPath = "Data/Bulletin";
-            m_pszVanilaList = BulletinInfo.GetAllBulletinInfoFromLocal(jsonPath);
+            m_pszBulletinInfoList = BulletinInfo.GetAllBulletinInfoFromLocal(jsonPath);
         }
     }
 
@@ -332,7 +332,7 @@ public class BulletinManager : MonoBehaviour
         for (int i = 0; i < m_pszBoardList.Count; i++)
         {
             // Cards and bulletin entries share the same index order from GetBoardsAndDots.
-            m_pszBoardList[i].GetComponent<BulletinItem>().Info = m_pszVanilaList[i];
+            m_pszBoardList[i].GetComponent<BulletinItem>().Info = m_pszBulletinInfoList[i];
         }
     }
 
