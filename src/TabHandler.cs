@@ -185,7 +185,7 @@ public class TabHandler : MonoBehaviour {
 		RectTransform BookTransform = transform.FindChild ("Book").GetComponent<RectTransform> ();
 		RectTransform ShopTransform = transform.FindChild ("Shop").GetComponent<RectTransform> ();
 
-		RectTransform m_vTarget = transform.FindChild ("LerpTarget").GetComponent<RectTransform> ();
+		RectTransform lerpTarget = transform.FindChild ("LerpTarget").GetComponent<RectTransform> ();
 
 		float t = 0f;
 
@@ -198,8 +198,8 @@ public class TabHandler : MonoBehaviour {
 			t += Time.deltaTime;
 			// Lerping from the current position with a growing t eases out, and t reaching 1 snaps
 			// both panels onto the target.
-			BookTransform.anchoredPosition = Vector2.Lerp (BookTransform.anchoredPosition, m_vTarget.anchoredPosition, t);
-			ShopTransform.anchoredPosition = Vector2.Lerp (ShopTransform.anchoredPosition, m_vTarget.anchoredPosition, t);
+			BookTransform.anchoredPosition = Vector2.Lerp (BookTransform.anchoredPosition, lerpTarget.anchoredPosition, t);
+			ShopTransform.anchoredPosition = Vector2.Lerp (ShopTransform.anchoredPosition, lerpTarget.anchoredPosition, t);
 
 			yield return null;
 		}
@@ -227,8 +227,7 @@ public class TabHandler : MonoBehaviour {
 		case 1:	
 		// Change color image
 			m_ptrBookImage.sprite = Resources.Load<Sprite> ("SpritesArt/Store/On");
-			// The component is fetched again from an Image, which returns the same component.
-			m_ptrShopImage.GetComponent<Image>().sprite = Resources.Load<Sprite> ("SpritesArt/Store/Off");
+			m_ptrShopImage.sprite = Resources.Load<Sprite> ("SpritesArt/Store/Off");
 
 		// Show / Hide tabs
 			m_ptrBookTab.SetActive(true);
