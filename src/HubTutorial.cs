@@ -109,54 +109,48 @@ public class HubTutorial : ITutorial {
 			1 << LayerMask.NameToLayer("UI"))) {
 			switch(hit.collider.gameObject.name) {
 			case "HotSpot_Videos":
-				TutorialData movie = m_movieData;
 				// The flag is set and saved before the dialog appears, so each hotspot dialog is
 				// queued at most once even if it is never dismissed.
-				if(!movie.m_bShown) {
+				if(!m_movieData.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_01").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_pszTutorialList.Add(movie);
+					m_pszTutorialList.Add(m_movieData);
 				}
 				break;
 			case "HotSpot_Mirror-Mirror":
-				TutorialData fashion = m_dressupData;
-				if(!fashion.m_bShown) {
+				if(!m_dressupData.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_02").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_pszTutorialList.Add(fashion);
+					m_pszTutorialList.Add(m_dressupData);
 
 				}
 				break;
 			case "HotSpot_Shelf-WhosWho_Winter":
-				TutorialData biography = m_biosData;
-				if(!biography.m_bShown) {
+				if(!m_biosData.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_03").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_pszTutorialList.Add(biography);
+					m_pszTutorialList.Add(m_biosData);
 				}
 				break;
 			case "HotSpot_Lockers-Puzzle":
-				TutorialData puzzle = m_puzzleData;
-				if(!puzzle.m_bShown) {
+				if(!m_puzzleData.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_04").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_pszTutorialList.Add(puzzle);
+					m_pszTutorialList.Add(m_puzzleData);
 				}
 				break;
 			case "DoorandsmokeVer3":
-				TutorialData classroom = m_ArtClubData;
-				if(!classroom.m_bShown) {
+				if(!m_ArtClubData.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_09").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_pszTutorialList.Add(classroom);
+					m_pszTutorialList.Add(m_ArtClubData);
 				}
 				break;
 			case "HotSpot_Tree_MakeScene":
-				TutorialData makeScene = m_MakeSceneData;
-				if(!makeScene.m_bShown) {
+				if(!m_MakeSceneData.m_bShown) {
 					TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "h_10").m_bShown = true;
 					TutorialManager.m_ptrCache.Save();
-					m_pszTutorialList.Add(makeScene);
+					m_pszTutorialList.Add(m_MakeSceneData);
 				}
 				break;
 			}
