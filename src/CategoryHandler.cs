@@ -14,7 +14,7 @@ public class CategoryHandler : MonoBehaviour
 	//###################### Member Variables #######################
 	
 	// ui containers
-	private List<GameObject>        m_pszVidoeSets;
+	private List<GameObject>        m_pszVideoSets;
 	private List<string>            m_pszCategoryList;
 	private List<int>           	m_pszTotalVideosList;
 	private List<VideoInfo>         m_pszVanilaList;
@@ -34,7 +34,7 @@ public class CategoryHandler : MonoBehaviour
     
 	// Ui
 	private GameObject          m_ptrHeaderMask;
-	private GameObject          m_ptrFirstVidoSet;
+	private GameObject          m_ptrFirstVideoSet;
 	private GameObject 			m_ptrContent;
 
 	// db
@@ -67,7 +67,7 @@ public class CategoryHandler : MonoBehaviour
 	{
 		m_pszCategoryList   = new List<string>();
 		m_pszTotalVideosList= new List<int>();
-		m_pszVidoeSets      = new List<GameObject>();
+		m_pszVideoSets      = new List<GameObject>();
         m_SwipeTutorial     =GameObject.Find("Canvas").transform.FindChild("PanelMain/SwipeTutorial").gameObject;
 		// Get the network State
 		ConnectionState = Helper.CheckConnectivity();
@@ -198,7 +198,7 @@ public class CategoryHandler : MonoBehaviour
 
 
 		m_ptrHeaderMask    = transform.FindChild("ScrollRect/Content/Header/Mask").gameObject;
-		m_ptrFirstVidoSet  = transform.FindChild("ScrollRect/Content/VideoSet_1/Mask").gameObject;
+		m_ptrFirstVideoSet = transform.FindChild("ScrollRect/Content/VideoSet_1/Mask").gameObject;
 		m_ptrContent	   = transform.FindChild("ScrollRect/Content").gameObject;
 		
 		// context lookup
@@ -213,7 +213,7 @@ public class CategoryHandler : MonoBehaviour
                     continue;
                 }
 
-                LoadCateogry(categoryType);
+                LoadCategory(categoryType);
             }
 
             // loop though all with fav tag, for isolation
@@ -404,7 +404,7 @@ public class CategoryHandler : MonoBehaviour
         return m_pszFilteredList;
     }
 
-    private void LoadCateogry(string CategoryID)
+    private void LoadCategory(string CategoryID)
     {
         List<VideoInfo> m_pszFilteredList = new List<VideoInfo>();
 
@@ -526,7 +526,7 @@ public class CategoryHandler : MonoBehaviour
 
 			#region FIRST_SET_CATEGORY
 			GameObject ptrNewVideoSetCategory = Instantiate(cached_VideoSetCategory) as GameObject;
-			ptrNewVideoSetCategory.transform.SetParent(m_ptrFirstVidoSet.transform, false);
+			ptrNewVideoSetCategory.transform.SetParent(m_ptrFirstVideoSet.transform, false);
 			ptrNewVideoSetCategory.transform.localPosition = new Vector3((m_pszCategoryList.Count - 1) * 1583, 0, 0);
 			ptrNewVideoSetCategory.name = "Set_" + CategoryID;
 
@@ -551,21 +551,21 @@ public class CategoryHandler : MonoBehaviour
 				// is reused, and each category adds its own "Set_" child at its own x offset.
 				for (int iSetCount = 0; iSetCount < RequiredVideoSetCount(m_pszFilteredList.Count); iSetCount++)
 				{
-					GameObject ptrNewVidoeSet;
-					if (m_pszVidoeSets.Count - 1 >= iSetCount)
+					GameObject ptrNewVideoSet;
+					if (m_pszVideoSets.Count - 1 >= iSetCount)
 					{
-						ptrNewVidoeSet = m_pszVidoeSets[iSetCount];
+						ptrNewVideoSet = m_pszVideoSets[iSetCount];
 					}
 					else
 					{
-						ptrNewVidoeSet = Instantiate(cached_VideoSet) as GameObject;
-						ptrNewVidoeSet.transform.SetParent(m_ptrContent.transform, false);
-						ptrNewVidoeSet.transform.FindChild("Mask").localPosition = new Vector3(0, 18.2f, 0);
-						m_pszVidoeSets.Add(ptrNewVidoeSet);
+						ptrNewVideoSet = Instantiate(cached_VideoSet) as GameObject;
+						ptrNewVideoSet.transform.SetParent(m_ptrContent.transform, false);
+						ptrNewVideoSet.transform.FindChild("Mask").localPosition = new Vector3(0, 18.2f, 0);
+						m_pszVideoSets.Add(ptrNewVideoSet);
 					}
 					
 					GameObject ptrNewVideoSetCategoryInSet = Instantiate(cached_VideoSetCategory) as GameObject;
-					ptrNewVideoSetCategoryInSet.transform.SetParent(ptrNewVidoeSet.transform.FindChild("Mask"), false);
+					ptrNewVideoSetCategoryInSet.transform.SetParent(ptrNewVideoSet.transform.FindChild("Mask"), false);
 					ptrNewVideoSetCategoryInSet.transform.localPosition = new Vector3((m_pszCategoryList.Count - 1) * 1583, 0, 0);
 					ptrNewVideoSetCategoryInSet.name = "Set_" + CategoryID;
 
@@ -1100,11 +1100,11 @@ public class CategoryHandler : MonoBehaviour
 		}
 		else
 		{
-			Transform ptrAvailableCategory = m_ptrFirstVidoSet.transform.FindChild("Set_" + CategoryID);
+			Transform ptrAvailableCategory = m_ptrFirstVideoSet.transform.FindChild("Set_" + CategoryID);
 			if (ptrAvailableCategory == null)
 			{
 				GameObject ptrNewVideoSetCategory = Instantiate(cached_VideoSetCategory) as GameObject;
-				ptrNewVideoSetCategory.transform.SetParent(m_ptrFirstVidoSet.transform, false);
+				ptrNewVideoSetCategory.transform.SetParent(m_ptrFirstVideoSet.transform, false);
 				ptrNewVideoSetCategory.transform.localPosition = new Vector3((m_pszCategoryList.Count - 1) * 1583, 0, 0);
 				ptrNewVideoSetCategory.name = "Set_" + CategoryID;
 				
