@@ -143,22 +143,22 @@ public class CategoryHandler : MonoBehaviour
                 Debug.Log("Server list count : " + m_pszVanilaList.Count);
                 Debug.Log("Client list count : " + m_ptrVideoCollection.m_pszVideoData.Count);
 
-                List<string> m_sServerCollection = new List<string>();
-                List<string> m_sClientCollection = new List<string>();
+                List<string> serverIds = new List<string>();
+                List<string> clientIds = new List<string>();
 
                 foreach (VideoInfo info in m_pszVanilaList)
                 {
-                    m_sServerCollection.Add(info.m_sVideoID);
+                    serverIds.Add(info.m_sVideoID);
                 }
 
                 foreach (VideoData data in m_ptrVideoCollection.m_pszVideoData)
                 {
-                    m_sClientCollection.Add(data.m_sVideoId);
+                    clientIds.Add(data.m_sVideoId);
                 }
 
                 // Ids in the catalogue but not yet saved get a fresh entry, unfavourited and
                 // unlocked, so a returning user keeps existing favourites.
-                var addResult = m_sServerCollection.Except(m_sClientCollection);
+                var addResult = serverIds.Except(clientIds);
                 foreach (var id in addResult)
                 {
                     Debug.Log("New video found with id : " + id);
@@ -172,7 +172,7 @@ public class CategoryHandler : MonoBehaviour
 
                 // Ids saved but gone from the catalogue are dropped, so FilterFavourites never
                 // looks up a video that no longer exists.
-                var removeResult = m_sClientCollection.Except(m_sServerCollection);
+                var removeResult = clientIds.Except(serverIds);
                 foreach (var id in removeResult)
                 {
                     Debug.Log("Removing video with id : " + id);
@@ -390,33 +390,33 @@ public class CategoryHandler : MonoBehaviour
 	#region FILTERING
 
 	public List<VideoInfo> FilterFavourites() {
-        List<VideoInfo> m_pszFilteredList = new List<VideoInfo>();
+        List<VideoInfo> favourites = new List<VideoInfo>();
 
         for (int i = 0; i < m_ptrVideoCollection.m_pszVideoData.Count; i++)
         {
             if (m_ptrVideoCollection.m_pszVideoData[i].m_bFavourite)
             {
                 VideoInfo data = m_pszVanilaList.Find(pData => pData.m_sVideoID == m_ptrVideoCollection.m_pszVideoData[i].m_sVideoId);
-                m_pszFilteredList.Add(data);
+                favourites.Add(data);
             }
         }
 
-        return m_pszFilteredList;
+        return favourites;
     }
 
     private void LoadCategory(string CategoryID)
     {
-        List<VideoInfo> m_pszFilteredList = new List<VideoInfo>();
+        List<VideoInfo> filteredList = new List<VideoInfo>();
 
         foreach (VideoInfo info in m_pszVanilaList)
         {
             if (info.m_sCategories == CategoryID)
             {
-                m_pszFilteredList.Add(info);
+                filteredList.Add(info);
             }
         }
 
-        LoadCategory(m_pszFilteredList, CategoryID);
+        LoadCategory(filteredList, CategoryID);
     }
 	#endregion
 
@@ -424,7 +424,7 @@ public class CategoryHandler : MonoBehaviour
     /// With a connection, items load one after another, each waiting for its info to load. Offline,
     /// each item is created and marked as failed.
     /// </summary>
-    IEnumerator LoadCategoryCall(GameObject ptrNewCategoryHeader, List<VideoInfo> m_pszFilteredList, int startIndex, int lastIndex)
+    IEnumerator LoadCategoryCall(GameObject ptrNewCategoryHeader, List<VideoInfo> videoList, int startIndex, int lastIndex)
 	{
 		if(ConnectionState)
 		{
@@ -434,14 +434,14 @@ public class CategoryHandler : MonoBehaviour
 				ptrNewVideoItem.transform.SetParent(ptrNewCategoryHeader.transform);
 				ptrNewVideoItem.transform.localScale = Vector3.one;
 				ptrNewVideoItem.GetComponent<VideoItem>().Initialize();
-				ptrNewVideoItem.GetComponent<VideoItem>().VideoInfo = m_pszFilteredList[i];
+				ptrNewVideoItem.GetComponent<VideoItem>().VideoInfo = videoList[i];
 
 
 				yield return StartCoroutine(ptrNewVideoItem.GetComponent<VideoItem>().LoadVideoInfo());
 
 				// This rebuilds the favourites list for every item, so the cost grows with the
 				// number of saved entries times the number of items.
-				if (FilterFavourites().Contains(m_pszFilteredList[i]))
+				if (FilterFavourites().Contains(videoList[i]))
 				{
 					ptrNewVideoItem.GetComponent<VideoItem>().Favourited = true;
 				}
@@ -456,11 +456,11 @@ public class CategoryHandler : MonoBehaviour
 				ptrNewVideoItem.transform.SetParent(ptrNewCategoryHeader.transform);
 				ptrNewVideoItem.transform.localScale = Vector3.one;
 				ptrNewVideoItem.GetComponent<VideoItem>().Initialize();
-				ptrNewVideoItem.GetComponent<VideoItem>().VideoInfo = m_pszFilteredList[i];
+				ptrNewVideoItem.GetComponent<VideoItem>().VideoInfo = videoList[i];
 				ptrNewVideoItem.GetComponent<VideoItem>().OnFailedConnection();
 
 				
-				if (FilterFavourites().Contains(m_pszFilteredList[i]))
+				if (FilterFavourites().Contains(videoList[i]))
 				{
 					ptrNewVideoItem.GetComponent<VideoItem>().Favourited = true;
 				}
@@ -479,8 +479,7 @@ public class CategoryHandler : MonoBehaviour
 		{
 			m_pszCategoryList.Add(CategoryID);
 			
-			List<VideoInfo> m_pszFilteredList = VideoList;
-			m_pszTotalVideosList.Add(m_pszFilteredList.Count);
+			m_pszTotalVideosList.Add(VideoList.Count);
 
 
             #region CATEGORY_HEADER
@@ -511,15 +510,15 @@ public class CategoryHandler : MonoBehaviour
             var limit = 3;
             // When the list has 3 or fewer videos the end index is clamped to its length, so the
             // header never reads past the list. The same clamp is applied to each later range.
-            if (limit > m_pszFilteredList.Count - 1)
+            if (limit > VideoList.Count - 1)
             {
-                limit = m_pszFilteredList.Count;
+                limit = VideoList.Count;
             }
-			StartCoroutine(LoadCategoryCall(ptrNewCategoryHeader, m_pszFilteredList, 0, limit));
+			StartCoroutine(LoadCategoryCall(ptrNewCategoryHeader, VideoList, 0, limit));
             
 			// Categories with 3 or fewer videos fit in the header and get no set objects, which is
 			// why the slide code checks that each "Set_" child exists.
-			if (m_pszFilteredList.Count <= 3)
+			if (VideoList.Count <= 3)
 			{
 				return;
 			}
@@ -531,25 +530,25 @@ public class CategoryHandler : MonoBehaviour
 			ptrNewVideoSetCategory.name = "Set_" + CategoryID;
 
             limit = 12;
-            if (limit > m_pszFilteredList.Count - 1)
+            if (limit > VideoList.Count - 1)
             {
-                limit = m_pszFilteredList.Count;
+                limit = VideoList.Count;
             }
-			StartCoroutine(LoadCategoryCall(ptrNewVideoSetCategory, m_pszFilteredList, 3, limit));
+			StartCoroutine(LoadCategoryCall(ptrNewVideoSetCategory, VideoList, 3, limit));
 
-			if(m_pszFilteredList.Count <= 12)
+			if(VideoList.Count <= 12)
 			{
 				return;
 			}
 			#endregion
 			
-			if (m_pszFilteredList.Count > 12)
+			if (VideoList.Count > 12)
 			{
 				m_iVideoIndex = 12;
 				
 				// Extra set rows are shared between categories: a row made for an earlier category
 				// is reused, and each category adds its own "Set_" child at its own x offset.
-				for (int iSetCount = 0; iSetCount < RequiredVideoSetCount(m_pszFilteredList.Count); iSetCount++)
+				for (int iSetCount = 0; iSetCount < RequiredVideoSetCount(VideoList.Count); iSetCount++)
 				{
 					GameObject ptrNewVideoSet;
 					if (m_pszVideoSets.Count - 1 >= iSetCount)
@@ -573,11 +572,11 @@ public class CategoryHandler : MonoBehaviour
                     // Each extra set takes the next 9 videos, starting at index 12 and stepping by
                     // 9, clamped to the list length.
                     limit = m_iVideoIndex + 9;
-                    if (limit > m_pszFilteredList.Count - 1)
+                    if (limit > VideoList.Count - 1)
                     {
-                        limit = m_pszFilteredList.Count;
+                        limit = VideoList.Count;
                     }
-					StartCoroutine(LoadCategoryCall(ptrNewVideoSetCategoryInSet, m_pszFilteredList, m_iVideoIndex, limit));
+					StartCoroutine(LoadCategoryCall(ptrNewVideoSetCategoryInSet, VideoList, m_iVideoIndex, limit));
 					m_iVideoIndex += 9;
 				}
 
@@ -654,24 +653,24 @@ public class CategoryHandler : MonoBehaviour
 	{
 
 	    ScrollRect ptrScroll = transform.FindChild("ScrollRect").GetComponent<ScrollRect>();
-	    List<GameObject> m_pszFromList = new List<GameObject>();
-	    List<GameObject> m_pszToList = new List<GameObject>();
+	    List<GameObject> fromList = new List<GameObject>();
+	    List<GameObject> toList = new List<GameObject>();
 
-	    m_pszFromList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + FromID).gameObject);
-	    m_pszToList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + ToID).gameObject);
+	    fromList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + FromID).gameObject);
+	    toList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + ToID).gameObject);
 
-	    m_pszFromList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + FromID).gameObject);
-	    m_pszToList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + ToID).gameObject);
+	    fromList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + FromID).gameObject);
+	    toList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + ToID).gameObject);
 
 	    Transform ptrFromTemp = m_ptrContent.transform.FindChild("VideoSet_1/Mask/Set_" + FromID);
 	    if (ptrFromTemp)
 	    {
-	        m_pszFromList.Add(ptrFromTemp.gameObject);
+	        fromList.Add(ptrFromTemp.gameObject);
 	    }
 	    Transform ptrToTemp = m_ptrContent.transform.FindChild("VideoSet_1/Mask/Set_" + ToID);
 	    if (ptrToTemp)
 	    {
-	        m_pszToList.Add(ptrToTemp.gameObject);
+	        toList.Add(ptrToTemp.gameObject);
 	    }
 
         // Children from index 2 on are taken to be the extra set rows, after the header and the
@@ -686,16 +685,16 @@ public class CategoryHandler : MonoBehaviour
                 Transform ptrToSetTransform = ptrSetTemp.transform.FindChild("Mask/Set_" + ToID);
                 if (ptrFromSetTransform != null)
 				{
-					m_pszFromList.Add(ptrFromSetTransform.gameObject);
+					fromList.Add(ptrFromSetTransform.gameObject);
 				}
                 if (ptrToSetTransform != null)
 				{
-					m_pszToList.Add(ptrToSetTransform.gameObject);
+					toList.Add(ptrToSetTransform.gameObject);
 				}
             }
         }
 
-        foreach (GameObject pszTemp in m_pszToList)
+        foreach (GameObject pszTemp in toList)
         {
             pszTemp.transform.localPosition = new Vector3(1587, 0, 0);
         }
@@ -706,23 +705,23 @@ public class CategoryHandler : MonoBehaviour
 
         while (loop)
         {
-            float fFromMovement = m_pszFromList[0].transform.localPosition.x;
+            float fFromMovement = fromList[0].transform.localPosition.x;
             
             fFromMovement -= m_fSlideSpeed * Time.deltaTime;
                 
             if (fFromMovement >= -1587)
             {
-                foreach (GameObject pszTemp in m_pszFromList)
+                foreach (GameObject pszTemp in fromList)
                 {
                     pszTemp.transform.localPosition = new Vector3(fFromMovement, 0, 0);
                 }
 
 
 
-                float fToMovement = m_pszToList[0].transform.localPosition.x;
+                float fToMovement = toList[0].transform.localPosition.x;
                 fToMovement -= m_fSlideSpeed * Time.deltaTime;
 
-                foreach (GameObject pszTemp in m_pszToList)
+                foreach (GameObject pszTemp in toList)
                 {
                     pszTemp.transform.localPosition = new Vector3(fToMovement, 0, 0);
                 }
@@ -731,11 +730,11 @@ public class CategoryHandler : MonoBehaviour
             else
             {
 
-                foreach (GameObject pszTemp in m_pszFromList)
+                foreach (GameObject pszTemp in fromList)
                 {
 					pszTemp.transform.localPosition = new Vector3(-1587, 0, 0);
                 }
-                foreach (GameObject pszTemp in m_pszToList)
+                foreach (GameObject pszTemp in toList)
                 {
                     pszTemp.transform.localPosition = new Vector3(0, 0, 0);
                 }
@@ -763,26 +762,26 @@ public class CategoryHandler : MonoBehaviour
 	/// </summary>
 	IEnumerator SlideRight(string FromID, string ToID)
 	{
-	    List<GameObject> m_pszFromList = new List<GameObject>();
-	    List<GameObject> m_pszToList = new List<GameObject>();
+	    List<GameObject> fromList = new List<GameObject>();
+	    List<GameObject> toList = new List<GameObject>();
 
 	    ScrollRect ptrScroll = transform.FindChild("ScrollRect").GetComponent<ScrollRect>();
 
-		m_pszFromList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + FromID).gameObject);
-		m_pszToList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + ToID).gameObject);
+		fromList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + FromID).gameObject);
+		toList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + ToID).gameObject);
 
-		m_pszFromList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + FromID).gameObject);
-		m_pszToList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + ToID).gameObject);
+		fromList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + FromID).gameObject);
+		toList.Add(m_ptrContent.transform.FindChild("Header/Mask/Header_" + ToID).gameObject);
 
         Transform ptrFromTemp = m_ptrContent.transform.FindChild("VideoSet_1/Mask/Set_" + FromID);
 		if (ptrFromTemp)
 		{
-			m_pszFromList.Add(ptrFromTemp.gameObject);
+			fromList.Add(ptrFromTemp.gameObject);
 		}
         Transform ptrToTemp = m_ptrContent.transform.FindChild("VideoSet_1/Mask/Set_" + ToID);
 		if (ptrToTemp)
 		{
-			m_pszToList.Add(ptrToTemp.gameObject);
+			toList.Add(ptrToTemp.gameObject);
 		}
 
 		for (int i = 2; i < m_ptrContent.transform.childCount; i++)
@@ -795,11 +794,11 @@ public class CategoryHandler : MonoBehaviour
 				Transform ptrToSetTransform = ptrSetTemp.transform.FindChild("Mask/Set_" + ToID);
 				if (ptrFromSetTransform != null)
 				{
-					m_pszFromList.Add(ptrFromSetTransform.gameObject);
+					fromList.Add(ptrFromSetTransform.gameObject);
 				}
 				if (ptrToSetTransform != null)
 				{
-					m_pszToList.Add(ptrToSetTransform.gameObject);
+					toList.Add(ptrToSetTransform.gameObject);
 				}
 			}
 		}
@@ -807,7 +806,7 @@ public class CategoryHandler : MonoBehaviour
 
 
 
-        foreach (GameObject pszTemp in m_pszToList)
+        foreach (GameObject pszTemp in toList)
         {
 			pszTemp.transform.localPosition = new Vector3(-1587, 0, 0);
         }
@@ -819,22 +818,22 @@ public class CategoryHandler : MonoBehaviour
         while (loop)
         {
 
-			float fFromMovement = m_pszFromList[0].transform.localPosition.x;
+			float fFromMovement = fromList[0].transform.localPosition.x;
             
             fFromMovement += m_fSlideSpeed * Time.deltaTime;
 
             if (fFromMovement <= 1587)
             {
-                foreach (GameObject pszTemp in m_pszFromList)
+                foreach (GameObject pszTemp in fromList)
                 {
                     pszTemp.transform.localPosition = new Vector3(fFromMovement, 0, 0);
                 }
 
-                float fToMovement = m_pszToList[0].transform.localPosition.x;
+                float fToMovement = toList[0].transform.localPosition.x;
             
                 fToMovement += m_fSlideSpeed * Time.deltaTime;
 
-                foreach (GameObject pszTemp in m_pszToList)
+                foreach (GameObject pszTemp in toList)
                 {
                     pszTemp.transform.localPosition = new Vector3(fToMovement, 0, 0);
                 }
@@ -842,13 +841,13 @@ public class CategoryHandler : MonoBehaviour
             }
             else
             {
-                foreach(GameObject pszTemp in m_pszFromList)
+                foreach(GameObject pszTemp in fromList)
                 {
                     pszTemp.transform.localPosition = new Vector3(1587, 0, 0);
                 }
 
                 
-                foreach (GameObject pszTemp in m_pszToList)
+                foreach (GameObject pszTemp in toList)
                 {
                     pszTemp.transform.localPosition = new Vector3(0, 0, 0);
                 }
