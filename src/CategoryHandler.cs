@@ -188,15 +188,6 @@ public class CategoryHandler : MonoBehaviour
             }
         }
 
-        foreach (var data in m_ptrVideoCollection.m_pszVideoData)
-        {
-            if (data.m_bUnlocked)
-            {
-                int index = m_pszVanilaList.FindIndex(pInfo => pInfo.m_sVideoID == data.m_sVideoId);
-            }
-        }
-
-
 		m_ptrHeaderMask    = transform.FindChild("ScrollRect/Content/Header/Mask").gameObject;
 		m_ptrFirstVideoSet = transform.FindChild("ScrollRect/Content/VideoSet_1/Mask").gameObject;
 		m_ptrContent	   = transform.FindChild("ScrollRect/Content").gameObject;
@@ -652,7 +643,6 @@ public class CategoryHandler : MonoBehaviour
     IEnumerator SlideLeft(string FromID, string ToID)
 	{
 
-	    ScrollRect ptrScroll = transform.FindChild("ScrollRect").GetComponent<ScrollRect>();
 	    List<GameObject> fromList = new List<GameObject>();
 	    List<GameObject> toList = new List<GameObject>();
 
@@ -765,7 +755,6 @@ public class CategoryHandler : MonoBehaviour
 	    List<GameObject> fromList = new List<GameObject>();
 	    List<GameObject> toList = new List<GameObject>();
 
-	    ScrollRect ptrScroll = transform.FindChild("ScrollRect").GetComponent<ScrollRect>();
 
 		fromList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + FromID).gameObject);
 		toList.Add(m_ptrContent.transform.FindChild("Header/CategoryTitle/Mask/Title_" + ToID).gameObject);
@@ -1218,7 +1207,7 @@ public class CategoryHandler : MonoBehaviour
 		}
 		
 		int uiCount = listCount - 12;
-		uiCount = (int)Mathf.CeilToInt((uiCount / 9f));
+		uiCount = Mathf.CeilToInt((uiCount / 9f));
 		
 		return uiCount;
 	}
@@ -1248,15 +1237,15 @@ public class CategoryHandler : MonoBehaviour
 	//Caching resources
 	void CacheAllPrefabs()
 	{
-		cached_VideoHeaderCategory 	= Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/VideoHeaderCategory") as GameObject;
+		cached_VideoHeaderCategory 	= Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/VideoHeaderCategory");
 		
-		cached_TitleText		 	= Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/TitleText") as GameObject;
+		cached_TitleText		 	= Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/TitleText");
 
-		cached_VideoItem		 	= Resources.Load<GameObject>("Prefabs/WatchVideos_New/VidoeItem") as GameObject;
+		cached_VideoItem		 	= Resources.Load<GameObject>("Prefabs/WatchVideos_New/VidoeItem");
 
-		cached_VideoSetCategory	 	=  Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/VideoSetCategory") as GameObject;
+		cached_VideoSetCategory	 	=  Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/VideoSetCategory");
 
-		cached_VideoSet		 		=  Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/VideoSet") as GameObject;
+		cached_VideoSet		 		=  Resources.Load<GameObject>("Prefabs/WatchVideos_New/New/VideoSet");
 	}
 	#endregion
 }
