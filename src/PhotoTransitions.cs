@@ -150,8 +150,6 @@ public class PhotoTransitions : MonoBehaviour {
 		// overlay.
 		selectedPhoto.transform.SetParent(transform,true);
         
-		Vector3 startPos = selectedPhoto.localPosition;
-		Vector3 startScale = selectedPhoto.localScale;
 		float totalTime = .5f;
 	   	
 		while (time < totalTime)
@@ -185,8 +183,6 @@ public class PhotoTransitions : MonoBehaviour {
 		selectedPhoto.FindChild("Mask/Image").GetComponent<RectTransform>().sizeDelta = new Vector2(283f, 327f);
 		selectedPhoto.FindChild("Mask").GetComponent<RectTransform>().sizeDelta = new Vector2(283f, 327f);
 
-		Vector3 startPos = selectedPhoto.localPosition;
-		Vector3 startScale = selectedPhoto.localScale;
 		float totalTime = .5f; 
 
 		while (time < totalTime)
