@@ -100,12 +100,12 @@ public class CategoryItem : MonoBehaviour {
 		{
 			return;
 		}
-		GameObject Setcontainer = Instantiate(Resources.Load("Prefabs/WatchVideos_New/VideoSet")) as GameObject;
-		Setcontainer.name = "VideoSet_Final";
-		Setcontainer.transform.SetParent(m_ptrContent.transform,false);
+		GameObject FinalSetContainer = Instantiate(Resources.Load("Prefabs/WatchVideos_New/VideoSet")) as GameObject;
+		FinalSetContainer.name = "VideoSet_Final";
+		FinalSetContainer.transform.SetParent(m_ptrContent.transform,false);
 		Debug.Log("4");
-		Setcontainer.transform.localScale = Vector3.one;
-		RectTransform rectT = (Setcontainer.transform.FindChild("Videos")).GetComponent<RectTransform>();
+		FinalSetContainer.transform.localScale = Vector3.one;
+		RectTransform rectT = (FinalSetContainer.transform.FindChild("Videos")).GetComponent<RectTransform>();
 		rectT.anchoredPosition = new Vector2(rectT.anchoredPosition.x, -84.6f);
 		rectT.gameObject.GetComponent<GridLayoutGroup>().spacing = new Vector2(-5f, 84.6f);
 		// startIndex already points past the full sets, so this places the remaining 1 to 8
@@ -113,7 +113,7 @@ public class CategoryItem : MonoBehaviour {
 		for (int l=startIndex; l<VideoList.Count; l++) 
 		{
 			GameObject temp2 = Instantiate(Resources.Load("Prefabs/WatchVideos_New/VidoeItem")) as GameObject;
-			temp2.transform.SetParent((Setcontainer.transform.FindChild("Videos")).transform,false);
+			temp2.transform.SetParent((FinalSetContainer.transform.FindChild("Videos")).transform,false);
 			Debug.Log("5");
 			temp2.transform.localScale = Vector3.one;
 			temp2.GetComponent<VideoItem>().VideoInfo = VideoList[startIndex];
@@ -198,13 +198,13 @@ public class CategoryItem : MonoBehaviour {
 	/// Marks the item favourited when the stored collection has a favourite entry with the same
 	/// video id; it never clears the flag.
 	/// </summary>
-	void CheckFavourites(VideoItem info)
+	void CheckFavourites(VideoItem item)
 	{
 		foreach (VideoData data in CategoryHandler.m_ptrVideoCollection.m_pszVideoData)
 		{
-			if (data.m_sVideoId == info.VideoInfo.m_sVideoID  && data.m_bFavourite == true)
+			if (data.m_sVideoId == item.VideoInfo.m_sVideoID  && data.m_bFavourite == true)
 			{
-				info.Favourited = true;
+				item.Favourited = true;
 			}
 		}
 	}

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PopulateFrames : MonoBehaviour {
 
-	public static int g_bCurrentFrameBuffer;
+	public static int g_iCurrentFrameBuffer;
 	public Sprite Background_2;
 	public Sprite Background_3;
 	EAspectRatio m_eAspectRatio;
@@ -35,7 +35,7 @@ public class PopulateFrames : MonoBehaviour {
 	void Start ()
 	{
 		// Static and reset on every Start, so all instances share one value.
-		g_bCurrentFrameBuffer = 0;
+		g_iCurrentFrameBuffer = 0;
 		Vector3 position = GetComponent<RectTransform>().localPosition;
 		position.x = 0;
 		GetComponent<RectTransform>().localPosition = position;

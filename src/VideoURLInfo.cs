@@ -58,11 +58,11 @@ public class VideoURLInfo {
 	}
 	public static VideoURLInfo GetAllVideoInfoFromLocal(string filePath)
 	{
-		TextAsset m_ptrTextAsset;
+		TextAsset textAsset;
 		// Path is relative to a Resources folder with no file extension.
-		m_ptrTextAsset = (TextAsset)Resources.Load(filePath, typeof(TextAsset));
-		string resFilePath =  m_ptrTextAsset.text;
-		return GetAllVideoInfoFromJson(resFilePath);
+		textAsset = (TextAsset)Resources.Load(filePath, typeof(TextAsset));
+		string content =  textAsset.text;
+		return GetAllVideoInfoFromJson(content);
 	}
 	#endregion
 }

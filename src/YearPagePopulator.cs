@@ -20,7 +20,7 @@ public class YearPagePopulator : MonoBehaviour
 	{
 		downloader = transform.root.GetComponent<DownloadManager>();
 		bios = new List<NewBiosData>();
-		TestJSONReading();
+		LoadBiosData();
 		PopulateYearBook();
 	}
 
@@ -34,7 +34,7 @@ public class YearPagePopulator : MonoBehaviour
 	/// A downloaded Bios_&lt;language&gt;.JSON in persistent storage wins over the built-in
 	/// Resources/Data/Bios file, so each language can override the bundled text.
 	/// </summary>
-	public void TestJSONReading()
+	public void LoadBiosData()
 	{
 		var tempData = "";
 		if (File.Exists(Application.persistentDataPath + "/Bios_" + LocalizationManager.Instance.GetCurrentLanguage() + ".JSON"))
