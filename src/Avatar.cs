@@ -215,7 +215,7 @@ public class Avatar : MonoBehaviour {
     void OnDestroy()
     {
         EventHandler.RemoveListener(EEventID.EVENT_DRESSUP_ITEM_CLICK, PlaceItem);
-        if(transform.root.FindChild("DressUpPanel").gameObject.gameObject.activeInHierarchy)
+        if(transform.root.FindChild("DressUpPanel").gameObject.activeInHierarchy)
         {
             SaveAvatarFashion();
         }
@@ -226,7 +226,7 @@ public class Avatar : MonoBehaviour {
     /// </summary>
     void OnApplicationPause()
     {
-        if (transform.root.FindChild("DressUpPanel").gameObject.gameObject.activeInHierarchy)
+        if (transform.root.FindChild("DressUpPanel").gameObject.activeInHierarchy)
         {
             SaveAvatarFashion();
         }

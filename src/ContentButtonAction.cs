@@ -104,7 +104,7 @@ public class ContentButtonAction : MonoBehaviour
     {
         for (int h = 0; h < m_pszImageData.Count; h++)
         {
-            GameObject clone = GameObject.Instantiate(ContentItem) as GameObject;
+            GameObject clone = GameObject.Instantiate(ContentItem);
             clone.GetComponent<ElementItem>().Data = m_pszImageData[h];
             // The name is SceneName_Name so DisableContent can filter by scene with a substring
             // match.
@@ -114,7 +114,7 @@ public class ContentButtonAction : MonoBehaviour
 
         for (int i = 0; i < m_pszCharacterData.Count; i++)
         {
-            GameObject clone = GameObject.Instantiate(ContentItem) as GameObject;
+            GameObject clone = GameObject.Instantiate(ContentItem);
             clone.GetComponent<ElementItem>().Data = m_pszCharacterData[i];
             clone.name = m_pszCharacterData[i].SceneName + "_" + m_pszCharacterData[i].Name;
             clone.transform.SetParent(m_ptrCharacters.FindChild("Mask/Content"), false);

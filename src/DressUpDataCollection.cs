@@ -33,7 +33,7 @@ public class DressUpDataCollection : ISeralizable {
         JSON dj = new JSON ();
         dj ["DressUpCollection"] = new JSON[m_pszData.Count];
         for (int i = 0; i < m_pszData.Count; ++i) {
-            (dj ["DressUpCollection"] as JSON[])[i] = (JSON)m_pszData [i];
+            (dj ["DressUpCollection"] as JSON[])[i] = m_pszData [i];
         }
 
         if (dj.serialized != string.Empty) {

@@ -326,7 +326,7 @@ public class DressUpItem : MonoBehaviour
 	{
 
 		// Saves the current outfit before leaving for the store so it is not lost.
-		if(transform.root.FindChild("DressUpPanel").gameObject.gameObject.activeInHierarchy) 
+		if(transform.root.FindChild("DressUpPanel").gameObject.activeInHierarchy) 
 		{
 			transform.root.FindChild("DressUpPanel/Avatar").GetComponent<Avatar>().SaveAvatarFashion();
 		}

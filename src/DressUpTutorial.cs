@@ -21,7 +21,7 @@ public class DressUpTutorial : ITutorial
         m_fAfkTime = 0;
         m_fTimeTolarence = 0.5f;
         m_pszTutorialList = new List<TutorialData>();
-        m_canvas = GameObject.Find("Canvas").gameObject;
+        m_canvas = GameObject.Find("Canvas");
 
         mData1 = TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "d_01");
         mData2 = TutorialManager.m_ptrCache.m_pszTutorials.Find(pData => pData.m_sID == "d_02");

@@ -31,7 +31,7 @@ public class MakeSceneDataCollection : ISeralizable
         dj["MakeSceneCollection"] = new JSON[m_pszData.Count];
         for (int i = 0; i < m_pszData.Count; ++i)
         {
-            (dj["MakeSceneCollection"] as JSON[])[i] = (JSON)m_pszData[i];
+            (dj["MakeSceneCollection"] as JSON[])[i] = m_pszData[i];
         }
 
         if (dj.serialized != string.Empty)

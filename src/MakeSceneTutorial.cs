@@ -29,7 +29,7 @@ public class MakeSceneTutorial: ITutorial {
 		// One second of no left-button hold is counted as idle.
 		m_fTimeTolarence = 1.0f;
 		m_pszTutorialList = new List<TutorialData> ();
-		m_canvas = GameObject.Find("Canvas").gameObject;
+		m_canvas = GameObject.Find("Canvas");
 
 		// Each Find returns null when the id is missing from the cache, and Execute then throws on
 		// the first access.

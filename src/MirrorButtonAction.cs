@@ -56,7 +56,7 @@ public class MirrorButtonAction : MonoBehaviour {
         m_ptrAvatar.InitialiseAvatarItems();
 
         // Music related initializations
-        AudioSource source = SoundManager.Instance.PlayMusic("Sound/background music", 1.0f, true);
+        SoundManager.Instance.PlayMusic("Sound/background music", 1.0f, true);
 
         // Rippling effect upon transition of character
         m_RippleAnimator = transform.FindChild("MirrorPanel/Ripple").GetComponent<Animator>();

@@ -100,15 +100,14 @@ public class PhotoShoot : MonoBehaviour
 
         m_ptrCamera = transform.FindChild("Camera");
         CameraOriginal = m_ptrCamera.GetComponent<Image>().sprite;
-        Vector3 CametapRopePos = m_ptrCamera.transform.localPosition;
 
         m_bDragCompleted = true;
         m_bScrollCompleted = true;
         m_DragEndPos = Vector3.zero;
         m_DragStartPos = Vector3.zero;
         m_fyDeltaPos = 0;
-        // Neither scroll speed nor the unused local position below affects motion;
-        // MoveToDestination drives the scroll by a fixed 0.4 s lerp.
+        // Scroll speed does not affect motion; MoveToDestination drives the scroll by a fixed
+        // 0.4 s lerp.
         m_fScrollSpeed = 105.04f;
         // Vertical spacing between curtains in local units; ResetCurtains and MoveToDestination
         // must agree on it.

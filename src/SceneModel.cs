@@ -31,20 +31,20 @@ public class SceneModel
     {
         JSON JSONData = new JSON();
         JSONData["SceneName"] = Rhs.SceneName;
-        JSONData["ObjectCount"] = (object)Rhs.ObjectCount;
+        JSONData["ObjectCount"] = Rhs.ObjectCount;
         JSONData["SceneBg"] = Rhs.MainBg;
         // The array is sized here and filled below, so every slot up to HiddenItemList.Count gets
         // an item.
         JSONData["HiddenItems"] = new JSON[Rhs.HiddenItemList.Count];
-        JSONData["isCompleted"] = (object)Rhs.isCompleted;
+        JSONData["isCompleted"] = Rhs.isCompleted;
         JSONData["Difficulty"] = Rhs.Difficulty;
-        JSONData["isLocked"] = (object)Rhs.isLocked;
+        JSONData["isLocked"] = Rhs.isLocked;
         JSONData["BestTime"] = Rhs.bestTime;
-        JSONData["Mask"] = (object)Rhs.isMask;
+        JSONData["Mask"] = Rhs.isMask;
 
         for (int i = 0; i < Rhs.HiddenItemList.Count; ++i)
         {
-            (JSONData["HiddenItems"] as JSON[])[i] = (JSON)Rhs.HiddenItemList[i];
+            (JSONData["HiddenItems"] as JSON[])[i] = Rhs.HiddenItemList[i];
         }
         return JSONData;
     }
