@@ -475,59 +475,59 @@ public class DressUpData
     }
     public static explicit operator DressUpData(JSON Rhs)
     {
-        DressUpData pszRHS = new DressUpData();
+        DressUpData data = new DressUpData();
 
-        pszRHS.Id = Rhs.ToInt("ID");
-        pszRHS.displayImage = Rhs.ToString("DisplayImage");
-        pszRHS.imageOne = Rhs.ToString("ImageOne");
-        pszRHS.imageTwo = Rhs.ToString("ImageTwo");
-        pszRHS.charmsCost = Rhs.ToInt("CharmsCost");
-        pszRHS.storeCost = Rhs.ToFloat("StoreCost");
-        pszRHS.IsNew = Rhs.ToInt("IsNew");
+        data.Id = Rhs.ToInt("ID");
+        data.displayImage = Rhs.ToString("DisplayImage");
+        data.imageOne = Rhs.ToString("ImageOne");
+        data.imageTwo = Rhs.ToString("ImageTwo");
+        data.charmsCost = Rhs.ToInt("CharmsCost");
+        data.storeCost = Rhs.ToFloat("StoreCost");
+        data.IsNew = Rhs.ToInt("IsNew");
 
         // Set the index points to belonging items
         if (Rhs.ToString("DressUpType") == DressTypes.BAGS.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.BAGS;
+            data.EDressUpTypes = DressTypes.BAGS;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.HATS.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.HATS;
+            data.EDressUpTypes = DressTypes.HATS;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.CAPE.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.CAPE;
+            data.EDressUpTypes = DressTypes.CAPE;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.DRESSES.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.DRESSES;
+            data.EDressUpTypes = DressTypes.DRESSES;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.HAIR.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.HAIR;
+            data.EDressUpTypes = DressTypes.HAIR;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.LEGGINS.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.LEGGINS;
+            data.EDressUpTypes = DressTypes.LEGGINS;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.SHOES.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.SHOES;
+            data.EDressUpTypes = DressTypes.SHOES;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.SKIRTS.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.SKIRTS;
+            data.EDressUpTypes = DressTypes.SKIRTS;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.TOPS.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.TOPS;
+            data.EDressUpTypes = DressTypes.TOPS;
         }
         else if (Rhs.ToString("DressUpType") == DressTypes.NECKS.ToString())
         {
-            pszRHS.EDressUpTypes = DressTypes.NECKS;
+            data.EDressUpTypes = DressTypes.NECKS;
         }
 
-        return pszRHS;
+        return data;
     }
     public static DressUpData[] Array(JSON[] Rhs)
     {

@@ -103,18 +103,18 @@ public class DressUpDataCollection : ISeralizable {
                 tmpData.Add (dData [i]);
             }
 
-            List<int> IDList1 = new List<int> ();
-            List<int> IDList2 = new List<int> ();
+            List<int> savedIds = new List<int> ();
+            List<int> shippedIds = new List<int> ();
             foreach (DressUpData val in m_pszData) {
-                IDList1.Add (val.Id);
+                savedIds.Add (val.Id);
             }
 
             foreach (DressUpData val in tmpData) {
-                IDList2.Add (val.Id);
+                shippedIds.Add (val.Id);
             }
 
             // Except yields distinct Ids, e.g. saved {1,2} and shipped {1,2,3} gives {3}.
-            IEnumerable<int> diff = IDList2.Except (IDList1);
+            IEnumerable<int> diff = shippedIds.Except (savedIds);
             foreach (DressUpData val in tmpData) {
                 if (diff.Contains (val.Id)) {
                     Debug.Log ("Found new item : " + val.Id);

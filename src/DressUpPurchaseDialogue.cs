@@ -86,11 +86,11 @@ public class DressUpPurchaseDialogue : MonoBehaviour
 
 			EventHandler.TriggerEvent (EEventID.EVENT_TRY_PURCHASE, data);
 		} else {
-			Transform viseImagesParent = GameObject.Find ("Canvas").transform;
+			Transform canvas = GameObject.Find ("Canvas").transform;
 			// The popup is parented to the scene's Canvas with worldPositionStays false. It then
 			// keeps its prefab layout and is centred by the next line.
 			GameObject clone = Instantiate (Resources.Load ("Prefabs/GeneralPopUp")) as GameObject;
-			clone.transform.SetParent (viseImagesParent, false);
+			clone.transform.SetParent (canvas, false);
 			clone.transform.localPosition = Vector3.zero;
 
 			clone.GetComponent<GeneralPopup>().ShowOkay(LocalizationManager.Instance.GetText("need_internet"));
@@ -108,9 +108,9 @@ public class DressUpPurchaseDialogue : MonoBehaviour
 
 			EventHandler.TriggerEvent (EEventID.EVENT_TRY_PURCHASE, data);
 		} else {
-			Transform viseImagesParent = GameObject.Find ("Canvas").transform;
+			Transform canvas = GameObject.Find ("Canvas").transform;
 			GameObject clone = Instantiate (Resources.Load ("Prefabs/GeneralPopUp")) as GameObject;
-			clone.transform.SetParent (viseImagesParent, false);
+			clone.transform.SetParent (canvas, false);
 			clone.transform.localPosition = Vector3.zero;
 
 			clone.GetComponent<GeneralPopup>().ShowOkay(LocalizationManager.Instance.GetText("need_internet"));
@@ -128,9 +128,9 @@ public class DressUpPurchaseDialogue : MonoBehaviour
 
 			EventHandler.TriggerEvent (EEventID.EVENT_TRY_PURCHASE, data);
 		} else {
-			Transform viseImagesParent = GameObject.Find ("Canvas").transform;
+			Transform canvas = GameObject.Find ("Canvas").transform;
 			GameObject clone = Instantiate (Resources.Load ("Prefabs/GeneralPopUp")) as GameObject;
-			clone.transform.SetParent (viseImagesParent, false);
+			clone.transform.SetParent (canvas, false);
 			clone.transform.localPosition = Vector3.zero;
 
 			clone.GetComponent<GeneralPopup>().ShowOkay(LocalizationManager.Instance.GetText("need_internet"));
@@ -148,9 +148,9 @@ public class DressUpPurchaseDialogue : MonoBehaviour
 
 			EventHandler.TriggerEvent (EEventID.EVENT_TRY_PURCHASE, data);
 		} else {
-			Transform viseImagesParent = GameObject.Find ("Canvas").transform;
+			Transform canvas = GameObject.Find ("Canvas").transform;
 			GameObject clone = Instantiate (Resources.Load ("Prefabs/GeneralPopUp")) as GameObject;
-			clone.transform.SetParent (viseImagesParent, false);
+			clone.transform.SetParent (canvas, false);
 			clone.transform.localPosition = Vector3.zero;
 
 			clone.GetComponent<GeneralPopup>().ShowOkay(LocalizationManager.Instance.GetText("need_internet"));

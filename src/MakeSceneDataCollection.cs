@@ -104,20 +104,20 @@ public class MakeSceneDataCollection : ISeralizable
                 tmpData.Add(dData[i]);
             }
 
-            List<int> IDList1 = new List<int>();
-            List<int> IDList2 = new List<int>();
+            List<int> savedIds = new List<int>();
+            List<int> shippedIds = new List<int>();
             foreach (MakeSceneData val in m_pszData)
             {
-                IDList1.Add(val.Id);
+                savedIds.Add(val.Id);
             }
 
             foreach (MakeSceneData val in tmpData)
             {
-                IDList2.Add(val.Id);
+                shippedIds.Add(val.Id);
             }
 
             // Saved Ids {1,2} and shipped {2,3} give {3}.
-            IEnumerable<int> diff = IDList2.Except(IDList1);
+            IEnumerable<int> diff = shippedIds.Except(savedIds);
             foreach (MakeSceneData val in tmpData)
             {
                 if (diff.Contains(val.Id))

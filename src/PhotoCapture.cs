@@ -77,9 +77,9 @@ public class PhotoCapture: MonoBehaviour,IPointerDownHandler {
 		if (transform.root.FindChild ("ExitPopUp(Clone)") == null) {
 			MyUpsightPlugin.FireUpsightEvent("take_picture", Constant.UPSIGHTUSER, "make_a_scene", string.Empty, 0); // upsight 
 
-			Dictionary<string, object> _units = new Dictionary<string, object> ();
-			_units["Scene_Name"] = ScenePanelActions.g_bCurrentSceneName;
-			NewUpsightPlugin.FireNewUpsiteEvent("Photos_Taken", "make_a_scene", _units);
+			Dictionary<string, object> parameters = new Dictionary<string, object> ();
+			parameters["Scene_Name"] = ScenePanelActions.g_bCurrentSceneName;
+			NewUpsightPlugin.FireNewUpsiteEvent("Photos_Taken", "make_a_scene", parameters);
 
 			MyTreasureDataPlugin.FireTreasureDataEvent("Photos_Taken", "make_a_scene", ScenePanelActions.g_bCurrentSceneName.ToLower());
 			Debug.Log ("Level name : " + Application.loadedLevelName);

@@ -210,11 +210,11 @@ public class ScenePanelActions : MonoBehaviour
     public void OnLockedSceneClick()
     {
         // Popup is parented to the parent of the object found as "Panel".
-        Transform pop = GameObject.Find("Panel").transform.parent;
-        GameObject m_general = (GameObject)Instantiate(Resources.Load("Prefabs/GeneralPopUp"));
-        m_general.transform.SetParent(pop, false);
-        m_general.transform.localPosition = Vector3.zero;
-        m_general.GetComponent<GeneralPopup>().ShowYesNo(LocalizationManager.Instance.GetText("go_store"), RedirectToStore, null);
+        Transform popupParent = GameObject.Find("Panel").transform.parent;
+        GameObject generalPopup = (GameObject)Instantiate(Resources.Load("Prefabs/GeneralPopUp"));
+        generalPopup.transform.SetParent(popupParent, false);
+        generalPopup.transform.localPosition = Vector3.zero;
+        generalPopup.GetComponent<GeneralPopup>().ShowYesNo(LocalizationManager.Instance.GetText("go_store"), RedirectToStore, null);
     }
 
     /*!***********************************************************************
