@@ -19,7 +19,7 @@ public class DressUpItem : MonoBehaviour
 	private Transform m_ptrIAP;
 	private AudioSource SoundSource;
 	private GameObject loadPanel;
-	private string CharType;
+	private string purchaseType;
 	private bool isRefreshed;
 	private DressUpData m_ptrData = new DressUpData();
 
@@ -280,14 +280,14 @@ public class DressUpItem : MonoBehaviour
 		GameObject panel = Instantiate (Resources.Load ("Prefabs/GeneralPopUp")) as GameObject;
 		panel.transform.SetParent (rootTransform, false);
 		panel.transform.localPosition = Vector3.zero;
-		// CharType is set below before any tap on "yes" can run RedirectToStore.
+		// purchaseType is set below before any tap on "yes" can run RedirectToStore.
 		panel.GetComponent<GeneralPopup> ().ShowYesNo (LocalizationManager.Instance.GetText("go_store"), RedirectToStore, null);
 		//Check For : Character
 		for (int i = 0; i < CharacterPData.m_pszFashionData.Length; i++)
 		{
 			if(m_ptrData.Id == CharacterPData.m_pszFashionData[i])
 			{
-                CharType = "Characters";
+                purchaseType = "Characters";
 			}
 		}
 
@@ -296,7 +296,7 @@ public class DressUpItem : MonoBehaviour
 		{
 			if(m_ptrData.Id == CharacterTwoPData.m_pszFashionData[i])
 			{
-                CharType = "MoreCharacter";
+                purchaseType = "MoreCharacter";
 			}
 		}
 
@@ -305,7 +305,7 @@ public class DressUpItem : MonoBehaviour
 		{
 			if(m_ptrData.Id == MirrorPData.m_pszFashionData[i])
 			{
-                CharType = "Fashion";
+                purchaseType = "Fashion";
 			}
 		}
 
@@ -314,7 +314,7 @@ public class DressUpItem : MonoBehaviour
 		{
 			if(m_ptrData.Id == WinterPData.m_pszFashionData[i])
 			{
-                CharType = "WinterPack";
+                purchaseType = "WinterPack";
 			}
 		}
     }
@@ -339,7 +339,7 @@ public class DressUpItem : MonoBehaviour
 		{
 
 			PersistantInfo.IapType = string.Empty;
-			PersistantInfo.IapType = CharType;
+			PersistantInfo.IapType = purchaseType;
 			loadPanel = Instantiate(Resources.Load("Prefabs/PageTurn Reverse")) as GameObject;
 			loadPanel.GetComponent<PageLoad>().PlayReverseNew();
 

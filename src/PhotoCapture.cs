@@ -27,8 +27,8 @@ public class PhotoCapture: MonoBehaviour,IPointerDownHandler {
 	
 	private bool m_bCanClosePreview;
 
-	private bool left;
-	private bool right;
+	private bool m_bLeftArrowShown;
+	private bool m_bRightArrowShown;
 
 	private int m_iPhotoID;
 
@@ -56,14 +56,14 @@ public class PhotoCapture: MonoBehaviour,IPointerDownHandler {
 		if (visibility == false) {
 			// Arrow states are kept while hidden so that showing restores each arrow as it was,
 			// not simply turning both on.
-			left = m_ptrLeftArrow.isActiveAndEnabled;
-			right = m_ptrRightArrow.isActiveAndEnabled;
+			m_bLeftArrowShown = m_ptrLeftArrow.isActiveAndEnabled;
+			m_bRightArrowShown = m_ptrRightArrow.isActiveAndEnabled;
 			m_ptrLeftArrow.enabled = false;
 			m_ptrRightArrow.enabled = false;
 		} else {
 
-			m_ptrRightArrow.enabled = right;
-			m_ptrLeftArrow.enabled = left;
+			m_ptrRightArrow.enabled = m_bRightArrowShown;
+			m_ptrLeftArrow.enabled = m_bLeftArrowShown;
 		}
 
 		m_ptrFade.gameObject.SetActive (!visibility);
