@@ -27,8 +27,8 @@ public class PhotoCapture: MonoBehaviour,IPointerDownHandler {
 	
 	private bool m_bCanClosePreview;
 
-	private bool left;
-	private bool right;
+	private bool m_bLeftArrowShown;
+	private bool m_bRightArrowShown;
 
 	private int m_iPhotoID;
 
@@ -56,14 +56,14 @@ public class PhotoCapture: MonoBehaviour,IPointerDownHandler {
 		if (visibility == false) {
 			// Arrow states are kept while hidden so that showing restores each arrow as it was,
 			// not simply turning both on.
-			left = m_ptrLeftArrow.isActiveAndEnabled;
-			right = m_ptrRightArrow.isActiveAndEnabled;
+			m_bLeftArrowShown = m_ptrLeftArrow.isActiveAndEnabled;
+			m_bRightArrowShown = m_ptrRightArrow.isActiveAndEnabled;
 			m_ptrLeftArrow.enabled = false;
 			m_ptrRightArrow.enabled = false;
 		} else {
 
-			m_ptrRightArrow.enabled = right;
-			m_ptrLeftArrow.enabled = left;
+			m_ptrRightArrow.enabled = m_bRightArrowShown;
+			m_ptrLeftArrow.enabled = m_bLeftArrowShown;
 		}
 
 		m_ptrFade.gameObject.SetActive (!visibility);
@@ -77,9 +77,9 @@ public class PhotoCapture: MonoBehaviour,IPointerDownHandler {
 		if (transform.root.FindChild ("ExitPopUp(Clone)") == null) {
 			MyUpsightPlugin.FireUpsightEvent("take_picture", Constant.UPSIGHTUSER, "make_a_scene", string.Empty, 0); // upsight 
 
-			Dictionary<string, object> _units = new Dictionary<string, object> ();
-			_units["Scene_Name"] = ScenePanelActions.g_bCurrentSceneName;
-			NewUpsightPlugin.FireNewUpsiteEvent("Photos_Taken", "make_a_scene", _units);
+			Dictionary<string, object> parameters = new Dictionary<string, object> ();
+			parameters["Scene_Name"] = ScenePanelActions.g_bCurrentSceneName;
+			NewUpsightPlugin.FireNewUpsiteEvent("Photos_Taken", "make_a_scene", parameters);
 
 			MyTreasureDataPlugin.FireTreasureDataEvent("Photos_Taken", "make_a_scene", ScenePanelActions.g_bCurrentSceneName.ToLower());
 			Debug.Log ("Level name : " + Application.loadedLevelName);
