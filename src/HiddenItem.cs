@@ -101,12 +101,12 @@ public class HiddenItem : MonoBehaviour
     {
         // Converts the item position into scroll space, subtracts the parent offset, and divides
         // by content size to get a normalized scroll position clamped to 0..1.
-        Vector3 a = Content.TransformPoint(this.transform.localPosition);
-		Vector3 b = Scroll.InverseTransformPoint(a);
-		Vector3 c = b - this.transform.parent.localPosition;
-        Vector2 d = Content.GetComponent<RectTransform>().sizeDelta;
-        Scroll.GetComponent<ScrollRect>().horizontalNormalizedPosition = Mathf.Clamp01(c.x / d.x);
-        Scroll.GetComponent<ScrollRect>().verticalNormalizedPosition = Mathf.Clamp01(c.y / d.y);
+        Vector3 worldPos = Content.TransformPoint(this.transform.localPosition);
+		Vector3 scrollPos = Scroll.InverseTransformPoint(worldPos);
+		Vector3 offset = scrollPos - this.transform.parent.localPosition;
+        Vector2 contentSize = Content.GetComponent<RectTransform>().sizeDelta;
+        Scroll.GetComponent<ScrollRect>().horizontalNormalizedPosition = Mathf.Clamp01(offset.x / contentSize.x);
+        Scroll.GetComponent<ScrollRect>().verticalNormalizedPosition = Mathf.Clamp01(offset.y / contentSize.y);
 
         // The mask is turned off while glowing so the glow can draw outside the item's bounds;
         // StopGlow turns it back on.

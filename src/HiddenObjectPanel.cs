@@ -233,22 +233,22 @@ public class HiddenObjectPanel : MonoBehaviour
 		// length, or indexing throws.
 		for(int i=0;i<CurrentModel.ObjectCount;i++)
 		{
-			GameObject outVideo = null;
+			GameObject item = null;
 
 			// Mask items load their sprite from the shared Mask folder, and their mask from the
 			// difficulty folder.
 			if(CurrentModel.HiddenItemList[i].isMask){
-				outVideo = Instantiate(HiddenItemMask) as GameObject;
-				outVideo.GetComponent<HiddenItem>().Model = CurrentModel.HiddenItemList[i];
-				outVideo.GetComponent<HiddenItem>().FolderPath = CurrentLoadingPath + "Mask" + '/';
-				outVideo.GetComponent<HiddenItem>().MaskPath = CurrentLoadingPath + CurrentModel.Difficulty + '/';
+				item = Instantiate(HiddenItemMask) as GameObject;
+				item.GetComponent<HiddenItem>().Model = CurrentModel.HiddenItemList[i];
+				item.GetComponent<HiddenItem>().FolderPath = CurrentLoadingPath + "Mask" + '/';
+				item.GetComponent<HiddenItem>().MaskPath = CurrentLoadingPath + CurrentModel.Difficulty + '/';
 			} else {
-				outVideo = Instantiate(HiddenItemPrefab) as GameObject;
-				outVideo.GetComponent<HiddenItem>().Model = CurrentModel.HiddenItemList[i];
-				outVideo.GetComponent<HiddenItem>().FolderPath = CurrentLoadingPath + CurrentModel.Difficulty + '/';
+				item = Instantiate(HiddenItemPrefab) as GameObject;
+				item.GetComponent<HiddenItem>().Model = CurrentModel.HiddenItemList[i];
+				item.GetComponent<HiddenItem>().FolderPath = CurrentLoadingPath + CurrentModel.Difficulty + '/';
 			}
-			outVideo.GetComponent<HiddenItem>().SetGlowImage(CurrentLoadingPath + "Glow/");
-			outVideo.transform.SetParent(HiddenItems,false);
+			item.GetComponent<HiddenItem>().SetGlowImage(CurrentLoadingPath + "Glow/");
+			item.transform.SetParent(HiddenItems,false);
 		}
 
 		// Builds one tray thumbnail per entry currently in AvailableItems. The thumbnail is keyed

@@ -304,27 +304,27 @@ public class MapFactory : MonoBehaviour
 	{
 		if(number == 1 || number == 2)
 		{
-			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = (float)0;
+			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 0f;
 		}
 		else if(number > 2 && number <= 5)
 		{
-			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = (float)0.2;
+			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.2f;
 		}
 		else if(number > 5 && number <=8)
 		{
-			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = (float)0.4;
+			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.4f;
 		}
 		else if(number > 8 && number <= 9)
 		{
-			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = (float)0.6;
+			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.6f;
 		}
 		else if(number > 9 && number <= 11)
 		{
-			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = (float)0.8;
+			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.8f;
 		}
 		else
 		{
-			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = (float)1.0;
+			LevelContainer.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 1.0f;
 		}
 	}
 }
