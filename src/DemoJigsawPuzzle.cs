@@ -99,9 +99,9 @@ public class DemoJigsawPuzzle : JigsawPuzzle {
         }
 
         if (piece.transform.localPosition.z != _zUp) {
-            Vector3 newScale = piece.transform.localPosition;
-            newScale.z = _zUp;
-            piece.transform.localPosition = newScale;
+            Vector3 newPos = piece.transform.localPosition;
+            newPos.z = _zUp;
+            piece.transform.localPosition = newPos;
         }
 
 	}

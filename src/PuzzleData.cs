@@ -14,11 +14,11 @@ public class PuzzleData
     public int[] FinishTime;
     public int[] Ratings;
     public int PackID;
-    public int LockFlag;
-    public float Cost;
     /// <summary>
     /// LockFlag is a bit set: PuzzlePackList.UnlockWithID turns bit 2 into bit 4.
     /// </summary>
+    public int LockFlag;
+    public float Cost;
     public int StateFlag = 0;
 
     public PuzzleData()

@@ -30,7 +30,7 @@ public class PuzzleGrid : MonoBehaviour
 	GameObject mPtrPurchaseDialog;
 	GameObject mPtrOverLayPanel;
 	private GameObject loadPanel;
-	private string PuzzlePack;
+	private string iapType;
 	//- internal variables
 
 	//+ Properties
@@ -372,13 +372,13 @@ public class PuzzleGrid : MonoBehaviour
 
 	public void OpenStore(string type)
 	{
-		PuzzlePack = type;
+		iapType = type;
 
 		SoundSource = SoundManager.Instance.PlayClip( "Sound/Tap", 1.0f, false );
-		GameObject earlier = Instantiate( Resources.Load( "Prefabs/GeneralPopUp") ) as GameObject;			
-		earlier.transform.SetParent( this.transform.root, false );
-		earlier.transform.localPosition = Vector3.zero;
-		earlier.GetComponent<GeneralPopup>().ShowYesNo( LocalizationManager.Instance.GetText( "go_store" ) , RedirectToStore , null );
+		GameObject popup = Instantiate( Resources.Load( "Prefabs/GeneralPopUp") ) as GameObject;			
+		popup.transform.SetParent( this.transform.root, false );
+		popup.transform.localPosition = Vector3.zero;
+		popup.GetComponent<GeneralPopup>().ShowYesNo( LocalizationManager.Instance.GetText( "go_store" ) , RedirectToStore , null );
 	}
 
 	public void RedirectToStore()
@@ -387,7 +387,7 @@ public class PuzzleGrid : MonoBehaviour
 		if (loadPanel == null)
 		{
 			// The IapType comes from the type last passed to OpenStore.
-			PersistantInfo.IapType = PuzzlePack;
+			PersistantInfo.IapType = iapType;
 			loadPanel = Instantiate(Resources.Load("Prefabs/PageTurn Reverse")) as GameObject;
 			loadPanel.GetComponent<PageLoad>().PlayReverseNew();
 			GameObject overlay = Instantiate(Resources.Load("Prefabs/PageOverlay")) as GameObject;

@@ -16,8 +16,8 @@ public class PuzzleHUD : MonoBehaviour {
     // Hint variables
     private bool m_bIsHintClicked;
     private bool m_bHintUsed;
-    private float m_iHintTimer;
-    private float m_iHintIntervel;
+    private float m_fHintTimer;
+    private float m_fHintInterval;
 
     // Game state variables
     private bool m_bIsPuzzleSolved;
@@ -36,13 +36,13 @@ public class PuzzleHUD : MonoBehaviour {
         switch (PersistantInfo.g_ptrPuzzleData.Value)
         {
             case EPuzzleDifficuilty.Easy:
-                m_iHintIntervel = 2.0f;
+                m_fHintInterval = 2.0f;
                 break;
             case EPuzzleDifficuilty.Medium:
-                m_iHintIntervel = 30.0f;
+                m_fHintInterval = 30.0f;
                 break;
             case EPuzzleDifficuilty.Hard:
-                m_iHintIntervel = 60.0f;
+                m_fHintInterval = 60.0f;
                 break;
         }
 
@@ -76,13 +76,13 @@ public class PuzzleHUD : MonoBehaviour {
         // from the first play.
         switch (PersistantInfo.g_ptrPuzzleData.Value) {
             case EPuzzleDifficuilty.Easy:
-                m_iHintIntervel = 2.0f;
+                m_fHintInterval = 2.0f;
                 break;
             case EPuzzleDifficuilty.Medium:
-                m_iHintIntervel = 30.0f;
+                m_fHintInterval = 30.0f;
                 break;
             case EPuzzleDifficuilty.Hard:
-                m_iHintIntervel = 60.0f;
+                m_fHintInterval = 60.0f;
                 break;
         }
         m_bHintUsed = false;
@@ -106,8 +106,8 @@ public class PuzzleHUD : MonoBehaviour {
         // button stays disabled until the timer passes the interval. Example: on Medium it becomes
         // usable again on the first frame after 30 s have passed.
         if (!m_bIsPuzzleSolved && m_bIsHintClicked){
-            m_iHintTimer += Time.deltaTime;
-            if (m_iHintTimer <= m_iHintIntervel){
+            m_fHintTimer += Time.deltaTime;
+            if (m_fHintTimer <= m_fHintInterval){
                 transform.parent.FindChild("Hint").GetComponent<Button>().interactable = false;
             }
             else{
@@ -221,7 +221,7 @@ public class PuzzleHUD : MonoBehaviour {
             m_bIsHintClicked = true;
             // Stays set until Reset, so one hint cancels the no-hint award for the whole attempt.
             m_bHintUsed = true;
-            m_iHintTimer = 0.0f;
+            m_fHintTimer = 0.0f;
 
             GameObject effect = Instantiate(m_ptrHintEffect) as GameObject;
             effect.transform.SetParent(transform.parent.FindChild("Hint"), false);

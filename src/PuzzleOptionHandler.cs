@@ -101,7 +101,7 @@ public class PuzzleOptionHandler : MonoBehaviour {
     {
         // Sets bit 1 (value 2) of StateFlag and saves it before loading, so the state change
         // persists even if the session ends during play.
-        m_ptrPuzzleData.StateFlag |= (1 << 1);
+        m_ptrPuzzleData.StateFlag |= (int)PState.EStateRead;
         PuzzleGrid.PuzzlePacks.UpdateList(m_ptrPuzzleData);
         PuzzleGrid.PuzzlePacks.SaveToFile(Application.persistentDataPath + "/PuzzlePacks.JSON");
 
@@ -132,7 +132,7 @@ public class PuzzleOptionHandler : MonoBehaviour {
         PersistantInfo.g_ptrPuzzleData = new KeyValuePair<PuzzleData, EPuzzleDifficuilty>(m_ptrPuzzleData, EPuzzleDifficuilty.Easy);
 
         // upsight event
-        bool isNew = (PersistantInfo.g_ptrPuzzleData.Key.StateFlag == 32 || PersistantInfo.g_ptrPuzzleData.Key.StateFlag == 1);
+        bool isNew = (PersistantInfo.g_ptrPuzzleData.Key.StateFlag == (int)PState.EWinterPack || PersistantInfo.g_ptrPuzzleData.Key.StateFlag == (int)PState.EStateNew);
         Dictionary<string, object> events = new Dictionary<string, object>();
         events["PuzzleName"] = m_ptrPuzzleData.PuzzleTexture;
         events["isNew"] = isNew;
@@ -147,7 +147,7 @@ public class PuzzleOptionHandler : MonoBehaviour {
         PersistantInfo.g_ptrPuzzleData = new KeyValuePair<PuzzleData, EPuzzleDifficuilty>(m_ptrPuzzleData, EPuzzleDifficuilty.Medium);
 
         // upsight event
-        bool isNew = (PersistantInfo.g_ptrPuzzleData.Key.StateFlag == 32 || PersistantInfo.g_ptrPuzzleData.Key.StateFlag == 1);
+        bool isNew = (PersistantInfo.g_ptrPuzzleData.Key.StateFlag == (int)PState.EWinterPack || PersistantInfo.g_ptrPuzzleData.Key.StateFlag == (int)PState.EStateNew);
         Dictionary<string, object> events = new Dictionary<string, object>();
         events["PuzzleName"] = m_ptrPuzzleData.PuzzleTexture;
         events["isNew"] = isNew;
@@ -177,7 +177,7 @@ public class PuzzleOptionHandler : MonoBehaviour {
             PersistantInfo.g_ptrPuzzleData = new KeyValuePair<PuzzleData, EPuzzleDifficuilty>(m_ptrPuzzleData, EPuzzleDifficuilty.Hard);
 
             // upsight event
-            bool isNew = (PersistantInfo.g_ptrPuzzleData.Key.StateFlag == 32 || PersistantInfo.g_ptrPuzzleData.Key.StateFlag == 1);
+            bool isNew = (PersistantInfo.g_ptrPuzzleData.Key.StateFlag == (int)PState.EWinterPack || PersistantInfo.g_ptrPuzzleData.Key.StateFlag == (int)PState.EStateNew);
             Dictionary<string, object> events = new Dictionary<string, object>();
             events["PuzzleName"] = m_ptrPuzzleData.PuzzleTexture;
             events["isNew"] = isNew;

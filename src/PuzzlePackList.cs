@@ -42,23 +42,23 @@ public class PuzzlePackList : MonoBehaviour, ISeralizable
     /// </summary>
     public void UpdateList(PuzzleData data)
     {
-        uint index = 0;
-        int tmpIndex = -1;
+        int index = 0;
+        int puzzleIndex = -1;
 
         for (; index < m_pszPuzzlePacks.Count; ++index)
         {
-            tmpIndex = m_pszPuzzlePacks[(int)index].Puzzles.FindIndex(pData => pData.PuzzleID == data.PuzzleID);
-            if (tmpIndex > -1)
+            puzzleIndex = m_pszPuzzlePacks[index].Puzzles.FindIndex(pData => pData.PuzzleID == data.PuzzleID);
+            if (puzzleIndex > -1)
                 break;
         }
 
-        if (tmpIndex == -1)
+        if (puzzleIndex == -1)
         {
             Debug.LogError("ERROR : PUZZLE DATA COULD NOT BE RETREVIED");
             return;
         }
 
-        m_pszPuzzlePacks[(int)index].Puzzles[tmpIndex] = data;
+        m_pszPuzzlePacks[index].Puzzles[puzzleIndex] = data;
     }
 
     /// <summary>
@@ -66,22 +66,22 @@ public class PuzzlePackList : MonoBehaviour, ISeralizable
     /// </summary>
     public PuzzlePack GetPack(PuzzleData data)
     {
-        uint index = 0;
-        int tmpIndex = -1;
+        int index = 0;
+        int puzzleIndex = -1;
 
         for (; index < m_pszPuzzlePacks.Count; ++index)
         {
-            tmpIndex = m_pszPuzzlePacks[(int)index].Puzzles.FindIndex(pData => pData.PuzzleID == data.PuzzleID);
-            if (tmpIndex > -1)
+            puzzleIndex = m_pszPuzzlePacks[index].Puzzles.FindIndex(pData => pData.PuzzleID == data.PuzzleID);
+            if (puzzleIndex > -1)
                 break;
         }
 
-        if (tmpIndex == -1)
+        if (puzzleIndex == -1)
         {
             return null;
         }
 
-        return m_pszPuzzlePacks[(int)index];
+        return m_pszPuzzlePacks[index];
     }
 
     /// <summary>
@@ -148,8 +148,7 @@ public class PuzzlePackList : MonoBehaviour, ISeralizable
     {
         for (int i = 0; i < m_pszPuzzlePacks.Count;++i )
         {
-            JSON dj = new JSON();
-            dj = (JSON)m_pszPuzzlePacks[i];
+            JSON dj = m_pszPuzzlePacks[i];
 
             string file = filename;
             file = file.Insert(file.Length - 5,"_"+i);

@@ -28,7 +28,7 @@ public class PuzzleWinImageBlend : MonoBehaviour {
 
         // The texture is picked from the current puzzle's data, and the material starts fully
         // transparent.
-        m_ptrTexture = Resources.Load<Texture>("SpritesArt/Puzzle/puzzle pieces textures/" + PersistantInfo.g_ptrPuzzleData.Key.PuzzleTexture) as Texture;
+        m_ptrTexture = Resources.Load<Texture>("SpritesArt/Puzzle/puzzle pieces textures/" + PersistantInfo.g_ptrPuzzleData.Key.PuzzleTexture);
 
         m_ptrTarget.SetTexture("_MainTex",m_ptrTexture);
         m_ptrTarget.color = new Color(1, 1, 1, 0);
@@ -79,10 +79,10 @@ public class PuzzleWinImageBlend : MonoBehaviour {
 
     void ShowWin()
     {
-        GameObject ptr = GameObject.Find("Canvas").transform.FindChild("PuzzleWinScreen").gameObject;
+        GameObject winScreen = GameObject.Find("Canvas").transform.FindChild("PuzzleWinScreen").gameObject;
 
-        m_ptrWinRatingPanel = ptr.transform.FindChild("WinRating").gameObject;
-		ptr.SetActive (true);
+        m_ptrWinRatingPanel = winScreen.transform.FindChild("WinRating").gameObject;
+		winScreen.SetActive (true);
         m_ptrWinRatingPanel.SetActive(true);
         m_ptrWinRatingPanel.GetComponent<WinAnimationHandler>().DoAnimation();
         SoundManager.Instance.PlayClip("Sound/SFX/Puzzle/puzzle win", 1.0f, false);
