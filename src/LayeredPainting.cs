@@ -17,14 +17,14 @@ public class LayeredPainting : MonoBehaviour
 		// up.
 		mTexWaterColor = new Texture2D(LineDrawings.sprite.texture.width, LineDrawings.sprite.texture.height) ;	// Create target
 
-		Color[] mBlackPixels = new Color[mTexWaterColor.width * mTexWaterColor.height];
+		Color[] clearPixels = new Color[mTexWaterColor.width * mTexWaterColor.height];
 		for(var i = 0; i < mTexWaterColor.width * mTexWaterColor.height; i++)
 		{
 			// Starts fully transparent so only the line drawing shows until colour is painted in.
-			mBlackPixels[i] = Color.clear ;
+			clearPixels[i] = Color.clear ;
 		}
 		
-		mTexWaterColor.SetPixels(mBlackPixels);
+		mTexWaterColor.SetPixels(clearPixels);
 		mTexWaterColor.Apply();
 
 		// The 200 is the sprite's pixels-per-unit.

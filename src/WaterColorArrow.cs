@@ -18,9 +18,9 @@ public class WaterColorArrow : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject rollGO = GameObject.Find("NewDrawingSelection");
+        GameObject selectionGO = GameObject.Find("NewDrawingSelection");
 
-        m_scroll = rollGO.transform.FindChild("Scroll").GetComponent<ScrollRect>();
+        m_scroll = selectionGO.transform.FindChild("Scroll").GetComponent<ScrollRect>();
         m_IsOnTop = true;
         if (Helper.FindTheAspectRatio() == EAspectRatio.IPad)
         {

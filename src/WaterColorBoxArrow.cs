@@ -15,8 +15,8 @@ public class WaterColorBoxArrow : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject rollGO = GameObject.Find("ColorBox");
-        m_scroll = rollGO.transform.FindChild("GameObject/Scroll").GetComponent<ScrollRect>();
+        GameObject colorBoxGO = GameObject.Find("ColorBox");
+        m_scroll = colorBoxGO.transform.FindChild("GameObject/Scroll").GetComponent<ScrollRect>();
         m_IsOnTop = true;
     }
 
