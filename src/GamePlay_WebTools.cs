@@ -188,8 +188,7 @@ public class Poll
     {
         get
         {
-            List<Question> mQList = new List<Question>(m_questions);
-            return mQList;
+            return new List<Question>(m_questions);
         }
         set { m_questions = value.ToArray(); }
     }
@@ -206,12 +205,12 @@ public class Poll
         {
             System.DateTime UtcTime = System.DateTime.UtcNow;
             string[] splitString = m_startDate.Split('-');
-            System.DateTime mStartDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
+            System.DateTime startDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
 
             splitString = m_endDate.Split('-');
-            System.DateTime mEndDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
+            System.DateTime endDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
 
-            if (System.DateTime.Compare(mStartDate, UtcTime) <= 0 && System.DateTime.Compare(UtcTime, mEndDate) <= 0)
+            if (System.DateTime.Compare(startDate, UtcTime) <= 0 && System.DateTime.Compare(UtcTime, endDate) <= 0)
                 return true;
 
             return false;
@@ -225,16 +224,16 @@ public class Poll
     {
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         
-        foreach (Question pszQuestion in Questions)
+        foreach (Question question in Questions)
         {
-            builder.AppendFormat("{0}", pszQuestion.ToString());
+            builder.AppendFormat("{0}", question.ToString());
         }
 
         string[] splitString = m_startDate.Split('-');
-        System.DateTime mStartDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
+        System.DateTime startDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
 
         splitString = m_endDate.Split('-');
-        System.DateTime mEndDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
+        System.DateTime endDate = new System.DateTime(int.Parse(splitString[0]), int.Parse(splitString[1]), int.Parse(splitString[2]));
 
         string szRtnString = string.Format(
             "\tDescription :{0}\n" +
@@ -251,12 +250,12 @@ public class Poll
             "\tAllowMultipleChoices :{11}\n" +
             "\tQuestions :{12}",
                 Title,
-                mStartDate.ToString(),
+                startDate.ToString(),
                 PollID,
                 BrandID,
                 FirstShowResults,
                 ShowVoteCount,
-                mEndDate.ToString(),
+                endDate.ToString(),
                 IsLocked,
                 ChangeVote,
                 LimitVote,
@@ -333,15 +332,14 @@ public class Poll
         Lhs.m_accessControl = Rhs.ToString("AccessControl");
         Lhs.m_allowMultipleChoices = Rhs.ToBoolean("AllowMultipleChoices");
 
-        List<Question> Temp = new List<Question>();
+        List<Question> questions = new List<Question>();
         // "Questions" is re-read from the JSON on every check of the loop and again for each
         // element.
         for (int i = 0; i < Rhs.ToArray<JSON>("Questions").Length; ++i)
         {
-           Question Q = (Question)Rhs.ToArray<JSON>("Questions")[i];
-           Temp.Add(Q);
+           questions.Add((Question)Rhs.ToArray<JSON>("Questions")[i]);
         }
-        Lhs.m_questions = Temp.ToArray();
+        Lhs.m_questions = questions.ToArray();
 
         return Lhs;
 
@@ -391,8 +389,7 @@ public class Question
     {
         get
         {
-            List<Answer> mAList = new List<Answer>(m_Answers);
-            return mAList;
+            return new List<Answer>(m_Answers);
         }
         set
         {
@@ -414,24 +411,24 @@ public class Question
     /// <summary>
     /// Uses &gt;= so that on a tie the last answer with the top count wins. With counts 3, 5, 5 the
     /// third answer is returned. When every count is 0, the last answer is returned. An empty
-    /// answer array leaves mp at -1, and the index then throws.
+    /// answer array leaves winnerIndex at -1, and the index then throws.
     /// </summary>
     public Answer Winner
     {
         get
         {
             int voteCount = 0;
-            int mp = -1;
+            int winnerIndex = -1;
             for (int i = 0; i < m_Answers.Length; ++i)
             {
                 if (m_Answers[i].VoteCount >= voteCount)
                 {
                     voteCount = m_Answers[i].VoteCount;
-                    mp = i;
+                    winnerIndex = i;
                 }
             }
 
-            return m_Answers[mp];
+            return m_Answers[winnerIndex];
         }
     }
 
@@ -445,9 +442,9 @@ public class Question
     {
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
 
-        foreach (Answer pszAnswer in Answers)
+        foreach (Answer answer in Answers)
         {
-            builder.AppendFormat("{0}", pszAnswer.ToString());
+            builder.AppendFormat("{0}", answer.ToString());
         }
 
         // The argument order is fixed: {0} is the answers text, even though it prints last.
@@ -472,14 +469,14 @@ public class Question
     {
         int Total = 0;
         
-        foreach (Answer mAnswer in Answers)
+        foreach (Answer answer in Answers)
         {
-            Total += mAnswer.VoteCount;
+            Total += answer.VoteCount;
         }
 
-        foreach (Answer mAnswer in Answers)
+        foreach (Answer answer in Answers)
         {
-            mAnswer.AggrigateVote = Total;
+            answer.AggrigateVote = Total;
         }
     }
 
@@ -514,13 +511,12 @@ public class Question
         Lhs.m_questionDesc = Rhs.ToString("Question");
         Lhs.m_ID = Rhs.ToInt("questionId");
 
-        List<Answer> Temp = new List<Answer>();
+        List<Answer> answers = new List<Answer>();
         for (int i = 0; i < Rhs.ToArray<JSON>("Answers").Length; ++i)
         {
-            Answer A = (Answer)Rhs.ToArray<JSON>("Answers")[i];
-            Temp.Add(A);
+            answers.Add((Answer)Rhs.ToArray<JSON>("Answers")[i]);
         }
-        Lhs.m_Answers = Temp.ToArray();
+        Lhs.m_Answers = answers.ToArray();
 
         return Lhs;
 
