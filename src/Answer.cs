@@ -101,7 +101,7 @@ public class Answer {
 			{
 				return 0.0f;
 			}
-			return (float)((float)m_VoteCount / (float)AggrigateVote);
+			return (float)m_VoteCount / AggrigateVote;
 		}
 	}
 
