@@ -449,10 +449,10 @@ public class PollAPI
 						
 						// A question counts as voted when any cached choice matches both its
 						// question ID and one of its answer IDs; the poll ID is not compared.
-						int indexCategory = m_Cache.mChoices.FindIndex((UserChoice pData) => {
+						int cachedChoiceIndex = m_Cache.mChoices.FindIndex((UserChoice pData) => {
 							return pData.QuestionID == newQuestion.PQID.ToString() && pData.SelectedAnswer == newAnswer.ID.ToString();
 						});
-						if( indexCategory > -1)
+						if( cachedChoiceIndex > -1)
 						{
 							newQuestion.IsVoted = true;
 						}
@@ -600,14 +600,14 @@ public class PollAPI
 		{
 			// The coroutine result is a string only if GetAuthentication yields one. It sets
 			// m_apiKey on its own as well.
-			var authenticatioRoutine = m_Mono.StartCoroutine<string>(GetAuthentication());
+			var authenticationRoutine = m_Mono.StartCoroutine<string>(GetAuthentication());
 		
-			yield return authenticatioRoutine.coroutine;
+			yield return authenticationRoutine.coroutine;
 
 			try
 			{
 				
-				m_apiKey = authenticatioRoutine.Result;         
+				m_apiKey = authenticationRoutine.Result;         
 			}
 			catch( Exception e)
 			{
@@ -759,16 +759,13 @@ public class PollAPI
 							   
 			Debug.LogFormat("API RESPONSE : \n{0}", VoteCountWebRequest.text );  
 					
-			Poll resultPoll = poll ;
-			
-			
 			List<Answer> answerList = new List<Answer>();
 			
-			foreach (Question pollQuestion in resultPoll.Questions)
+			foreach (Question pollQuestion in poll.Questions)
 			{
-				foreach (Answer polyAnswer in pollQuestion.Answers)
+				foreach (Answer pollAnswer in pollQuestion.Answers)
 				{
-					answerList.Add(polyAnswer);
+					answerList.Add(pollAnswer);
 				}
 			}
 			
@@ -942,7 +939,6 @@ public class PollAPI
 		WWW NetStream = new WWW(m_apiURL);
 		yield return NetStream;
 		
-		string NetResponse = null;
 		if (NetStream.isDone)
 		{
 			var root = JSONNode.Parse(NetStream.text);
@@ -1008,10 +1004,10 @@ public class PollAPI
 							
 							totalVotes += newAnswer.VoteCount;
 							
-							int indexCategory = m_Cache.mChoices.FindIndex((UserChoice pData) => {
+							int cachedChoiceIndex = m_Cache.mChoices.FindIndex((UserChoice pData) => {
 							return pData.QuestionID == newQuestion.PQID.ToString() && pData.SelectedAnswer == newAnswer.ID.ToString();
 		});
-							if( indexCategory > -1)
+							if( cachedChoiceIndex > -1)
 							{
 								newQuestion.IsVoted = true;
 							}
