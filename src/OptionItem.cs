@@ -56,7 +56,7 @@ public class OptionItem : MonoBehaviour
     void HandleOnVoteResponseCompleted(string result, string pollId, string questionId)
     {
         // Disables voting on this tile only when the limit is for this tile's poll and question.
-        if (result == "Vote_Limt_Reached" && pollId == mPollId.ToString())
+        if (result == PollAPI.RESULT_VOTE_EXCEEDED && pollId == mPollId.ToString())
         {
             if (questionId == mQuestion.PQID.ToString())
             {

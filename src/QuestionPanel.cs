@@ -121,7 +121,7 @@ public class QuestionPanel : MonoBehaviour {
 
 	void HandleOnVoteResponseCompleted (string result, string pollId, string questionId)
 	{
-		if(result=="Vote_Limt_Reached")
+		if(result==PollAPI.RESULT_VOTE_EXCEEDED)
 		{
 			if( pollId == CurrentPoll.PollID.ToString()  )
 			{
@@ -439,16 +439,16 @@ public class QuestionPanel : MonoBehaviour {
 
 	/// <summary>
 	/// Each pair of answers beyond MaxOptionCount adds one BG row, rounded up. MaxOptionCount
-	/// becomes the largest even capacity seen so far. Example: 5 answers with Max 2 gives Option 3
+	/// becomes the largest even capacity seen so far. Example: 5 answers with Max 2 gives extraOptions 3
 	/// and VerticalCount 2, so two BGs are added and Max becomes 6.
 	/// </summary>
 	public void PoppulateBGs(int Index)
 	{
 		if (CurrentPoll.Questions[Index].Answers.Count  > MaxOptionCount)
 		{
-			int Option = CurrentPoll.Questions[Index].Answers.Count - MaxOptionCount;
+			int extraOptions = CurrentPoll.Questions[Index].Answers.Count - MaxOptionCount;
 
-			int VerticalCount = Option % 2 == 0? Option/2: (Option+1)/2;
+			int VerticalCount = extraOptions % 2 == 0? extraOptions/2: (extraOptions+1)/2;
 			for (int i = 0; i < VerticalCount; i++)
 			{
 				GameObject go = Instantiate(BG);
@@ -527,8 +527,8 @@ public class QuestionPanel : MonoBehaviour {
 					{
 						Destroy(WinnerParent.transform.parent.GetComponent<IgnoreRaycast>());
 					}
-					StartCoroutine( FadeOInCanvasGroup(CurrentWinner, 1f, null));
-					StartCoroutine( FadeOInCanvasGroup(CurrentResult, 1f, null));
+					StartCoroutine( FadeInCanvasGroup(CurrentWinner, 1f, null));
+					StartCoroutine( FadeInCanvasGroup(CurrentResult, 1f, null));
 				} ) );
 
 
@@ -919,11 +919,11 @@ public class QuestionPanel : MonoBehaviour {
 		}
 	}
 
-	public IEnumerator FadeOutCanvasGroup( GameObject Go, float time , Action completionHandler, Action eightyComplete)
+	public IEnumerator FadeOutCanvasGroup( GameObject Go, float time , Action completionHandler, Action halfwayComplete)
 	{
 		float tempTime = 0;
 		float Totaltime = time;
-		bool eightyDone = false;
+		bool halfwayDone = false;
 		var CG = Go.GetComponent<CanvasGroup>();
 
 		while (tempTime < Totaltime)
@@ -931,13 +931,12 @@ public class QuestionPanel : MonoBehaviour {
 			tempTime += Time.deltaTime;
 			CG.alpha = Mathf.SmoothStep(1f, 0f, tempTime / Totaltime);
 
-			// The "eighty" callback actually fires once the fade passes 50% of its time.
-			if(tempTime / Totaltime > 0.5f && eightyDone == false)
+			if(tempTime / Totaltime > 0.5f && halfwayDone == false)
 			{
-				if( eightyComplete != null )
-					eightyComplete();
+				if( halfwayComplete != null )
+					halfwayComplete();
 
-				eightyDone =true;
+				halfwayDone =true;
 			}
 			yield return null;
 		}
@@ -946,7 +945,7 @@ public class QuestionPanel : MonoBehaviour {
 
 	}
 
-	public IEnumerator FadeOInCanvasGroup( GameObject Go, float time , Action completionHandler)
+	public IEnumerator FadeInCanvasGroup( GameObject Go, float time , Action completionHandler)
 	{
 		float tempTime = 0;
 		float Totaltime = time;
