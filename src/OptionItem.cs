@@ -181,15 +181,15 @@ public class OptionItem : MonoBehaviour
         if (File.Exists(Path.Combine(FilePath, FileName)))
         {
             // Starts at 1x1; LoadImageIntoTexture resizes it to match the image.
-            Texture2D TempText = new Texture2D(1, 1, TextureFormat.RGB24, false);
-            string File = "file:///" + Path.Combine(FilePath, FileName);
+            Texture2D texture = new Texture2D(1, 1, TextureFormat.RGB24, false);
+            string fileURL = "file:///" + Path.Combine(FilePath, FileName);
 
-            WWW tempWWW = new WWW(File);
+            WWW tempWWW = new WWW(fileURL);
 
             yield return tempWWW;
 
-            tempWWW.LoadImageIntoTexture(TempText);
-            Sprite newSprite = Sprite.Create(TempText, new Rect(0, 0, TempText.width, TempText.height), new Vector2(0.5f, 0.5f));
+            tempWWW.LoadImageIntoTexture(texture);
+            Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             // The picture loaded before is destroyed with its texture, else both stay in memory.
             ReleaseLoadedSprite();
             mLoadedSprite = newSprite;

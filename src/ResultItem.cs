@@ -24,7 +24,7 @@ public class ResultItem : MonoBehaviour
 
     private string mURL;
     private string mFileName;
-    private bool DownlaodStarted;
+    private bool DownloadStarted;
     private DownloadManager DM;
     private Sprite mLoadedSprite;
 
@@ -34,12 +34,12 @@ public class ResultItem : MonoBehaviour
 
         if (mAnswer != null)
         {
-            DownlaodStarted = true;
+            DownloadStarted = true;
             StartDownload();
         }
         else
         {
-            DownlaodStarted = false;
+            DownloadStarted = false;
         }
 
         EventHandler.AddListener(EEventID.EVENT_VOTE_DONE, OnUserVoted);
@@ -47,7 +47,7 @@ public class ResultItem : MonoBehaviour
 
     private void Start()
     {
-        if(!DownlaodStarted)
+        if(!DownloadStarted)
         {
             StartDownload();
         }
@@ -121,14 +121,14 @@ public class ResultItem : MonoBehaviour
         if (File.Exists(Path.Combine(FilePath, FileName)) )
         {
             // The 1x1 texture is resized by LoadImageIntoTexture to the image's real size.
-            Texture2D TempText = new Texture2D(1, 1, TextureFormat.RGB24, false);
-            string File = "file:///" + Path.Combine(FilePath, FileName);
-            WWW tempWWW = new WWW(File);
+            Texture2D texture = new Texture2D(1, 1, TextureFormat.RGB24, false);
+            string fileURL = "file:///" + Path.Combine(FilePath, FileName);
+            WWW tempWWW = new WWW(fileURL);
 
             yield return tempWWW;
 
-            tempWWW.LoadImageIntoTexture(TempText);
-            Sprite newSprite = Sprite.Create(TempText, new Rect(0, 0, TempText.width, TempText.height), new Vector2(0.5f, 0.5f));
+            tempWWW.LoadImageIntoTexture(texture);
+            Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
             // The picture loaded before is destroyed with its texture, else both stay in memory.
             ReleaseLoadedSprite();
